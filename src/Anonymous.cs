@@ -1,0 +1,967 @@
+using System;
+using System.Collections.Generic;
+using UnityEngine;
+
+public static class Easing
+{
+	public static float Linear(float t)
+	{
+		return t;
+	}
+
+	public static float EaseInQuad(float t)
+	{
+		return t * t;
+	}
+
+	public static float EaseOutQuad(float t)
+	{
+		return -t * (t - 2f);
+	}
+
+	public static float EaseInOutQuad(float t)
+	{
+		if ((t *= 2f) < 1f)
+		{
+			return 0.5f * t * t;
+		}
+
+		float num = -0.5f;
+		float num2 = t - 1f;
+		t = num2;
+		return num * (num2 * (t - 2f) - 1f);
+	}
+
+	public static float EaseInCubic(float t)
+	{
+		return t * t * t;
+	}
+
+	public static float EaseOutCubic(float t)
+	{
+		float num = t - 1f;
+		t = num;
+		return num * t * t + 1f;
+	}
+
+	public static float EaseInOutCubic(float t)
+	{
+		if ((t *= 2f) < 1f)
+		{
+			return 0.5f * t * t * t;
+		}
+
+		float num = 0.5f;
+		float num2 = t - 2f;
+		t = num2;
+		return num * (num2 * t * t + 2f);
+	}
+
+	public static float EaseInQuart(float t)
+	{
+		return t * t * t * t;
+	}
+
+	public static float EaseOutQuart(float t)
+	{
+		float num = t - 1f;
+		t = num;
+		return -(num * t * t * t - 1f);
+	}
+
+	public static float EaseInOutQuart(float t)
+	{
+		if ((t *= 2f) < 1f)
+		{
+			return 0.5f * t * t * t * t;
+		}
+
+		float num = -0.5f;
+		float num2 = t - 2f;
+		t = num2;
+		return num * (num2 * t * t * t - 2f);
+	}
+
+	public static float EaseInQuint(float t)
+	{
+		return t * t * t * t * t;
+	}
+
+	public static float EaseOutQuint(float t)
+	{
+		float num = t - 1f;
+		t = num;
+		return num * t * t * t * t + 1f;
+	}
+
+	public static float EaseInOutQuint(float t)
+	{
+		if ((t *= 2f) < 1f)
+		{
+			return 0.5f * t * t * t * t * t;
+		}
+
+		float num = 0.5f;
+		float num2 = t - 2f;
+		t = num2;
+		return num * (num2 * t * t * t * t + 2f);
+	}
+
+	public static float EaseInSine(float t)
+	{
+		return 0f - UnityEngine.Mathf.Cos(t * ((float)Math.PI / 2f)) + 1f;
+	}
+
+	public static float EaseOutSine(float t)
+	{
+		return UnityEngine.Mathf.Sin(t * ((float)Math.PI / 2f));
+	}
+
+	public static float EaseInOutSine(float t)
+	{
+		return -0.5f * (UnityEngine.Mathf.Cos((float)Math.PI * t) - 1f);
+	}
+
+	public static float EaseInExpo(float t)
+	{
+		return (!(t == 0f)) ? UnityEngine.Mathf.Pow(2f, 10f * (t - 1f)) : 0f;
+	}
+
+	public static float EaseOutExpo(float t)
+	{
+		return (t != 1f) ? (0f - UnityEngine.Mathf.Pow(2f, -10f * t) + 1f) : 1f;
+	}
+
+	public static float EaseInOutExpo(float t)
+	{
+		return (t == 0f) ? 0f : ((t == 1f) ? 1f : (((t *= 2f) < 1f) ? (0.5f * UnityEngine.Mathf.Pow(2f, 10f * (t - 1f))) : (0.5f * (0f - UnityEngine.Mathf.Pow(2f, -10f * (t -= 1f)) + 2f))));
+	}
+
+	public static float EaseInCirc(float t)
+	{
+		return 0f - (UnityEngine.Mathf.Sqrt(1f - t * t) - 1f);
+	}
+
+	public static float EaseOutCirc(float t)
+	{
+		return UnityEngine.Mathf.Sqrt(1f - (t -= 1f) * t);
+	}
+
+	public static float EaseInOutCirc(float t)
+	{
+		if ((t *= 2f) < 1f)
+		{
+			return -0.5f * (UnityEngine.Mathf.Sqrt(1f - t * t) - 1f);
+		}
+
+		float num = 0.5f;
+		float num2 = 1f;
+		float num3 = t - 2f;
+		t = num3;
+		return num * (UnityEngine.Mathf.Sqrt(num2 - num3 * t) + 1f);
+	}
+
+	public static float EaseInElastic(float t)
+	{
+		if (t == 0f)
+		{
+			return 0f;
+		}
+
+		if (t == 1f)
+		{
+			return 1f;
+		}
+
+		float num = 2f;
+		float num2 = 10f;
+		float num3 = t - 1f;
+		t = num3;
+		return 0f - (UnityEngine.Mathf.Pow(num, num2 * num3) * UnityEngine.Mathf.Sin(((t / 0.3f) - 0.25f) * ((float)Math.PI * 2f)));
+	}
+
+	public static float EaseOutElastic(float t)
+	{
+		return (t == 0f) ? 0f : ((t == 1f) ? 1f : (UnityEngine.Mathf.Pow(2f, -10f * t) * UnityEngine.Mathf.Sin(((t / 0.3f) - 0.25f) * ((float)Math.PI * 2f)) + 1f));
+	}
+
+	public static float EaseInOutElastic(float t)
+	{
+		if (t == 0f)
+		{
+			return 0f;
+		}
+
+		if ((t *= 2f) == 2f)
+		{
+			return 1f;
+		}
+
+		if (t < 1f)
+		{
+			float num = 0.45000002f;
+			float num3 = -0.5f;
+			float num4 = 2f;
+			float num5 = 10f;
+			t = (t -= 1f);
+			return num3 * (UnityEngine.Mathf.Pow(num4, num5 * t) * UnityEngine.Mathf.Sin((t / num - 0.25f) * ((float)Math.PI * 2f)));
+		}
+
+		float num6 = 0.45000002f;
+		float num8 = 2f;
+		float num9 = -10f;
+		float num10 = t - 1f;
+		t = num10;
+		return UnityEngine.Mathf.Pow(num8, num9 * num10) * UnityEngine.Mathf.Sin((t / num6 - 0.25f) * ((float)Math.PI * 2f)) * 0.5f + 1f;
+	}
+
+	public static float EaseInBack(float t)
+	{
+		float num = 1.70158f;
+		return t * t * ((num + 1f) * t - num);
+	}
+
+	public static float EaseOutBack(float t)
+	{
+		float num = 1.70158f;
+		return (t = t - 1f) * t * ((num + 1f) * t + num) + 1f;
+	}
+
+	public static float EaseInOutBack(float t)
+	{
+		float num = 1.70158f;
+		if ((t *= 2f) < 1f)
+		{
+			return 0.5f * (t * t * (((num *= 1.525f) + 1f) * t - num));
+		}
+
+		float num2 = 0.5f;
+		float num3 = t - 2f;
+		t = num3;
+		float num4 = num3 * t;
+		float num5 = (num *= 1.525f);
+		return num2 * (num4 * (((num = num5) + 1f) * t + num5) + 2f);
+	}
+
+	public static float EaseInBounce(float t)
+	{
+		return 1f - EaseOutBounce(1f - t);
+	}
+
+	public static float EaseOutBounce(float t)
+	{
+		if (t < 4f / 11f)
+		{
+			return 121f / 16f * t * t;
+		}
+
+		if (t < 0.72727275f)
+		{
+			float num = 121f / 16f;
+			float num2 = t - 6f / 11f;
+			t = num2;
+			return num * num2 * t + 0.75f;
+		}
+
+		if (t < 0.90909094f)
+		{
+			float num3 = 121f / 16f;
+			float num4 = t - 9f / 11f;
+			t = num4;
+			return num3 * num4 * t + 0.9375f;
+		}
+
+		float num5 = 121f / 16f;
+		float num6 = t - 21f / 22f;
+		t = num6;
+		return num5 * num6 * t + 63f / 64f;
+	}
+
+	public static float EaseInOutBounce(float t)
+	{
+		if (t < 0.5f)
+		{
+			return EaseInBounce(t * 2f) * 0.5f;
+		}
+
+		return EaseOutBounce(t * 2f - 1f) * 0.5f + 0.5f;
+	}
+
+	public static Func<float, float>[] Functions = new Func<float, float>[31]
+	{
+		Linear,
+		EaseInQuad,
+		EaseOutQuad,
+		EaseInOutQuad,
+		EaseInCubic,
+		EaseOutCubic,
+		EaseInOutCubic,
+		EaseInQuart,
+		EaseOutQuart,
+		EaseInOutQuart,
+		EaseInQuint,
+		EaseOutQuint,
+		EaseInOutQuint,
+		EaseInSine,
+		EaseOutSine,
+		EaseInOutSine,
+		EaseInExpo,
+		EaseOutExpo,
+		EaseInOutExpo,
+		EaseInCirc,
+		EaseOutCirc,
+		EaseInOutCirc,
+		EaseInElastic,
+		EaseOutElastic,
+		EaseInOutElastic,
+		EaseInBack,
+		EaseOutBack,
+		EaseInOutBack,
+		EaseInBounce,
+		EaseOutBounce,
+		EaseInOutBounce
+	};
+}
+public class Eggplant : BasePlant
+{
+	public override void Init()
+	{
+		param = new PlantParameter(0, 0, 0, 0f, 0f);
+		base.Init();
+	}
+}
+public class Elusive : BirdEnemy
+{
+	public override void Init()
+	{
+		base.Init();
+		_healthMax = (_health = 6f);
+		_speed = 1.2f * (1f + (UnityEngine.Random.value * 2f - 1f) * 0.2f) * CONST.FLY_SPEED_MUL[APvDZ_Progress.complexity + 2];
+		base.animLength[0] = (base.animLength[1] = 0.5f * CONST.CELL_SIZE.x / _speed);
+		base.anim[base.animName[0]].speed = base.anim[base.animName[0]].length / base.animLength[0];
+		base.anim[base.animName[1]].speed = base.anim[base.animName[1]].length / base.animLength[1];
+	}
+}
+public class Enemies : MonoBehaviour
+{
+	public const float DEATH_DAMAGE = 10000f;
+
+	public Frog frogPrefab;
+
+	public FlyAmmo flyAmmoPrefab;
+
+	private float _time;
+
+	private float _timePilot;
+
+	private float _timeBaron;
+
+	private float _soundTime = 5f;
+
+	private float _timeFrog;
+
+	private bool _wasntFirstGoodPilot = true;
+
+	private float _appearanceTime;
+
+	private int _currentAppearanceEnemy;
+
+	private int _currentAppearanceLoopEnemy;
+
+	private int _carrotKillCount;
+
+	private bool _isGoodPilot;
+
+	private bool _isGoodBaron;
+
+	private bool _isFrog;
+
+	private BaseEnemy _boss;
+
+	private float levelTime;
+
+	private static Enemies _this;
+
+	public AudioClip[] sounds;
+
+	private Action<int> _ca;
+
+	private Func<int> _cg;
+
+	private bool _wh;
+
+	public Transform secretBoxes;
+
+	private int _carrotCount;
+
+	public static bool gourmetEnd;
+
+	private EnemyAppearance _currentEnemyAppearance;
+
+	public Animation attack;
+
+	public static float pointsMul;
+
+	public Enemies()
+	{
+	}
+
+	public void Awake()
+	{
+		_this = this;
+		_cg = Upgrade.GetCoins;
+		_ca = Upgrade.AddCoins;
+	}
+
+	public void OnDestroy()
+	{
+		_this = null;
+	}
+
+	public static Transform GetTransform()
+	{
+		Transform result = null;
+		if (_this != null)
+		{
+			result = _this.transform;
+		}
+
+		return result;
+	}
+
+	public void Update()
+	{
+		if (!GameLogic.isPause && !GameLogic.isEnd)
+		{
+			_time += UnityEngine.Time.deltaTime;
+			_timePilot -= UnityEngine.Time.deltaTime;
+			_timeBaron -= UnityEngine.Time.deltaTime;
+			_soundTime -= UnityEngine.Time.deltaTime;
+			_timeFrog -= UnityEngine.Time.deltaTime;
+			UpdateDefault();
+		}
+	}
+
+	public static void ApplyDamageBoss(float value)
+	{
+		if (GameLogic.bossType != 0 && GameLogic.bossType != BOSS_TYPE.DYSON)
+		{
+			((DefaultBoss)_this._boss).ApplyDamageBoss(value);
+		}
+	}
+
+	public static void StartLevel()
+	{
+		if (!(_this == null))
+		{
+			pointsMul = 1f;
+			foreach (Transform item in _this.transform)
+			{
+				UnityEngine.Object.Destroy(item.gameObject);
+			}
+
+			_this._time = 0f;
+			_this._timePilot = 0f;
+			_this._timeBaron = UnityEngine.Random.value * (GameLogic.goodPilotParameter.baronMaxTime - GameLogic.goodPilotParameter.baronMinTime) + GameLogic.goodPilotParameter.baronMinTime;
+			_this._isGoodPilot = GameLogic.goodPilotParameter.pilotMaxTime > 0f;
+			_this._isGoodBaron = GameLogic.goodPilotParameter.baronMaxTime > 0f;
+			_this._wasntFirstGoodPilot = true;
+			_this._timeFrog = UnityEngine.Random.value * (GameLogic.frogParameter.frogMaxTime - GameLogic.frogParameter.frogMinTime) + GameLogic.frogParameter.frogMinTime;
+			_this._isFrog = GameLogic.frogParameter.frogCount > 0 && GameLogic.frogParameter.frogMaxTime > 0f;
+			_this._soundTime = 0f;
+			_this._appearanceTime = 0f;
+			_this._currentAppearanceEnemy = 0;
+			_this._currentAppearanceLoopEnemy = 0;
+			_this._carrotKillCount = GameLogic.carrotKillCount;
+			BOSS_TYPE bOSS_TYPE = GameLogic.bossType;
+			if (bOSS_TYPE == BOSS_TYPE.DYSON)
+			{
+				int num = 0;
+				if (GameLogic.enemyAppearances != null)
+				{
+					num = 0;
+					while (num < GameLogic.enemyAppearances.Length)
+					{
+						if (GameLogic.enemyAppearances[num].enemyType != ENEMY_TYPE.CARROT_BOMBER_GADGET && GameLogic.enemyAppearances[num].enemyType != ENEMY_TYPE.CARROT_BOMBER_COIN)
+						{
+							num++;
+							continue;
+						}
+
+						bOSS_TYPE = BOSS_TYPE.SECRET;
+						break;
+					}
+				}
+
+				if (bOSS_TYPE == BOSS_TYPE.DYSON && GameLogic.enemyLoopAppearances != null)
+				{
+					num = 0;
+					while (num < GameLogic.enemyLoopAppearances.Length)
+					{
+						if (GameLogic.enemyLoopAppearances[num].enemyType != ENEMY_TYPE.CARROT_BOMBER_GADGET && GameLogic.enemyLoopAppearances[num].enemyType != ENEMY_TYPE.CARROT_BOMBER_COIN)
+						{
+							num++;
+							continue;
+						}
+
+						bOSS_TYPE = BOSS_TYPE.SECRET;
+						break;
+					}
+				}
+			}
+
+			switch (bOSS_TYPE)
+			{
+				case BOSS_TYPE.NONE:
+					_this._boss = null;
+					break;
+				case BOSS_TYPE.DEFAULT:
+					_this._boss = UnityEngine.Object.Instantiate(Prefabs.bossPrefabs[1]);
+					break;
+				default:
+					switch (bOSS_TYPE)
+					{
+						case BOSS_TYPE.DRACULA:
+							_this._boss = UnityEngine.Object.Instantiate(Prefabs.bossPrefabs[5]);
+							break;
+						case BOSS_TYPE.SECRET:
+							{
+								Transform transform = UnityEngine.Object.Instantiate(_this.secretBoxes);
+								transform.parent = _this.transform;
+								transform.localScale *= CONST.CHARACTER_SIZE_MULTIPLIER;
+								transform.position = new Vector3(PathClass.XToCellCenterX(10.75f), PathClass.YToCellBottomY(4f), 0.6f);
+								break;
+							}
+						default:
+							_this._boss = UnityEngine.Object.Instantiate(Prefabs.bossPrefabs[2]);
+							break;
+					}
+
+					break;
+				case BOSS_TYPE.ZOMBOPOLEON:
+					_this._boss = UnityEngine.Object.Instantiate(Prefabs.bossPrefabs[3]);
+					break;
+				case BOSS_TYPE.DYSON:
+					_this._boss = null;
+					break;
+				case BOSS_TYPE.KING:
+					_this._boss = UnityEngine.Object.Instantiate(Prefabs.bossPrefabs[4]);
+					break;
+			}
+
+			if (GameLogic.bossType != 0 && GameLogic.bossType != BOSS_TYPE.DYSON && GameLogic.bossType != BOSS_TYPE.SECRET)
+			{
+				_this._boss.transform.parent = _this.transform;
+			}
+
+			_this.levelTime = 0f;
+			List<float> list = new List<float>();
+			EnemyAppearance[] enemyAppearances = GameLogic.enemyAppearances;
+			foreach (EnemyAppearance enemyAppearance in enemyAppearances)
+			{
+				_this.levelTime += enemyAppearance.deltaTime;
+				if (enemyAppearance.enemyType == ENEMY_TYPE.WAVE)
+				{
+					list.Add(_this.levelTime);
+				}
+			}
+
+			list.Add(_this.levelTime);
+			GameLogic.InitWaves(list.ToArray());
+			_this.enabled = true;
+			_this._carrotCount = 0;
+			if (GameLogic.carrotKillCount > 0)
+			{
+				enemyAppearances = GameLogic.enemyAppearances;
+				foreach (EnemyAppearance enemyAppearance2 in enemyAppearances)
+				{
+					if (enemyAppearance2.enemyType == ENEMY_TYPE.CARROT)
+					{
+						_this._carrotCount++;
+					}
+				}
+			}
+
+			gourmetEnd = false;
+		}
+	}
+
+	private BaseEnemy NewEnemy(ENEMY_TYPE type, float speedScale)
+	{
+		return NewEnemy(type, notDescent: true, speedScale);
+	}
+
+	private BaseEnemy NewEnemy(ENEMY_TYPE type, bool notDescent, float speedScale)
+	{
+		if (type == ENEMY_TYPE.WAVE)
+		{
+			attack.Play();
+			_this.GetComponent<AudioSource>().clip = _this.sounds[8];
+			_this.GetComponent<AudioSource>().Play();
+			return null;
+		}
+
+		BaseEnemy baseEnemy;
+		if ((int)type >= 21 && (int)type <= 26)
+		{
+			baseEnemy = UnityEngine.Object.Instantiate(Prefabs.enemyPrefabs[21]);
+			((AeroEnemy)baseEnemy)._id = (int)type - 21;
+		}
+		else if (type == ENEMY_TYPE.CARROT_BOMBER_GADGET || type == ENEMY_TYPE.CARROT_BOMBER_COIN)
+		{
+			baseEnemy = UnityEngine.Object.Instantiate(Prefabs.enemyPrefabs[6]);
+			(baseEnemy as CarrotBomber).boxType = (type == ENEMY_TYPE.CARROT_BOMBER_GADGET) ? CARROT_BOX_TYPE.GADGET : CARROT_BOX_TYPE.COIN;
+		}
+		else
+		{
+			baseEnemy = UnityEngine.Object.Instantiate(Prefabs.enemyPrefabs[(int)type]);
+		}
+
+		baseEnemy.transform.parent = base.transform;
+		baseEnemy.pointsMul = pointsMul;
+		baseEnemy.speedScale = speedScale;
+		if (notDescent)
+		{
+			GameLogic.ViewEnemyMagic();
+		}
+
+		return baseEnemy;
+	}
+
+	private int GetEnemyPoints(ENEMY_TYPE type)
+	{
+		switch (type)
+		{
+			case ENEMY_TYPE.INFANTRY:
+				return 80;
+			case ENEMY_TYPE.HEAVY_INFANTRY:
+				return 80;
+			case ENEMY_TYPE.KAMIKAZE:
+				return 167;
+			case ENEMY_TYPE.PILOT:
+				return 117 + GameLogic.descentParameter.countPilot * 80;
+			case ENEMY_TYPE.GRAVEDIGGER:
+				return 210;
+			case ENEMY_TYPE.RED_BARON:
+				return 170 + GameLogic.descentParameter.countBaron * 80;
+			case ENEMY_TYPE.INTELLIGENT:
+				return 178;
+			case ENEMY_TYPE.ELUSIVE:
+				return 217;
+			case ENEMY_TYPE.STURDY_FELLOW:
+				return 268;
+			case ENEMY_TYPE.PYROTECHNIST:
+				return 318;
+			case ENEMY_TYPE.SENIOR_GRAVEDIGGER:
+				return 260;
+			case ENEMY_TYPE.JACKSON:
+				return 387;
+			case ENEMY_TYPE.GORILLA:
+				return 275;
+			case ENEMY_TYPE.GORILLA_BIG:
+				return 358;
+			case ENEMY_TYPE.BOX_PEPPER:
+				return CONST.PARASHUTE_BOX_POINTS[0];
+			case ENEMY_TYPE.BOX_CUCUMBER:
+				return CONST.PARASHUTE_BOX_POINTS[1];
+			case ENEMY_TYPE.BOX_TOMATO:
+				return CONST.PARASHUTE_BOX_POINTS[2];
+			case ENEMY_TYPE.BOX_SUNFLOWER:
+				return CONST.PARASHUTE_BOX_POINTS[3];
+			case ENEMY_TYPE.BOX_PEAS:
+				return CONST.PARASHUTE_BOX_POINTS[4];
+			case ENEMY_TYPE.BOX_CORN:
+				return CONST.PARASHUTE_BOX_POINTS[5];
+			case ENEMY_TYPE.CARROT_BOMBER_COIN:
+				return 400;
+			case ENEMY_TYPE.CARROT_BOMBER_GADGET:
+				return 400;
+			default:
+				return 0;
+		}
+	}
+
+	public static void Untouchable()
+	{
+		if (!(_this == null))
+		{
+			_this.GetComponent<AudioSource>().clip = _this.sounds[7];
+			_this.GetComponent<AudioSource>().Play();
+		}
+	}
+
+	public static void StartWave()
+	{
+		_this._currentAppearanceEnemy = 0;
+		_this._appearanceTime = (_this._time = 0f);
+		int num = _this._cg();
+		_this._ca(1);
+		num -= _this._cg();
+		_this._ca(-1);
+		_this._wh = num != -1;
+		gourmetEnd = false;
+	}
+
+	private void UpdateDefault()
+	{
+		if (_soundTime <= 0f && !GetComponent<AudioSource>().isPlaying)
+		{
+			_soundTime = UnityEngine.Random.value * 5f + 10f;
+			GetComponent<AudioSource>().clip = sounds[(int)(UnityEngine.Random.value * 7f)];
+			int num = GameLogic.levelLocationNumber + 1;
+			if (num != 13 && num != 29 && num != 34 && num != 42)
+			{
+				GetComponent<AudioSource>().Play();
+			}
+		}
+
+		if (_currentAppearanceEnemy >= GameLogic.enemyAppearances.Length)
+		{
+			if (_wh)
+			{
+				_currentAppearanceEnemy = 0;
+			}
+			else
+			{
+				if (_boss == null && GameLogic.bossType == BOSS_TYPE.DYSON)
+				{
+					_boss = NewEnemy(ENEMY_TYPE.CARROT_BOMBER_COIN, 1f);
+					_boss.Appearance();
+				}
+
+				if (_boss != null && !_boss.enabled)
+				{
+					_boss.enabled = true;
+				}
+
+				if (GameLogic.enemyLoopAppearances != null && GameLogic.enemyLoopAppearances.Length > 0)
+				{
+					while (!(_time < _appearanceTime))
+					{
+						EnemyAppearance enemyAppearance = GameLogic.enemyLoopAppearances[_currentAppearanceLoopEnemy++];
+						if (_currentAppearanceLoopEnemy >= GameLogic.enemyLoopAppearances.Length)
+						{
+							_currentAppearanceLoopEnemy = 0;
+							pointsMul *= 0.5f;
+						}
+
+						_appearanceTime += enemyAppearance.deltaTime;
+						BaseEnemy baseEnemy = NewEnemy(enemyAppearance.enemyType, enemyAppearance.speedScale);
+						if (baseEnemy != null)
+						{
+							if (GameLogic.bossType != BOSS_TYPE.DYSON)
+							{
+								GameLogic.AddPoints(-GetEnemyPoints(enemyAppearance.enemyType) * 2, "LOOP PENALTY " + enemyAppearance.enemyType);
+							}
+
+							baseEnemy.Appearance();
+						}
+
+						if (enemyAppearance.enemyType == ENEMY_TYPE.PILOT || enemyAppearance.enemyType == ENEMY_TYPE.RED_BARON)
+						{
+							if (GameLogic.bossType != 0)
+							{
+								Captain.AirHelp();
+							}
+						}
+					}
+				}
+				else if (BaseEnemy.all.Count - PlateEnemy.all.Count <= 0 && GameLogic.bonusChanses.totalCount <= 0 && !gourmetEnd)
+				{
+					GameLogic.GameOver(GameLogic.boxPoints <= 0f || GameLogic.currentBoxPoints >= GameLogic.boxPoints);
+					gourmetEnd = GameLogic.boxPoints > 0f;
+				}
+			}
+		}
+		else
+		{
+			if (GameLogic.bossType != 0 && _currentEnemyAppearance != null && _currentEnemyAppearance.bossHealth > 0f && (_boss == null || _boss.health / _boss.healthMax < _currentEnemyAppearance.bossHealth))
+			{
+				_time = _appearanceTime;
+			}
+
+			if (_currentEnemyAppearance != null && _currentEnemyAppearance.waitForDeath)
+			{
+				int num2 = BaseEnemy.all.Count - PlateEnemy.all.Count;
+				int num3 = ((GameLogic.bossType == 0) ? 1 : 0);
+				if (num2 <= num3)
+				{
+					_time = _appearanceTime;
+				}
+				else
+				{
+					_time = _appearanceTime - 0.1f;
+				}
+			}
+
+			while (_time >= _appearanceTime && _currentAppearanceEnemy < GameLogic.enemyAppearances.Length)
+			{
+				if (_currentEnemyAppearance != null && _currentEnemyAppearance.bossHealth > 0f && GameLogic.bossType != 0 && GameLogic.bossType != BOSS_TYPE.DYSON)
+				{
+					((DefaultBoss)_this._boss).HaveProblem();
+				}
+
+				_currentEnemyAppearance = GameLogic.enemyAppearances[_currentAppearanceEnemy++];
+				_appearanceTime += _currentEnemyAppearance.deltaTime;
+				BaseEnemy baseEnemy2 = NewEnemy(_currentEnemyAppearance.enemyType, _currentEnemyAppearance.speedScale);
+				if (baseEnemy2 != null)
+				{
+					baseEnemy2.Appearance();
+				}
+
+				if (_currentEnemyAppearance.enemyType == ENEMY_TYPE.PILOT || _currentEnemyAppearance.enemyType == ENEMY_TYPE.RED_BARON)
+				{
+					if (GameLogic.bossType != 0)
+					{
+						Captain.AirHelp();
+					}
+				}
+			}
+
+			if (_currentAppearanceEnemy >= GameLogic.enemyAppearances.Length)
+			{
+				pointsMul *= 0.5f;
+			}
+		}
+
+		if (_isGoodPilot && _timePilot < 0f)
+		{
+			_timePilot = UnityEngine.Random.value * (GameLogic.goodPilotParameter.pilotMaxTime - GameLogic.goodPilotParameter.pilotMinTime) + GameLogic.goodPilotParameter.pilotMinTime;
+			GoodPilotBase goodPilotBase = UnityEngine.Object.Instantiate(Prefabs.goodPilotBase[0]);
+			goodPilotBase.transform.parent = base.transform;
+			goodPilotBase.Appearance(_wasntFirstGoodPilot);
+			_wasntFirstGoodPilot = false;
+		}
+
+		if (_isGoodBaron && _timeBaron < 0f)
+		{
+			_timeBaron = UnityEngine.Random.value * (GameLogic.goodPilotParameter.baronMaxTime - GameLogic.goodPilotParameter.baronMinTime) + GameLogic.goodPilotParameter.baronMinTime;
+			GoodPilotBase goodPilotBase2 = UnityEngine.Object.Instantiate(Prefabs.goodPilotBase[1]);
+			goodPilotBase2.transform.parent = base.transform;
+			goodPilotBase2.Appearance(_wasntFirstGoodPilot);
+			_wasntFirstGoodPilot = false;
+		}
+
+		if (_isFrog && _timeFrog < 0f)
+		{
+			_timeFrog = UnityEngine.Random.value * (GameLogic.frogParameter.frogMaxTime - GameLogic.frogParameter.frogMinTime) + GameLogic.frogParameter.frogMinTime;
+			if (Frog.Count < GameLogic.frogParameter.frogCount)
+			{
+				Frog frog = UnityEngine.Object.Instantiate(frogPrefab);
+				frog.transform.parent = base.transform;
+				frog.Appearance();
+			}
+		}
+
+		float num4;
+		if (GameLogic.boxPoints > 0f)
+		{
+			num4 = GameLogic.currentBoxPoints / GameLogic.boxPoints;
+		}
+		else if (GameLogic.bossType != 0 && GameLogic.bossType != BOSS_TYPE.SECRET)
+		{
+			if (_boss != null)
+			{
+				num4 = ((_boss.healthMax > 0f) ? ((_boss.healthMax - _boss.health) / _boss.healthMax) : 0f);
+				if (CONST.MUST_BOSS_RETIRE(BOSS_TYPE.NONE, GameLogic.locationNumber, GameLogic.levelNumber))
+				{
+					num4 *= 0.65f;
+				}
+			}
+			else
+			{
+				num4 = 0f;
+			}
+		}
+		else if (GameLogic.bonusChanses.totalCount > 0)
+		{
+			num4 = 1f * (float)Bonuses.count / (float)(GameLogic.bonusChanses.totalCount + AeroBase.all.Count);
+		}
+		else
+		{
+			num4 = ((levelTime <= 0f) ? 0f : (_time / levelTime));
+		}
+
+		GameLogic.SetProgress(num4);
+	}
+
+	public static BaseEnemy DescentEnemy(ENEMY_TYPE type)
+	{
+		if (_this == null)
+		{
+			return null;
+		}
+
+		return _this.NewEnemy(type, notDescent: false, 1f);
+	}
+
+	public static void KillCarrot()
+	{
+		_this._carrotCount--;
+		if (_this._carrotKillCount > 0)
+		{
+			_this._carrotKillCount--;
+			GameLogic.SetCarrotKillCount(isMinus: true);
+			if (_this._carrotKillCount <= 0)
+			{
+				GameLogic.ForceLose();
+			}
+			else if (_this._carrotCount <= 0)
+			{
+				StartWin();
+				GameLogic.GameOver(win: true);
+			}
+		}
+	}
+
+	public static void ReachCarrot()
+	{
+		GameLogic.SetCarrotKillCount(isMinus: false);
+		Enemies enemies = _this;
+		if (--enemies._carrotCount <= 0)
+		{
+			StartWin();
+			GameLogic.GameOver(win: true);
+		}
+	}
+
+	public static float bossHealthPercent
+	{
+		get
+		{
+			if (_this != null && _this._boss != null)
+			{
+				return _this._boss.health / _this._boss.healthMax;
+			}
+			return 0f;
+		}
+	}
+
+	public static void CheckBossWin()
+	{
+		if (((GameLogic.bossType != 0 && GameLogic.bossType != BOSS_TYPE.SECRET && (_this._boss == null || _this._boss.health <= 0f)) || (GameLogic.carrotKillCount > 0 && _this._carrotCount <= 0)) ? true : false)
+		{
+			GameLogic.GameOver(win: true);
+		}
+	}
+
+	public static void StartWin()
+	{
+		foreach (BaseEnemy item in BaseEnemy.all)
+		{
+			item.StartRetire();
+		}
+
+		UnityEngine.Debug.Log(GameLogic.bossType);
+		if (GameLogic.bossType != BOSS_TYPE.DYSON)
+		{
+			while (_this._currentAppearanceEnemy < GameLogic.enemyAppearances.Length)
+			{
+				_this._currentEnemyAppearance = GameLogic.enemyAppearances[_this._currentAppearanceEnemy++];
+				GameLogic.AddPoints(_this.GetEnemyPoints(_this._currentEnemyAppearance.enemyType), "EARLY END " + _this._currentEnemyAppearance.enemyType);
+			}
+		}
+
+		_this.enabled = false;
+	}
+}

@@ -1,0 +1,48 @@
+using UnityEngine;
+using UnityEngine.UI;
+
+public class PointText : MonoBehaviour
+{
+	public Text text;
+
+	private float _time;
+
+	public static PointText Create(Vector3 position, string text)
+	{
+		PointText pointText = Object.Instantiate(Prefabs.pointText);
+		pointText.text.text = text;
+		pointText.transform.localScale = Vector3.zero;
+		position.z = -8.1f;
+		pointText.transform.parent = Enemies.GetTransform();
+		pointText.transform.position = position;
+		return pointText;
+	}
+
+	public void Update()
+	{
+		float num = 0f;
+		_time += Time.deltaTime;
+		if (_time > 3f)
+		{
+			Object.Destroy(base.gameObject);
+		}
+		else if (_time > 2.7f)
+		{
+			num = 3f - _time;
+			num = 1.3f * num / 0.3f - 1f;
+			num = (1f - num * num) / 0.91f;
+		}
+		else if (_time > 0.3f)
+		{
+			num = 1f;
+			base.transform.position += Time.deltaTime * new Vector3(0.1f, 0.5f, 0f) * CONST.CELL_RADIUS;
+		}
+		else
+		{
+			num = _time;
+			num = 1.3f * num / 0.3f - 1f;
+			num = (1f - num * num) / 0.91f;
+		}
+		base.transform.localScale = Vector3.one * CONST.CHARACTER_SIZE_MULTIPLIER * 0.0075f * num;
+	}
+}

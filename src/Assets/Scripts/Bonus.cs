@@ -1,0 +1,189 @@
+using System;
+using System.Collections.Generic;
+using UnityEngine;
+
+public class Bonus : InputElementBase
+{
+	public static void Add(Bonus enemy)
+	{
+		Bonus.all.Add(enemy);
+	}
+
+	public static void Remove(Bonus enemy)
+	{
+		Bonus.all.Remove(enemy);
+	}
+
+	public override void Awake()
+	{
+		base.Awake();
+		Bonus.Add(this);
+	}
+
+	public override void OnDestroy()
+	{
+		base.OnDestroy();
+		Bonus.Remove(this);
+		if (GameLogic.bonusChanses != null && GameLogic.bonusChanses.totalCount > 0 && Bonus.all.Count <= 0 && Bonuses.count >= GameLogic.bonusChanses.totalCount && AeroBase.all.Count == 0)
+		{
+			GameLogic.GameOver(true);
+		}
+	}
+
+	public void Start()
+	{
+		this._type = Bonuses.GetBonusType();
+		if (this._type == BONUS_TYPE.EARTHQUAKE)
+		{
+			GameLogic.ViewEnemy(base.GetType());
+		}
+		base.GetComponent<Renderer>().material.mainTextureOffset = Bonus._offset[(int)this._type];
+		this._startPosition = base.transform.position;
+		this._startPosition.z = -7.7f;
+		base.transform.localScale = Vector3.one * CONST.CHARACTER_SIZE_MULTIPLIER * 0.5f;
+	}
+
+	private static float getFlastValue(float position)
+	{
+		float result = 0f;
+		for (int i = 1; i < CONST.BONUS_FLASH_TIMES.Length; i++)
+		{
+			if (position <= CONST.BONUS_FLASH_TIMES[i])
+			{
+				float t = (position - CONST.BONUS_FLASH_TIMES[i - 1]) / (CONST.BONUS_FLASH_TIMES[i] - CONST.BONUS_FLASH_TIMES[i - 1]);
+				result = (1f - t) * CONST.BONUS_FLASH_VALUES[i - 1] + t * CONST.BONUS_FLASH_VALUES[i];
+				break;
+			}
+		}
+		return result;
+	}
+
+	public void Update()
+	{
+		if (GameLogic.isEnd)
+		{
+			UnityEngine.Object.Instantiate<Transform>(this.effect).position = base.transform.position - 0.5f * Vector3.forward;
+			UnityEngine.Object.Destroy(base.gameObject);
+			return;
+		}
+		if (GameLogic.isPause)
+		{
+			return;
+		}
+		this._time += Time.deltaTime;
+		if (this._fall)
+		{
+			Vector3 position = base.transform.position;
+			base.transform.position = this._startPosition + (this.startSpeed * Vector3.up + 0.25f * this._time * CONST.GRAVITY * CONST.CELL_SIZE.y) * this._time;
+			Vector3 position2 = base.transform.position;
+			TorreNor.Circle circle = new TorreNor.Circle(new Vector2(base.transform.position.x, base.transform.position.y), CONST.CHARACTER_SIZE_MULTIPLIER * 0.5f * 0.5f);
+			if (position2.y <= position.y)
+			{
+				foreach (Shelf shelf in Shelf.all)
+				{
+					TorreNor.IntersectResult intersectResult = shelf.IsCollision(circle);
+					if (intersectResult.isExist)
+					{
+						base.transform.position = (Vector3)intersectResult.position + Vector3.up * CONST.CHARACTER_SIZE_MULTIPLIER * 0.5f * 0.5f - 7.7f * Vector3.forward;
+						this._fall = false;
+						break;
+					}
+				}
+			}
+		}
+		float progress = this._time / 7f;
+		if (progress > 1f || base.transform.position.y < PathClass.YToCellCenterY(9f))
+		{
+			UnityEngine.Object.Destroy(base.gameObject);
+		}
+		Color color = base.GetComponent<Renderer>().material.color;
+		color.a = Bonus.getFlastValue(progress);
+		base.GetComponent<Renderer>().material.color = color;
+	}
+
+	private bool HitTest(Vector2 position)
+	{
+		return (new Vector2(base.transform.position.x, base.transform.position.y) - position).sqrMagnitude <= CONST.CHARACTER_SIZE_MULTIPLIER * 0.5f * 0.5f;
+	}
+
+	public override PRIORITY priority
+	{
+		get
+		{
+			return PRIORITY.BONUS;
+		}
+	}
+
+	public override InputElementBase Press(Vector2 position)
+	{
+		if (base.Press(position) == null || GameLogic.isPause)
+		{
+			return null;
+		}
+		if (this.HitTest(position))
+		{
+			COMICS_TEXT text = COMICS_TEXT.UNKNOWN;
+			switch (this._type)
+			{
+			case BONUS_TYPE.HEALTH:
+				text = COMICS_TEXT.SEEDS;
+				break;
+			case BONUS_TYPE.FROZE:
+				text = COMICS_TEXT.FREEZE;
+				break;
+			case BONUS_TYPE.SLOW:
+				text = COMICS_TEXT.STUN;
+				break;
+			case BONUS_TYPE.COIN_SILVER:
+				text = COMICS_TEXT.COINS_SILVER;
+				break;
+			case BONUS_TYPE.COIN_GOLD:
+				text = COMICS_TEXT.COINS_GOLD;
+				break;
+			case BONUS_TYPE.POISON:
+				text = COMICS_TEXT.POISON;
+				break;
+			case BONUS_TYPE.EARTHQUAKE:
+				text = COMICS_TEXT.ROCKS;
+				break;
+			}
+			if (text != COMICS_TEXT.UNKNOWN)
+			{
+				ComicsText.Appearance(base.transform.position, text);
+			}
+			GameLogic.TakeBonus(this._type);
+			UnityEngine.Object.Instantiate<Transform>(this.effect).position = base.transform.position - 0.5f * Vector3.forward;
+			UnityEngine.Object.Destroy(base.gameObject);
+			return this;
+		}
+		return null;
+	}
+
+	public static List<Bonus> all = new List<Bonus>();
+
+	protected const float SIZE = 0.5f;
+
+	private static Vector2[] _offset = new Vector2[]
+	{
+		new Vector2(0.5f, 0.75f),
+		new Vector2(0.25f, 0.5f),
+		new Vector2(0.75f, 0.75f),
+		new Vector2(0.25f, 0.25f),
+		new Vector2(0.5f, 0.5f),
+		new Vector2(0.75f, 0.5f),
+		new Vector2(0f, 0.5f),
+		new Vector2(0f, 0.25f)
+	};
+
+	private BONUS_TYPE _type;
+
+	private float _time;
+
+	public float startSpeed;
+
+	private Vector3 _startPosition;
+
+	private bool _fall = true;
+
+	public Transform effect;
+}

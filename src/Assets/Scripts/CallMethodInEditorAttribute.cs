@@ -1,0 +1,8 @@
+using UnityEngine;
+
+public sealed class CallMethodInEditorAttribute : PropertyAttribute
+{
+    public CallMethodInEditorAttribute()
+    {
+    }
+}

@@ -1,0 +1,84 @@
+using TorreNor;
+using UnityEngine;
+
+/// <summary>
+/// Carrot bomb new.
+/// </summary>
+public class CarrotBombNew : JumpEnemy
+{
+	/// <summary>
+	/// Init this instance.
+	/// </summary>
+	public override void Init ()
+	{
+		base.Init ();
+		this._healthMax = (this._health = 7f);
+		this.animLength [2] = (1f + (UnityEngine.Random.value * 2f - 1f) * 0.15f) / 1.5f;
+		this.anim [JumpEnemy._animName [2]].speed = this.anim [JumpEnemy._animName [2]].length / this.animLength [2];
+		this._back = true;
+	}
+	
+	/// <summary>
+	/// Gets the collider.
+	/// </summary>
+	/// <returns>The collider.</returns>
+	public override Box _GetCollider ()
+	{
+		return new Box (new Vector2 (base.transform.position.x - 0.4f * CONST.CELL_RADIUS, base.transform.position.y), new Vector2 (base.transform.position.x + 0.2f * CONST.CELL_RADIUS, base.transform.position.y + 1.2f * CONST.CELL_RADIUS));
+	}
+	
+	/// <summary>
+	/// Determines whether this instance can attack.
+	/// </summary>
+	/// <returns><c>true</c> if this instance can attack; otherwise, <c>false</c>.</returns>
+	override protected bool CanAttack ()
+	{
+		return this._nextNode == Node.endNodes [3];
+	}
+	
+	/// <summary>
+	/// Starts the death.
+	/// </summary>
+	/// <param name="burn">If set to <c>true</c> burn.</param>
+	override protected void StartDeath (bool burn)
+	{
+		Boom.Show (base.transform.position, 1.3f * CONST.CELL_RADIUS, 5.1f, true, 0, true);
+		UnityEngine.Object.Destroy (base.gameObject);
+	}
+	
+	/// <summary>
+	/// Changes the state.
+	/// </summary>
+	override protected void ChangeState ()
+	{
+		if (this.smr == null) {
+			return;
+		}
+		Mesh mesh = UnityEngine.Object.Instantiate<Mesh> (this.smr.sharedMesh);
+		Vector2[] uv = mesh.uv;
+		for (int i = 0; i < uv.Length; i++) {
+			uv [i] += new Vector2 (0.497f, -0.069f);
+		}
+		mesh.uv = uv;
+		this.smr.sharedMesh = mesh;
+	}
+	
+	/// <summary>
+	/// Determines whether this instance can eat.
+	/// </summary>
+	/// <returns><c>true</c> if this instance can eat; otherwise, <c>false</c>.</returns>
+	public override bool CanEat ()
+	{
+		return false;
+	}
+	
+	/// <summary>
+	/// Pumpkins the collide.
+	/// </summary>
+	/// <returns><c>true</c>, if collide was pumpkined, <c>false</c> otherwise.</returns>
+	/// <param name="node">Node.</param>
+	public override bool PumpkinCollide (Node node)
+	{
+		return false;
+	}
+}

@@ -1,0 +1,11 @@
+using UnityEngine;
+
+public class PilotAmmo : PilotAmmoBase
+{
+    protected override void Init()
+    {
+        _damage = 3f;
+        _damageRadius = 1.3f;
+        base.Init();
+    }
+}

@@ -1,0 +1,28 @@
+using UnityEngine;
+
+public class PyrotechnistWick : InputElementBase
+{
+	public Pyrotechnist pyrotechnist;
+
+	public override PRIORITY priority => PRIORITY.EMENY;
+
+	private bool HitTest(Vector2 position)
+	{
+		if (GameLogic.isPause)
+		{
+			return false;
+		}
+		return (new Vector2(base.transform.position.x, base.transform.position.y) - position).sqrMagnitude <= 0.4f * CONST.CELL_RADIUS;
+	}
+
+	public override InputElementBase Press(Vector2 position)
+	{
+		if (HitTest(position) && pyrotechnist.WickEnabled())
+		{
+			GameLogic.AddPoints(50, "PYROTECHNIST CLICK");
+			pyrotechnist.StartSpecialDeath();
+			return this;
+		}
+		return null;
+	}
+}

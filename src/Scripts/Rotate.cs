@@ -1,0 +1,24 @@
+using UnityEngine;
+
+public class Rotate : MonoBehaviour
+{
+	private static float _time;
+
+	private static int phase;
+
+	public float speed = 1f;
+
+	public void Update()
+	{
+		_time += Time.deltaTime * speed;
+		if (_time >= 1f)
+		{
+			if (--phase < 0)
+			{
+				phase += 12;
+			}
+			base.transform.eulerAngles = new Vector3(0f, 0f, 30 * phase);
+			_time -= 1f;
+		}
+	}
+}

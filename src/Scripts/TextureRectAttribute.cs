@@ -1,0 +1,6 @@
+using System;
+using UnityEngine;
+
+[AttributeUsage(AttributeTargets.Field, AllowMultiple = false, Inherited = false)]
+public sealed class TextureRectAttribute : PropertyAttribute {
+}

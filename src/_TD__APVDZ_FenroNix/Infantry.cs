@@ -1,0 +1,45 @@
+using UnityEngine;
+using TorreNor;
+
+public class Infantry : JumpEnemy
+{
+    public override void Init()
+    {
+        base.Init();
+        _healthMax = _health = 2.5f;
+        animLength[2] = (1f + (UnityEngine.Random.value * 2f - 1f) * 0.15f) / 0.4f / CONST.JUMP_SPEED_MUL[APvDZ_Progress.complexity + 2];
+        anim[JumpEnemy._animName[2]].speed = anim[JumpEnemy._animName[2]].length / animLength[2];
+    }
+
+    public override Box _GetCollider()
+    {
+        return new Box(new UnityEngine.Vector2(base.transform.position.x - 0.4f * CONST.CELL_RADIUS, base.transform.position.y), new UnityEngine.Vector2(base.transform.position.x + 0.4f * CONST.CELL_RADIUS, base.transform.position.y + 1f * CONST.CELL_RADIUS));
+    }
+
+    protected override void NextPhase(bool blend)
+    {
+        if (_phase == JUMP_ENEMY_PHASE.ATTACK_START)
+        {
+            Boom.Show(transform.position, 2 * CONST.CELL_RADIUS, 4.1f, false, 0, false);
+            UnityEngine.Object.Destroy(gameObject);
+        }
+
+        base.NextPhase(blend);
+    }
+
+    public override void ApplyDamage(float value, bool burn)
+    {
+        if(_health <= 0f || _isEating || (GameLogic.isEnd && value < 10000f))
+            return;
+
+        bool flag1 = _health > 0f && !_isEating && (int)_phase >= 0 && (int)_phase <= 2;
+        bool flag2 = _health > 0f && !_isEating && _phase == JUMP_ENEMY_PHASE.ATTACK_START;
+
+        base.ApplyDamage(value, burn);
+
+        if(flag1 && _health <= 0f)
+            APvDZ_Progress.IncParam(ACHIEVEMENT.DESCENT);
+        if(flag2 && _health <= 0f)
+            APvDZ_Progress.IncParam(ACHIEVEMENT.INFANTRY_GRENADE);
+    }
+}
