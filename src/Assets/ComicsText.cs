@@ -6,7 +6,16 @@ public enum COMICS_TEXT {
     GODLIKE,
     NICE,
     HEADSHOT,
-    POW
+    POW,
+    KABOOM,
+    SEEDS,
+    FREEZE,
+    STUN,
+    COINS_SILVER,
+    COINS_GOLD,
+    POISON,
+    ROCKS,
+    FLASH
 }
 public class ComicsText : MonoBehaviour {
     private float _rotation;

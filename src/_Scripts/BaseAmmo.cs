@@ -176,7 +176,7 @@ public class BaseAmmo: MonoBehaviour
 	{
 		return MakeSplashDamage( 0, burn );
 	}
-	protected int MakeSplashDamage( int boomId, bool burn )
+	protected int MakeSplashDamage( int boomId, bool burn = false )
 	{
 		return Boom.Show( _transform.position, _damageRadius*CONST.CELL_RADIUS, _damage, true, boomId, burn );
 	}

@@ -160,7 +160,7 @@ public class BaseEnemy : MonoBehaviour
 		get { return null; }
 	}
 	
-	protected float PlayAnim( int anim, float time )
+	protected float PlayAnim( int anim, float time = 0 )
 	{
 		return PlayAnim( anim, time, false );
 	}

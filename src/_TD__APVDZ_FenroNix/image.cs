@@ -1,5 +1,6 @@
 using UnityEngine;
 using UnityEngine.UI;
+using Sprites = UnityEngine.Sprites;
 using System;
 using System.Collections.Generic;
 

@@ -64,10 +64,10 @@ public class Boom : MonoBehaviour {
         return killCount;
     }
 
-    public static int Show(Vector3 pos, float radius, float damage, bool splashDamage, int boomId, bool burn)
+    public static int Show(Vector3 pos, float radius, float damage, bool is_damage = true, int boomId = 0, bool burn = true)
     {
         int killCount = 0;
-        return Show(pos, radius, damage, splashDamage, boomId, burn, out killCount);
+        return Show(pos, radius, damage, is_damage, boomId, burn, out killCount);
     }
 
     public static int Show(Vector3 pos, float radius, float damage, bool splashDamage, int boomId, bool burn, out int hitCount)

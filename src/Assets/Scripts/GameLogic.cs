@@ -947,11 +947,11 @@ public class GameLogic : MonoBehaviour
         }
     }
 
-    public static void SetCarrotKillCount(bool kill)
+    public static void SetCarrotKillCount(bool isMinus)
     {
         if (_this != null)
         {
-            _this.gameMenu.SetCarrotKillCount(kill);
+            _this.gameMenu.SetCarrotKillCount(isMinus);
         }
     }
 

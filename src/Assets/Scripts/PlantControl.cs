@@ -3,6 +3,7 @@ using UnityEngine.UI;
 using UnityEngine.EventSystems;
 using System;
 using OurClasses;
+using Random = UnityEngine.Random;
 
 public class PlantControl : MonoBehaviour {
 	

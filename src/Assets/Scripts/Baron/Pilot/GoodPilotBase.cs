@@ -1,4 +1,5 @@
 using UnityEngine;
+using TorreNor;
 
 public class GoodPilotBase : MonoBehaviour
 {

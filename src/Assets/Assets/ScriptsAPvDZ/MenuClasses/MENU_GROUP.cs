@@ -1,0 +1,4 @@
+public enum MENU_GROUP
+{
+	MAIN
+}

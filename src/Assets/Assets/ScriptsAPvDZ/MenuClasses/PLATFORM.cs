@@ -1,0 +1,6 @@
+public enum PLATFORM
+{
+	NewApple,
+	AndroidPlayMarket,
+	AndroidAmazone
+}

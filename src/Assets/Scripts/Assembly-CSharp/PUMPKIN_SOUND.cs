@@ -1,0 +1,5 @@
+public enum PUMPKIN_SOUND
+{
+	JUMP_START,
+	JUMP_END
+}

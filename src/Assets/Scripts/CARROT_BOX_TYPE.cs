@@ -1,0 +1,7 @@
+public enum CARROT_BOX_TYPE
+{
+	NO,
+	GADGET,
+	COIN,
+	COINS
+}

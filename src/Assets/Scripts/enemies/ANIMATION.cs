@@ -1,0 +1,5 @@
+// Index in JumpEnemy._animName
+public enum ANIMATION
+{
+	JUMP_LOOP = 2
+}

@@ -1,0 +1,2 @@
+namespace OurClasses { }
+namespace _ADEAZGA_ { }

@@ -1,0 +1,6 @@
+public enum PRIORITY
+{
+	NO,
+	BONUS,
+	EMENY
+}

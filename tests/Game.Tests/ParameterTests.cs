@@ -1,0 +1,57 @@
+using TorreNor;
+using UnityEngine;
+using Xunit;
+
+// The level file's parameter lines, parsed as GameLevel hands them over.
+public class ParameterTests
+{
+    [Fact]
+    public void DescentLineDefaultsClampsAndCutsComments()
+    {
+        DescentParameter d = new DescentParameter("9 1.5//comment");
+        Assert.Equal(6, d.countPilot);
+        Assert.Equal(1f, d.infantryChansePilot);
+        Assert.Equal(6, d.countBaron);
+        Assert.Equal(1f, d.infantryChanseBaron);
+
+        DescentParameter back = new DescentParameter(new DescentParameter(2, 0.25f, 3, 0.5f).ToString());
+        Assert.Equal(new[] { 2f, 0.25f, 3f, 0.5f }, new[] { back.countPilot, back.infantryChansePilot, back.countBaron, back.infantryChanseBaron });
+    }
+
+    [Fact]
+    public void FrogAndGoodPilotLinesFillMissingValuesWithZero()
+    {
+        FrogParameter frog = new FrogParameter("10 20");
+        Assert.Equal(new[] { 10f, 20f, 0f }, new[] { frog.frogMinTime, frog.frogMaxTime, frog.frogCount });
+
+        GoodPilotParameter pilot = new GoodPilotParameter("5 15 30//baron off");
+        Assert.Equal(new[] { 5f, 15f, 30f, 0f }, new[] { pilot.pilotMinTime, pilot.pilotMaxTime, pilot.baronMinTime, pilot.baronMaxTime });
+    }
+
+    [Fact]
+    public void BonusChancesNormalizeTheAerobombShareAndTheBonusKinds()
+    {
+        BonusChanses b = new BonusChanses("1 1 3");
+        Assert.Equal(0f, b.earthquake);
+        b.Normalize();
+        Assert.Equal(0.2f, b[-1], 4);
+        Assert.Equal(0.25f, b[0], 4);
+        Assert.Equal(0.75f, b[1], 4);
+        Assert.Equal(0f, b[2]);
+    }
+
+    [Fact]
+    public void BoxAndSegmentGeometry()
+    {
+        Box box = new Box(new Vector2(2, 3), new Vector2(0, 1));
+        Assert.Equal(new Vector2(0, 1), box.start);
+        Assert.True(box.IsIn(new Vector2(1, 2)));
+        Assert.False(box.IsIn(new Vector2(2.5f, 2)));
+
+        Segment s = new Segment(new Vector2(0, 0), new Vector2(4, 0));
+        Vector2 k = s.GetDistanceK(new Vector2(1, 2));
+        Assert.Equal(2f, k.x, 4);
+        Assert.Equal(0.25f, k.y, 4);
+        Assert.Equal(new Vector2(1, 0), s.GetPoint(k.y));
+    }
+}
