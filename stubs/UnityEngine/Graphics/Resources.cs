@@ -1,5 +1,7 @@
-// Stand-in for Unity: loading from Resources gives blank placeholders named after the path; text assets.
+// Stand-in for Unity: loading from Resources gives blank placeholders named after the path, but a text asset
+// whose file Resources/<path>.txt ships beside the program; text assets.
 using System;
+using System.IO;
 
 namespace UnityEngine
 {
@@ -17,9 +19,15 @@ namespace UnityEngine
 
     public sealed class Resources
     {
+        public static T Load<T>(string path) where T : Object
+        {
+            return (T)Load(path, typeof(T));
+        }
+
         public static Object Load(string path, Type systemTypeInstance)
         {
-            Object o = (Object)Activator.CreateInstance(systemTypeInstance, true);
+            string file = Path.Combine(AppContext.BaseDirectory, "Resources", path + ".txt");
+            Object o = systemTypeInstance == typeof(TextAsset) && File.Exists(file) ? new TextAsset(File.ReadAllText(file)) : (Object)Activator.CreateInstance(systemTypeInstance, true);
             o.name = path;
             return o;
         }
