@@ -27,5 +27,6 @@ public enum ENEMY_TYPE
 	BOX_TOMATO,
 	BOX_SUNFLOWER,
 	BOX_PEAS,
-	BOX_CORN
+	BOX_CORN,
+	DYSON	// only in the Dyson levels' lists
 }

@@ -1,0 +1,5 @@
+// The language of the texts: nothing in the game changes it.
+public static class Localization_APvDZ
+{
+	public static LANGUAGE language = LANGUAGE.ENGLISH;
+}
