@@ -19,8 +19,11 @@ public class ParameterTests
     }
 
     [Fact]
-    public void FrogAndGoodPilotLinesFillMissingValuesWithZero()
+    public void FrogGoodPilotAndKamikazeLinesFillMissingValues()
     {
+        KamikazeParameter kamikaze = new KamikazeParameter("1.5");
+        Assert.Equal(new[] { 1.5f, 5f, 20f }, new[] { kamikaze.moveSpeed, kamikaze.wickTimeMin, kamikaze.wickTimeMax });
+
         FrogParameter frog = new FrogParameter("10 20");
         Assert.Equal(new[] { 10f, 20f, 0f }, new[] { frog.frogMinTime, frog.frogMaxTime, frog.frogCount });
 
@@ -53,5 +56,23 @@ public class ParameterTests
         Assert.Equal(2f, k.x, 4);
         Assert.Equal(0.25f, k.y, 4);
         Assert.Equal(new Vector2(1, 0), s.GetPoint(k.y));
+    }
+
+    // What ammo hits: segments crossing, a shot entering a box, a splash circle against a box's side and corner.
+    [Fact]
+    public void CollisionsOfSegmentsCirclesAndBoxes()
+    {
+        Segment across = new Segment(new Vector2(0, 0), new Vector2(4, 4));
+        Assert.Equal(new Vector2(2, 2), CollisionClass.GetIntersect(across, new Segment(new Vector2(0, 4), new Vector2(4, 0))).position);
+        Assert.False(CollisionClass.GetIntersect(across, new Segment(new Vector2(5, 0), new Vector2(5, 4))).isExist);
+
+        Box box = new Box(new Vector2(2, 0), new Vector2(4, 2));
+        IntersectResult shot = CollisionClass.GetIntersect(new Segment(new Vector2(0, 1), new Vector2(3, 1)), box);
+        Assert.True(shot.isExist);
+        Assert.Equal(2f, shot.position.x, 4);
+
+        Assert.Equal(new Vector2(3, 2), CollisionClass.GetIntersect(new Circle(new Vector2(3, 2.5f), 1), box).position);
+        Assert.Equal(box.topRight, CollisionClass.GetIntersect(new Circle(new Vector2(4.5f, 2.5f), 1), box).position);
+        Assert.False(CollisionClass.GetIntersect(new Circle(new Vector2(5, 3), 1), box).isExist);
     }
 }
