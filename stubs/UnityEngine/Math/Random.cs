@@ -1,10 +1,10 @@
-// Stand-in for Unity: UnityEngine.Random, backed by System.Random.
+// Stand-in for Unity: UnityEngine.Random, backed by System.Random with a fixed seed, so runs repeat.
 namespace UnityEngine
 {
     public static class Random
     {
         const int Steps = 1 << 24;
-        static readonly System.Random rng = new System.Random();
+        static readonly System.Random rng = new System.Random(1);
 
         // 0..1, both ends included, as in Unity.
         public static float value { get { return rng.Next(Steps + 1) / (float)Steps; } }
