@@ -498,7 +498,7 @@ public class GameLogic : MonoBehaviour
         _this.GetComponent<AudioSource>().clip = _this.musics[win ? 1 : 2];
         _this.GetComponent<AudioSource>().loop = false;
         _this.GetComponent<AudioSource>().Play();
-        if (win)
+        if (win && locationNumber >= 0)
         {
             LevelSelectMenu.needMove = _this._levelPoints > 0 && APvDZ_Progress.GetLevelPoints() <= 0;
             if (LevelSelectMenu.needMove)
