@@ -63,11 +63,12 @@ namespace UnityEngine
             }
         }
 
+        // To the scripts enabled when the pass begins: one enabled during it waits for the next frame.
         static void Send(string message)
         {
-            foreach (MonoBehaviour b in Engine.behaviours.ToArray())
+            foreach (MonoBehaviour b in Engine.behaviours.FindAll(x => x.m_Started && x.m_OnEnabled))
             {
-                if (b.m_Started && b.m_OnEnabled)
+                if (b.m_OnEnabled)
                     Engine.Send(b, message);
             }
         }
