@@ -36,6 +36,11 @@ public static partial class Scenes
         p._enemyPrefabs = new BaseEnemy[Enum.GetValues(typeof(ENEMY_TYPE)).Length];
         BaseEnemy[] e = p._enemyPrefabs;
         e[(int)ENEMY_TYPE.INFANTRY] = Enemy<Infantry>("Infantry");
+        // The infantry throws its grenade at the fertilizer and is gone (Infantry.NextPhase): its art has no attack loop.
+        foreach (string clip in new[] { "land_loop", "land_end", "mov", "jump_start", "jump", "jump_end", "mov2", "jump_start2", "jump2", "jump_end2", "spc_start", "spc_end", "at", "at2", "death", "death_loop", "death2", "death_loop2" })
+        {
+            e[(int)ENEMY_TYPE.INFANTRY].anim.AddClip(new AnimationClip(), clip);
+        }
         e[(int)ENEMY_TYPE.HEAVY_INFANTRY] = Enemy<HeavyInfantry>("HeavyInfantry");
         Kamikaze kamikaze = Enemy<Kamikaze>("Kamikaze");
         kamikaze.wick = Obj("wick", kamikaze.transform).AddComponent<KamikazeWick>();

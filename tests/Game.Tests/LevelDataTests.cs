@@ -17,16 +17,16 @@ public class LevelDataTests
 
         Assert.Equal(new[] { PLANT_TYPE.SUNFLOWER, PLANT_TYPE.TOMATO, PLANT_TYPE.NONE }, level.plants);
         Assert.Equal(3, level.shelfPositions.Length);
-        Assert.Equal(BOSS_TYPE.NONE, level.bossType);
-        EnemyAppearance wave = level.enemyAppearances[0], last = level.enemyAppearances[3];
+        Assert.Equal(BOSS_TYPE.KING, level.bossType);
+        EnemyAppearance wave = level.enemyAppearances[0];
         Assert.Equal(ENEMY_TYPE.WAVE, wave.enemyType);
         Assert.Equal(3f, wave.deltaTime);
         Assert.Equal(1f, wave.speedScale);
         Assert.False(wave.waitForDeath);
-        Assert.Equal(ENEMY_TYPE.INFANTRY, last.enemyType);
-        Assert.True(last.waitForDeath);
-        EnemyAppearance again = new EnemyAppearance(last.ToString());
-        Assert.Equal(last.ToString(), again.ToString());
+
+        EnemyAppearance full = new EnemyAppearance("HEAVY_INFANTRY 4 1.5 0.25 True");
+        Assert.Equal(new object[] { ENEMY_TYPE.HEAVY_INFANTRY, 4f, 1.5f, 0.25f, true }, new object[] { full.enemyType, full.deltaTime, full.speedScale, full.bossHealth, full.waitForDeath });
+        Assert.Equal(full.ToString(), new EnemyAppearance(full.ToString()).ToString());
     }
 
     [Fact]

@@ -1,5 +1,6 @@
 // Stand-in for Unity: legacy Animation with named states advanced each frame, and Animator's bools.
-// Art is missing, so a clip the object lacks is a blank placeholder of one second.
+// Art is missing, so a clip the object lacks is a blank placeholder of one second, unless the object's clips
+// were named with AddClip: then, as in Unity, a name it lacks gives no state.
 using System;
 using System.Collections.Generic;
 
@@ -41,9 +42,21 @@ namespace UnityEngine
         public WrapMode wrapMode { get; set; }
     }
 
+    public sealed class AnimationClip : Object
+    {
+    }
+
     public sealed class Animation : Behaviour
     {
         List<AnimationState> m_States = new List<AnimationState>();
+        bool m_Listed;
+
+        public void AddClip(AnimationClip clip, string newName)
+        {
+            m_Listed = true;
+            if (this[newName] == null)
+                m_States.Add(new AnimationState { m_Name = newName });
+        }
 
         public AnimationState this[string name]
         {
@@ -54,6 +67,8 @@ namespace UnityEngine
                     if (s.m_Name == name)
                         return s;
                 }
+                if (m_Listed)
+                    return null;
                 AnimationState added = new AnimationState { m_Name = name };
                 m_States.Add(added);
                 return added;
@@ -70,6 +85,8 @@ namespace UnityEngine
         public bool Play(string animation)
         {
             AnimationState state = this[animation];
+            if (state == null)
+                return false;
             foreach (AnimationState s in m_States)
             {
                 if (s != state)
