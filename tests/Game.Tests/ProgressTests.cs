@@ -1,7 +1,6 @@
 using System;
 using System.IO;
 using System.Reflection;
-using System.Reflection.Emit;
 using UnityEngine;
 using Xunit;
 
@@ -13,25 +12,12 @@ public class ProgressTests : IDisposable
     public ProgressTests()
     {
         Environment.SetEnvironmentVariable("UNITY_PLAYERPREFS", _prefs);
-        Restart();
+        HostGame.Restart();
     }
 
     public void Dispose()
     {
         File.Delete(_prefs);
-    }
-
-    // A new run of the game: PlayerPrefs reads its file again and Upgrade loads its values.
-    void Restart()
-    {
-        Environment.SetEnvironmentVariable("UNITY_PLAYERPREFS", _prefs + "_none");
-        PlayerPrefs.HasKey("coins");
-        Environment.SetEnvironmentVariable("UNITY_PLAYERPREFS", _prefs);
-        DynamicMethod cctor = new DynamicMethod("Restart", null, Type.EmptyTypes, typeof(Upgrade), true);
-        ILGenerator il = cctor.GetILGenerator();
-        il.Emit(OpCodes.Call, typeof(Upgrade).TypeInitializer);
-        il.Emit(OpCodes.Ret);
-        ((Action)cctor.CreateDelegate(typeof(Action)))();
     }
 
     [Fact]
@@ -44,7 +30,7 @@ public class ProgressTests : IDisposable
         GameLogic.SetLevelLocationNumber(0, 1);
         APvDZ_Progress.AddPoints(CONST.STAR_PRICE[1, 0, 1] - 1);
 
-        Restart();
+        HostGame.Restart();
         Assert.Equal(CONST.STAR_PRICE[0, 3, 2], APvDZ_Progress.GetLevelPoints(0, 3));
         Assert.Equal(3, APvDZ_Progress.GetLevelStars(0, 3));
         Assert.Equal(1, APvDZ_Progress.GetLevelStars(1, 0));
@@ -79,7 +65,7 @@ public class ProgressTests : IDisposable
         }
         APvDZ_Progress.EndLevel(true, 20000);
         Assert.Equal(new[] { (int)ACHIEVEMENT.PEAS_AMMO }, APvDZ_Progress.newAchievements);
-        Restart();
+        HostGame.Restart();
         Assert.Equal(100f, APvDZ_Progress.GetAchievementProgress((int)ACHIEVEMENT.PEAS_AMMO));
     }
 
@@ -104,7 +90,7 @@ public class ProgressTests : IDisposable
         Upgrade.AddCoins(500);
         Assert.True(Upgrade.SpendCoins(200));
         Assert.False(Upgrade.SpendCoins(1000));
-        Restart();
+        HostGame.Restart();
         Assert.Equal(300, Upgrade.GetCoins());
     }
 
@@ -114,7 +100,7 @@ public class ProgressTests : IDisposable
         Upgrade.AddCoins(500);
         PlayerPrefs.SetInt("coins", 99999);
         PlayerPrefs.Save();
-        Restart();
+        HostGame.Restart();
         Assert.Equal(0, Upgrade.GetCoins());
         Assert.Equal(0, Upgrade.GetMedals());
     }
@@ -125,7 +111,7 @@ public class ProgressTests : IDisposable
         Assert.Equal(CONST.MAX_LIFE_COUNT, Upgrade.GetLifes());
         Upgrade.SpendLife();
         Upgrade.SpendLife();
-        Restart();
+        HostGame.Restart();
         Assert.Equal(CONST.MAX_LIFE_COUNT - 2, Upgrade.GetLifes());
 
         // the clock moves on by one life's time

@@ -1,0 +1,59 @@
+using System;
+using System.IO;
+using System.Reflection;
+using System.Reflection.Emit;
+using UnityEngine;
+using UnityEngine.SceneManagement;
+
+// The game as the host runs it: a new game (an empty PlayerPrefs file, Upgrade's values loaded again, nothing left
+// from the test before), started at scene 0 with the host's scenes, then driven with the host's own commands.
+public static class HostGame
+{
+    public static void NewGame(params string[] prefs)
+    {
+        Environment.SetEnvironmentVariable("UNITY_PLAYERPREFS", Path.Combine(Path.GetTempPath(), "apvdz-" + Guid.NewGuid().ToString("N") + ".txt"));
+        foreach (string key in prefs)
+        {
+            PlayerPrefs.SetInt(key, 1);
+        }
+        Restart();
+        foreach (GameObject g in UnityEngine.Object.FindObjectsOfType<GameObject>())
+        {
+            if (g != null && g.transform.parent == null)
+            {
+                UnityEngine.Object.DestroyImmediate(g);
+            }
+        }
+        Scenes.Register();
+        SceneManager.LoadSceneAsync(0);
+    }
+
+    // A new run of the game on the same PlayerPrefs file: the file is read again and Upgrade loads its values.
+    public static void Restart()
+    {
+        string file = Environment.GetEnvironmentVariable("UNITY_PLAYERPREFS");
+        Environment.SetEnvironmentVariable("UNITY_PLAYERPREFS", file + "_none");
+        PlayerPrefs.HasKey("coins");
+        Environment.SetEnvironmentVariable("UNITY_PLAYERPREFS", file);
+        DynamicMethod cctor = new DynamicMethod("Restart", null, Type.EmptyTypes, typeof(Upgrade), true);
+        ILGenerator il = cctor.GetILGenerator();
+        il.Emit(OpCodes.Call, typeof(Upgrade).TypeInitializer);
+        il.Emit(OpCodes.Ret);
+        ((Action)cctor.CreateDelegate(typeof(Action)))();
+    }
+
+    public static void Run(params string[] commands)
+    {
+        foreach (string command in commands)
+        {
+            Commands.Run(command);
+        }
+    }
+
+    // A returning player (the intro seen) in level N of the map, played from the map through its briefing.
+    public static void PlayLevel(int level)
+    {
+        NewGame("was_intro");
+        Run("run 3", "click MainMenu Play", "click LevelSelectMenu PlayLevel " + level, "click BriefingMenu Play", "run 4");
+    }
+}
