@@ -17,6 +17,7 @@ public static class HostGame
             PlayerPrefs.SetInt(key, 1);
         }
         Restart();
+        APvDZ_Progress.newAchievements.Clear(); // none pending from the test before
         foreach (GameObject g in UnityEngine.Object.FindObjectsOfType<GameObject>())
         {
             if (g != null && g.transform.parent == null)

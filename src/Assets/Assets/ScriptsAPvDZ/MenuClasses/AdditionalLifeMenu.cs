@@ -12,9 +12,9 @@ public class AdditionalLifeMenu : BaseMenu {
 		if (value) _time = 1.0f;
 	}
 	public void Continue() {
-		SetActive(false);
 		ApplicationStatistics.ClickBuyContinue(GameLogic.levelLocationNumber);
 		if (Upgrade.SpendMedals(1)) {
+			SetActive(false);
 			ApplicationStatistics.BoughtContinue("Shop", GameLogic.levelLocationNumber);
 			GameLogic.ContinueAfterGameOver();
 		}
