@@ -18,6 +18,8 @@ public static class HostGame
         }
         Restart();
         APvDZ_Progress.newAchievements.Clear(); // none pending from the test before
+        Reinitialize(typeof(UnityEngine.Random));
+        Reinitialize(typeof(JumpEnemy));
         foreach (GameObject g in UnityEngine.Object.FindObjectsOfType<GameObject>())
         {
             if (g != null && g.transform.parent == null)
@@ -36,9 +38,15 @@ public static class HostGame
         Environment.SetEnvironmentVariable("UNITY_PLAYERPREFS", file + "_none");
         PlayerPrefs.HasKey("coins");
         Environment.SetEnvironmentVariable("UNITY_PLAYERPREFS", file);
-        DynamicMethod cctor = new DynamicMethod("Restart", null, Type.EmptyTypes, typeof(Upgrade), true);
+        Reinitialize(typeof(Upgrade));
+    }
+
+    // Runs a type's static initializer again: Upgrade's values; the seed and the first walker's shelf, so each new game repeats.
+    static void Reinitialize(Type type)
+    {
+        DynamicMethod cctor = new DynamicMethod("Restart", null, Type.EmptyTypes, type, true);
         ILGenerator il = cctor.GetILGenerator();
-        il.Emit(OpCodes.Call, typeof(Upgrade).TypeInitializer);
+        il.Emit(OpCodes.Call, type.TypeInitializer);
         il.Emit(OpCodes.Ret);
         ((Action)cctor.CreateDelegate(typeof(Action)))();
     }

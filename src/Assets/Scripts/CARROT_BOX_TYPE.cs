@@ -2,6 +2,6 @@ public enum CARROT_BOX_TYPE
 {
 	NO,
 	GADGET,
-	COIN,
-	COINS
+	COINS,
+	COIN = COINS
 }

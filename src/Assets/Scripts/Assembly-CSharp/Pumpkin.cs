@@ -61,7 +61,7 @@ public class Pumpkin : BasePlant
 		if (_time >= param.phaseLength[(int)_phase])
 		{
 			_time -= param.phaseLength[(int)_phase];
-			if (_phase == PLANT_PHASE.RELOAD_END)
+			if (_phase == PLANT_PHASE.IDLE)
 			{
 				_phase = PLANT_PHASE.NO;
 			}
@@ -107,7 +107,7 @@ public class Pumpkin : BasePlant
 
 	public override void Aim(Vector2 position)
 	{
-		if (_phase == PLANT_PHASE.RELOAD_END)
+		if (_phase == PLANT_PHASE.IDLE)
 		{
 			_targetPosition = position;
 			bool flag = false;
@@ -145,7 +145,7 @@ public class Pumpkin : BasePlant
 
 	public override void Shot()
 	{
-		if (_phase == PLANT_PHASE.RELOAD_END && _targetPosition != Vector3.zero)
+		if (_phase == PLANT_PHASE.IDLE && _targetPosition != Vector3.zero)
 		{
 			_time = 0f;
 			param.phaseLength[2] = anim[_animName[2]].length * (_targetPosition - _startPosition).magnitude / CONST.CELL_RADIUS * 2f;

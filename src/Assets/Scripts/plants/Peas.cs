@@ -60,6 +60,7 @@ public class Peas : BasePlant
             velocity = 15f * velocity.normalized;
 
             ammos[i].PeasAmmoInit();
+            if (GetGadgetLevel() > 0) ammos[i]._damage += CONST.PEAS_SECRET_ADD_DAMAGE[GetGadgetLevel() - 1];
             ammos[i].Throw((Vector2)(Matrix4x4.TRS(Vector3.zero, Quaternion.AngleAxis(angle, Vector3.forward), Vector3.one).MultiplyVector(velocity) * (Random.value * 0.2f + 0.9f)));
         }
         if (hitCount < 5)
