@@ -66,8 +66,8 @@ public static partial class Scenes
         e[(int)ENEMY_TYPE.GORILLA] = Gorilla("Gorilla", false);
         e[(int)ENEMY_TYPE.GORILLA_BIG] = Gorilla("GorillaBig", true);
         e[(int)ENEMY_TYPE.CARROT] = Enemy<Carrot>("Carrot");
-        // A pilot drops INFANTRY or AGENT as a JumpEnemy; no class of its own: the heavy infantry that walks and attacks.
-        e[(int)ENEMY_TYPE.AGENT] = Enemy<HeavyInfantry>("Agent");
+        // AGENT: the carrot bomb that walks back to the boss (Dracula is hurt only by it); pilots drop it too.
+        e[(int)ENEMY_TYPE.AGENT] = Enemy<CarrotBombNew>("Agent");
         // CarrotBomber drops a PILOT_GOOD and casts it to CarrotBox.
         CarrotBox box = Enemy<CarrotBox>("CarrotBox");
         box.glows = new[] { Obj("glow1", box.transform), Obj("glow2", box.transform), Obj("glow3", box.transform) };
