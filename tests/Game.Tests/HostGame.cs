@@ -17,7 +17,6 @@ public static class HostGame
             PlayerPrefs.SetInt(key, 1);
         }
         Restart();
-        APvDZ_Progress.newAchievements.Clear(); // none pending from the test before
         Reinitialize(typeof(UnityEngine.Random));
         Reinitialize(typeof(JumpEnemy));
         foreach (GameObject g in UnityEngine.Object.FindObjectsOfType<GameObject>())
@@ -31,7 +30,8 @@ public static class HostGame
         SceneManager.LoadSceneAsync(0);
     }
 
-    // A new run of the game on the same PlayerPrefs file: the file is read again and Upgrade loads its values.
+    // A new run of the game on the same PlayerPrefs file: the file is read again, Upgrade loads its values and no new
+    // achievement waits to be shown.
     public static void Restart()
     {
         string file = Environment.GetEnvironmentVariable("UNITY_PLAYERPREFS");
@@ -39,6 +39,7 @@ public static class HostGame
         PlayerPrefs.HasKey("coins");
         Environment.SetEnvironmentVariable("UNITY_PLAYERPREFS", file);
         Reinitialize(typeof(Upgrade));
+        APvDZ_Progress.newAchievements.Clear();
     }
 
     // Runs a type's static initializer again: Upgrade's values; the seed and the first walker's shelf, so each new game repeats.

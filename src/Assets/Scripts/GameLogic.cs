@@ -230,7 +230,7 @@ public class GameLogic : MonoBehaviour
     {
         get
         {
-            return _this != null && (_this._phase == GAME_PHASE.END_LEVEL || _this._phase == GAME_PHASE.START_LEVEL) && !_this._win;
+            return _this != null && (_this._phase == GAME_PHASE.END_LEVEL || _this._phase == GAME_PHASE.MENU) && !_this._win;
         }
     }
 

@@ -41,7 +41,7 @@ public class AchievementsNewWindow : BaseMenu {
 		}
 		else {
 			SetActive(false);
-			(_backMenu as GameMenu).GameOver(true);
+			(_backMenu as GameMenu).GameOver(!GameLogic.isLose);
 		}
 	}
 	public void PostFacebook() {
