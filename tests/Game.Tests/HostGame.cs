@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using System.IO;
 using System.Reflection;
 using System.Reflection.Emit;
@@ -65,5 +66,12 @@ public static class HostGame
     {
         NewGame("was_intro");
         Run("run 3", "click MainMenu Play", "click LevelSelectMenu PlayLevel " + level, "click BriefingMenu Play", "run 4");
+    }
+
+    // A tap where a point of the world shows on the screen: the inverse of PlantControl's mapping.
+    public static void Tap(Vector3 world)
+    {
+        Vector2 p = (Vector2)world / BaseMenu.pixelSize + new Vector2(Screen.width, Screen.height) * 0.5f;
+        Run(string.Format(CultureInfo.InvariantCulture, "tap {0} {1}", p.x, p.y));
     }
 }

@@ -51,7 +51,7 @@ public class Boom : MonoBehaviour {
             if (enemy.IsCollision(new TorreNor.Circle(pos, radius)).isExist && enemy.health > 0)
             {
                 enemy.ApplyDamage(damage, burn);
-                if (enemy.health < 0)
+                if (enemy.health <= 0)
                     killCount++;
                 hitCount++;
             }

@@ -70,9 +70,10 @@ public class Fertilizer : MonoBehaviour
 		return count;
 	}
 
+	// First aid works while the garden lives, at full health too: level 16's first-aid hint asks for it then.
 	public static bool CanRestore()
 	{
-		return GetCount() < all.Count * MAX_HEALTH;
+		return GetCount() > 0;
 	}
 
 	// Heals the weakest fertilizer (a dead one comes back); returns the health restored.

@@ -13,12 +13,12 @@ public enum BONUS_TYPE
 {
     RELOAD,
     HEALTH,
+    FROZE,
+    SLOW,
     COIN_SILVER,
     COIN_GOLD,
-    FROZE,
     POISON,
     EARTHQUAKE,
-    SLOW,
     COUNT
 }
 
