@@ -74,6 +74,7 @@ public static partial class Scenes
                 levels[location][level] = Level(location + "_" + level.ToString("00"));
             }
         }
+        levels[3][0] = Level("3_00");
         return levels;
     }
 

@@ -4,21 +4,22 @@ using UnityEngine.UI;
 
 public static partial class Scenes
 {
-    // A level button for each briefing (30 a location, four locations: the fourth, "special", has the King only), left to right on the scrolled map; the first
-    // three locations fill the scroll's range (LevelSelectMenu scales the anchor by 4/3).
+    // A level button for each level: 30 a location, and the King's alone in the fourth, "special" one (its other briefings
+    // are empty), left to right on the scrolled map in slots of 30 a location; the first three locations fill the scroll's
+    // range (LevelSelectMenu scales the anchor by 4/3).
     static LevelSelectMenu UiMap(Transform canvas, LocationMapNew backdrop)
     {
         LevelSelectMenu map = UiMenu<LevelSelectMenu>("LevelSelectMenu", canvas, false);
         map.locationMapNew = backdrop;
         Transform content = Obj("Content", map.mapScroll.transform).transform;
-        int count = AllBriefing.list.Length;
+        int count = 91;
         map.buttons = new LevelButtonNew[count];
         for (int i = 0; i < count; ++i)
         {
             LevelButtonNew button = Add<LevelButtonNew>("Level" + (i + 1), content);
             button.index = i;
             RectTransform rect = (RectTransform)button.transform;
-            rect.anchorMin = rect.anchorMax = new Vector2((i + 0.5f) / count, 0.5f);
+            rect.anchorMin = rect.anchorMax = new Vector2((i + 0.5f) / AllBriefing.list.Length, 0.5f);
             button.back = Add<ButtonOnlyLeft>("back", button.transform);
             button.stars = new Image[3];
             for (int s = 0; s < 3; ++s)
@@ -52,14 +53,16 @@ public static partial class Scenes
         // By the boss order of LevelSelectMenu.Setup: DEFAULT, DRACULA, ZOMBOPOLEON, DYSON, KING.
         map.bossAvatars = UiParts<RectTransform>("Boss", content, 5);
         map.locationLocks = new LevelSelectMenu.LocationLock[CONST.LOCATION_START_PRICE.Length];
+        // The balloon carries the star count and the unlock button: Setup hides it for open locations and the special one.
         for (int i = 0; i < map.locationLocks.Length; ++i)
         {
             Transform t = Obj("Location" + i + "Lock", content).transform;
+            RectTransform baloon = (RectTransform)Obj("Baloon", t).transform;
             map.locationLocks[i] = new LevelSelectMenu.LocationLock
             {
-                starLabels = Add<Text>("Stars", t),
-                unlockButton = Obj("Unlock", t),
-                baloon = (RectTransform)Obj("Baloon", t).transform,
+                starLabels = Add<Text>("Stars", baloon),
+                unlockButton = Obj("Unlock", baloon),
+                baloon = baloon,
                 dark = Add<RawImage>("Dark", t)
             };
         }

@@ -94,6 +94,7 @@ public static partial class Scenes
         fov.loadingText = Add<Text>("Loading", canvas).gameObject;
         fov.loadingText.SetActive(false);
         fov.skipButton = (RectTransform)Add<Button>("Skip", canvas).transform;
+        fov.skipButton.anchoredPosition = new Vector2(220f, 20f); // off the screen's right edge until Fade slides it in
         fov.fade = Add<Image>("Fade", canvas);
         fov.fade.gameObject.SetActive(false);
         if (final)

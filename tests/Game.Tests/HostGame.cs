@@ -31,8 +31,8 @@ public static class HostGame
         SceneManager.LoadSceneAsync(0);
     }
 
-    // A new run of the game on the same PlayerPrefs file: the file is read again, Upgrade loads its values and no new
-    // achievement waits to be shown.
+    // A new run of the game on the same PlayerPrefs file: the file is read again, Upgrade and Discount load their values,
+    // and what a new process starts without is reset: the menu "interface" opens, the map's animations, new achievements.
     public static void Restart()
     {
         string file = Environment.GetEnvironmentVariable("UNITY_PLAYERPREFS");
@@ -40,10 +40,14 @@ public static class HostGame
         PlayerPrefs.HasKey("coins");
         Environment.SetEnvironmentVariable("UNITY_PLAYERPREFS", file);
         Reinitialize(typeof(Upgrade));
+        Reinitialize(typeof(Discount));
+        MenuController.startMenuIndex = 0;
+        LevelSelectMenu.needMove = false;
+        CameraHorFOV.needAnim = false;
         APvDZ_Progress.newAchievements.Clear();
     }
 
-    // Runs a type's static initializer again: Upgrade's values; the seed and the first walker's shelf, so each new game repeats.
+    // Runs a type's static initializer again: stored values, the seed, the first walker's shelf, as a new process has them.
     static void Reinitialize(Type type)
     {
         DynamicMethod cctor = new DynamicMethod("Restart", null, Type.EmptyTypes, type, true);

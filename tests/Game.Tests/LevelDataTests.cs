@@ -33,8 +33,8 @@ public class LevelDataTests
     public void EveryShippedLevelParsesAndIsWinnable()
     {
         string[] files = Directory.GetFiles(LevelsDir, "*.txt");
-        Assert.Equal(91, files.Length);
-        BOSS_TYPE[] mapBosses = { BOSS_TYPE.DEFAULT, BOSS_TYPE.DRACULA, BOSS_TYPE.ZOMBOPOLEON, BOSS_TYPE.DYSON };
+        Assert.Equal(92, files.Length);
+        BOSS_TYPE[] mapBosses = { BOSS_TYPE.DEFAULT, BOSS_TYPE.DRACULA, BOSS_TYPE.ZOMBOPOLEON, BOSS_TYPE.DYSON, BOSS_TYPE.KING };
         foreach (string file in files)
         {
             GameLevel level = new GameLevel();

@@ -7,6 +7,7 @@ public class AllLevels : MonoBehaviour
     public TextAsset[] location0 = new TextAsset[30];
     public TextAsset[] location1 = new TextAsset[30];
     public TextAsset[] location2 = new TextAsset[30];
+    public TextAsset[] location3 = new TextAsset[1]; // the special location: the King
 
     public TextAsset[] this[int location]
     {
@@ -20,6 +21,8 @@ public class AllLevels : MonoBehaviour
                     return location1;
                 case 2:
                     return location2;
+                case 3:
+                    return location3;
             }
             return null;
         }

@@ -597,7 +597,7 @@ public class LevelSelectMenu : CurrencyMenu
 
 		if(Upgrade.SpendCoins(price))
 		{
-			OpenLocation(Upgrade.UnlockNextLocation(true), true, false);
+			OpenLocation(Upgrade.UnlockNextLocation(false), true, false);
 			return true;
 		}
 
