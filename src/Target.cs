@@ -485,7 +485,7 @@ public class Discount
 			_loseTime = DateTime.UtcNow.AddHours (24);
 		}
 
-		bool[] cAvailable = new bool[7] {
+		bool[] aAvailable = new bool[7] {
 			Upgrade.GetValue (SLOT_PLANT_DESCRIPTION_to_UPGRADE_ENTITY [0]) == 1 && (locationNumber <= 1 && locationNumber == 0 && 0 < 3 || locationNumber > 2 || locationNumber == 1 && 0 > 2 && 0 < 6),
 			Upgrade.GetValue (SLOT_PLANT_DESCRIPTION_to_UPGRADE_ENTITY [1]) == 1 && (locationNumber <= 1 && locationNumber == 0 && 1 < 3 || locationNumber > 2 || locationNumber == 1 && 1 > 2 && 1 < 6),
 			Upgrade.GetValue (SLOT_PLANT_DESCRIPTION_to_UPGRADE_ENTITY [2]) == 1 && (locationNumber <= 1 && locationNumber == 0 && 2 < 3 || locationNumber > 2 || locationNumber == 1 && 2 > 2 && 2 < 6),
@@ -495,7 +495,7 @@ public class Discount
 			Upgrade.GetValue (SLOT_PLANT_DESCRIPTION_to_UPGRADE_ENTITY [6]) == 1 && (locationNumber <= 1 && locationNumber == 0 && 6 < 3 || locationNumber > 2 || locationNumber == 1 && 6 > 2 && 6 < 6)
 		};
 
-		bool[] aAvailable = new bool[7] {
+		bool[] cAvailable = new bool[7] {
 			Upgrade.GetValue (SLOT_PLANT_DESCRIPTION_to_UPGRADE_ENTITY [0]) == 0 && (locationNumber <= 1 && locationNumber == 0 && 0 < 3 || locationNumber > 2 || locationNumber == 1 && 0 > 2 && 0 < 6),
 			Upgrade.GetValue (SLOT_PLANT_DESCRIPTION_to_UPGRADE_ENTITY [1]) == 0 && (locationNumber <= 1 && locationNumber == 0 && 1 < 3 || locationNumber > 2 || locationNumber == 1 && 1 > 2 && 1 < 6),
 			Upgrade.GetValue (SLOT_PLANT_DESCRIPTION_to_UPGRADE_ENTITY [2]) == 0 && (locationNumber <= 1 && locationNumber == 0 && 2 < 3 || locationNumber > 2 || locationNumber == 1 && 2 > 2 && 2 < 6),

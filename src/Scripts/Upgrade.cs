@@ -137,13 +137,13 @@ public class Upgrade {
 
     public static void Reset() {
         for (int i = 0; i < 3; ++i) {
-            _specCount[i] = 0;
+            _specCount[i] = -1;
         }
         _coins = 0;
-        _medals = 0;
+        _medals = 2;
         _maxLifesTime = DateTime.UtcNow;
         for (int i = 0; i < 8; ++i) {
-            _values[i] = 0;
+            _values[i] = -1;
         }
         _addDamage = false;
         _doubleCoins = false;

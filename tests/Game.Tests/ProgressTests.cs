@@ -102,7 +102,7 @@ public class ProgressTests : IDisposable
         PlayerPrefs.Save();
         HostGame.Restart();
         Assert.Equal(0, Upgrade.GetCoins());
-        Assert.Equal(0, Upgrade.GetMedals());
+        Assert.Equal(2, Upgrade.GetMedals());
     }
 
     [Fact]

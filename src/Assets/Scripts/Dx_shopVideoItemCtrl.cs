@@ -68,7 +68,6 @@ public class Dx_shopVideoItemCtrl : MonoBehaviour
 			{
 				DXAdTool.Instance.ShowTips("已经拥有双倍金币了！");
 			}
-			Upgrade.SpendLife();
 		}
 		else
 		{
