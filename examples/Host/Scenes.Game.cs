@@ -14,6 +14,7 @@ public static partial class Scenes
         GameObject loading = Obj("Loading Camera");
         loading.AddComponent<Camera>();
         back.toDestroy = new[] { loading, Add<Image>("Loading").gameObject };
+        Add<Rotate>("Spinner", back.toDestroy[1].transform); // spins while "02_game" loads
     }
 
     static void Game()
@@ -108,6 +109,7 @@ public static partial class Scenes
             fx.gameObject.AddComponent<AudioSource>();
         }
         winLose.winOrLose = UiObjs("WinOrLose", w, 4); // win, lose, buttons, back
+        winLose.stampAnim.gameObject.AddComponent<AudioSource>();
         Obj("Arrow", winLose.hint.transform);
         winLose.shopCount = UiBadge("ShopCount", w);
         winLose.proposalSprites = Assets<Sprite>((int)SHOP_ITEM.COINS_FREE + 1);

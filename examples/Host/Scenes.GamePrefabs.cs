@@ -77,6 +77,7 @@ public static partial class Scenes
         // The six BOX_* types all take prefab 21 as AeroEnemy.
         AeroEnemy aero = Enemy<AeroEnemy>("AeroEnemy", holder, false);
         aero.box = Obj("box", aero.transform).AddComponent<MeshRenderer>().transform;
+        aero.box.gameObject.AddComponent<AlignRotate>(); // the box hangs upright while its parachute swings
         e[(int)ENEMY_TYPE.BOX_PEPPER] = aero;
         Dyson dyson = Enemy<Dyson>("Dyson");
         dyson.sounds = Assets<AudioClip>(2);
@@ -137,6 +138,7 @@ public static partial class Scenes
         plant.upgradeEntity = entity;
         plant.ammo = ammo;
         plant.ammoInfo = Add<AmmoInfo>("ammoInfo", t);
+        plant.ammoInfo.reload = Add<CircleFillMesh>("reload", plant.ammoInfo.transform);
         plant.mouth = Obj("mouth", t).AddComponent<MeshRenderer>().transform;
         plant.upgrade = new[] { Obj("upgrade1", t).transform, Obj("upgrade2", t).transform };
         plant.gadgets = _gadgets;

@@ -32,6 +32,7 @@ public static partial class Scenes
         powerups.backSprites = UiSprites("slot_back_", 2);
         powerups.foldoutSprites = UiSprites("foldout_", 2);
         shop.shopPowerupsTab = powerups;
+        shop.scrollRects = new[] { plants.gameObject.AddComponent<ScrollRect>(), powerups.gameObject.AddComponent<ScrollRect>() }; // by tab
 
         // 5 coin packs; the sixth slot (restore) stays hidden. Beside them the ad SDK's rewarded videos.
         ShopCoinsTab coins = Add<ShopCoinsTab>("CoinsTab", shop.transform);

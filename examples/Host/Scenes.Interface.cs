@@ -135,7 +135,10 @@ public static partial class Scenes
         window.type = Image.Type.Sliced;
         menu.popupScale = new Transform[] { window.transform };
         Add<ContentSizeFitterWithTarget>(menu.description.gameObject).targetRectTransform = window.rectTransform;
-        Add<Rotate>(menu.extra);
+        if (name == "WaitMenu")
+        {
+            Add<Rotate>(menu.extra); // the spinner while the store answers; elsewhere extra is a picture
+        }
         return menu;
     }
 

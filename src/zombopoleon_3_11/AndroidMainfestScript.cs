@@ -113,7 +113,7 @@ public class AndroidMainfestScript
                         {
                             lines[i] = lines[i].Replace(s[1], rpconent);
                         }
-                        else if (lines[i] != string.Empty)
+                        else if (bjStr != "    Android:")
                         {
                             lines[i] = lines[i].Replace(s[1], rpconent);
                         }

@@ -134,13 +134,13 @@ public class PlantTests
         Assert.Equal(PLANT_PHASE.RELOAD_START, corn.phase);
         Assert.Equal("0", corn.ammoInfo.count.text);
         HostGame.Run("run 4");
-        float left = corn.ammoInfo.reload.fillAmount;
+        float left = corn.ammoInfo.reload.fill;
         Assert.InRange(left, 0.3f, 0.9f);
         Shoot(aim);
         Assert.Equal(PLANT_PHASE.RELOAD_LOOP, corn.phase);
         Assert.Single(Object.FindObjectsOfType<BubleText>());
         HostGame.Run("run 4");
-        Assert.True(corn.ammoInfo.reload.fillAmount < left);
+        Assert.True(corn.ammoInfo.reload.fill < left);
         Assert.Empty(Object.FindObjectsOfType<CornAmmo>());
         HostGame.Run("run 4.5");
         Assert.Equal(PLANT_PHASE.IDLE, corn.phase);

@@ -158,7 +158,7 @@ public class WinLoseMenu : BaseMenu {
 			newHighScore.color = Color.white ;
 		if( _phase == WIN_LOSE_PHASE.END ) {
 			for( int i = 0 ; i < 3 ; i++ ) {
-				stars[i].fillAmount = i <= 0 ? _points / CONST.STAR_PRICE[GameLogic.locationNumber,GameLogic.levelNumber,i] : ( _points - CONST.STAR_PRICE[GameLogic.locationNumber,GameLogic.levelNumber,i-1] ) / ( CONST.STAR_PRICE[GameLogic.locationNumber,GameLogic.levelNumber,i] - CONST.STAR_PRICE[GameLogic.locationNumber,GameLogic.levelNumber,i-1] ) ;
+				stars[i].fillAmount = i <= 0 ? (float)_points / CONST.STAR_PRICE[GameLogic.locationNumber,GameLogic.levelNumber,i] : ( (float)_points - CONST.STAR_PRICE[GameLogic.locationNumber,GameLogic.levelNumber,i-1] ) / ( CONST.STAR_PRICE[GameLogic.locationNumber,GameLogic.levelNumber,i] - CONST.STAR_PRICE[GameLogic.locationNumber,GameLogic.levelNumber,i-1] ) ;
 			}
 			doubleCoinsAnim.gameObject.SetActive( _doubleCoins ) ;
 		}
@@ -361,7 +361,7 @@ public class WinLoseMenu : BaseMenu {
     if (Upgrade.SpendCoins(price))
     {
       Upgrade.SetValue((UPGRADE_ENTITY)value, 2);
-      int id = value * 2 + 1;
+      int id = (int)ShopPlantsTab.adapter[value] * 2 + 1;
       string[] descText = ShopDesc.list[id].description[(int)Localization_APvDZ.language].Split('\n');
       successMenu.Show(descText[0], descText[1], this, SuccessMenu.SUCCESS_TYPE.PLANTS, (int)ShopPlantsTab.adapter[value], delegate (bool result)
       {
@@ -654,10 +654,10 @@ public class WinLoseMenu : BaseMenu {
   private void OpenShopOffer(SHOP_ITEM offerIndex)
   {
     shopMenu.OpenWithBack(this);
-    if (offerIndex >= SHOP_ITEM.TOTAL_ANNIHILATION && offerIndex <= SHOP_ITEM.TOTAL_ANNIHILATION + 6)
+    if (offerIndex >= SHOP_ITEM.FIRS_AID && offerIndex <= SHOP_ITEM.FIRS_AID + 6)
     {
       shopMenu.OpenTab(1);
-      int specId = offerIndex - SHOP_ITEM.TOTAL_ANNIHILATION;
+      int specId = offerIndex - SHOP_ITEM.FIRS_AID;
       shopMenu.shopPowerupsTab.Foldout(specId);
       shopMenu.scrollRects[1].verticalNormalizedPosition = new float[] { 0.49f, 0.235f, 1, 0.745f, 0, 0, 0 }[specId];
     }

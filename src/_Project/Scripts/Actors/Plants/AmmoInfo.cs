@@ -1,11 +1,11 @@
 using UnityEngine;
 using UnityEngine.UI;
 
-// A plant's ammo count and, while it reloads, the part of the reload still to go.
+// A plant's ammo count and, while it reloads, a circle filled by the part of the reload still to go.
 public class AmmoInfo : MonoBehaviour
 {
     public Text count;
-    public Image reload;
+    public CircleFillMesh reload;
 
     public void SetInfo(int ammo, int maxAmmo)
     {
@@ -15,7 +15,7 @@ public class AmmoInfo : MonoBehaviour
         }
         if (reload != null)
         {
-            reload.fillAmount = 0f;
+            reload.fill = 0f;
         }
     }
 
@@ -23,7 +23,7 @@ public class AmmoInfo : MonoBehaviour
     {
         if (reload != null)
         {
-            reload.fillAmount = value;
+            reload.fill = value;
         }
     }
 }
