@@ -1,5 +1,4 @@
 using System;
-using System.Globalization;
 using System.IO;
 using System.Reflection;
 using System.Reflection.Emit;
@@ -72,10 +71,21 @@ public static class HostGame
         Run("run 3", "click MainMenu Play", "click LevelSelectMenu PlayLevel " + level, "click BriefingMenu Play", "run 4");
     }
 
-    // A tap where a point of the world shows on the screen: the inverse of PlantControl's mapping.
+    // Where a point of the world shows on the screen, "X Y" in pixels: the inverse of PlantControl's mapping.
+    public static string Screen(Vector3 world)
+    {
+        Vector2 p = (Vector2)world / BaseMenu.pixelSize + new Vector2(UnityEngine.Screen.width, UnityEngine.Screen.height) * 0.5f;
+        return Mathf.RoundToInt(p.x) + " " + Mathf.RoundToInt(p.y);
+    }
+
     public static void Tap(Vector3 world)
     {
-        Vector2 p = (Vector2)world / BaseMenu.pixelSize + new Vector2(Screen.width, Screen.height) * 0.5f;
-        Run(string.Format(CultureInfo.InvariantCulture, "tap {0} {1}", p.x, p.y));
+        Run("tap " + Screen(world));
+    }
+
+    // A value GameLogic keeps to itself, e.g. the level's points (_levelPoints).
+    public static int Level(string field = "_levelPoints")
+    {
+        return (int)typeof(GameLogic).GetField(field, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(UnityEngine.Object.FindObjectsOfType<GameLogic>()[0]);
     }
 }

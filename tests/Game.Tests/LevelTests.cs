@@ -23,11 +23,6 @@ public class LevelTests
         Assert.True(done());
     }
 
-    static int Points()
-    {
-        return (int)typeof(GameLogic).GetField("_levelPoints", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(Object.FindObjectsOfType<GameLogic>()[0]);
-    }
-
     static string[] Plants()
     {
         return Object.FindObjectsOfType<BasePlant>().Select(p => p.name).OrderBy(n => n).ToArray();
@@ -46,7 +41,7 @@ public class LevelTests
         // The first enemies reach the fertilizers; a missed shot costs points; a life is spent after FREE_ROUND_TIME.
         Until(() => Fertilizer.GetCount() < 6);
         HostGame.Run("drag 1200 700", "release 1200 700", "run 2");
-        Assert.True(Points() < 18000);
+        Assert.True(HostGame.Level() < 18000);
         Assert.Equal(4, Upgrade.GetLifes());
 
         HostGame.Run("key Escape", "click PauseMenu Restart", "click WaitMenu OK");
@@ -55,7 +50,7 @@ public class LevelTests
         Assert.Equal(2, Fertilizer.all.Count);
         Assert.Empty(Fertilizer.all.Intersect(fertilizers));
         Assert.Equal(6, Fertilizer.GetCount());
-        Assert.Equal(18000, Points());
+        Assert.Equal(18000, HostGame.Level());
         Assert.Equal(4, Upgrade.GetLifes());
         Assert.Equal(shelves, Shelf.all.Count);
         Assert.Equal(nodes, Node.all.Count);
@@ -114,7 +109,7 @@ public class LevelTests
         HostGame.Run("click AdditionalLifeMenu Continue");
         Assert.Equal(1, Upgrade.GetMedals());
         Assert.Equal(6, Fertilizer.GetCount());
-        Assert.Equal(18000 + 6 * CONST.FIRST_AID_POINTS, Points());
+        Assert.Equal(18000 + 6 * CONST.FIRST_AID_POINTS, HostGame.Level());
         Assert.IsType<GameMenu>(BaseMenu.activeMenu);
 
         // Play goes on: the rest of the list comes and takes the fertilizers again; this time the offer runs out.
@@ -134,7 +129,7 @@ public class LevelTests
         Assert.True(GameLogic.isStartingLevel);
         Assert.Empty(Object.FindObjectsOfType<BaseEnemy>());
         Assert.Equal(6, Fertilizer.GetCount());
-        Assert.Equal(18000, Points());
+        Assert.Equal(18000, HostGame.Level());
         HostGame.Run("run 1.5");
         Assert.IsType<GameMenu>(BaseMenu.activeMenu);
         Assert.False(GameLogic.isStartingLevel || GameLogic.isEnd);

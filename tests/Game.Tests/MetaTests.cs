@@ -17,12 +17,6 @@ public class MetaTests
         return Object.FindObjectsOfType<T>().FirstOrDefault();
     }
 
-    static string Screen(Vector3 world)
-    {
-        Vector2 p = (Vector2)world / BaseMenu.pixelSize + new Vector2(UnityEngine.Screen.width, UnityEngine.Screen.height) * 0.5f;
-        return Mathf.RoundToInt(p.x) + " " + Mathf.RoundToInt(p.y);
-    }
-
     // As a player: each ready plant shoots at the zombie nearest the garden.
     static void Shoot()
     {
@@ -31,8 +25,8 @@ public class MetaTests
             BaseEnemy enemy = Object.FindObjectsOfType<BaseEnemy>().Where(e => e.transform.position.x < 9 && e.transform.position.x > plant.transform.position.x + 1).OrderBy(e => e.transform.position.x).FirstOrDefault();
             if (enemy != null)
             {
-                string at = Screen(enemy.transform.position);
-                HostGame.Run("tap " + Screen(plant.transform.position), "drag " + at, "release " + at);
+                string at = HostGame.Screen(enemy.transform.position);
+                HostGame.Run("tap " + HostGame.Screen(plant.transform.position), "drag " + at, "release " + at);
             }
         }
     }

@@ -18,15 +18,10 @@ public class PlantTests
         HostGame.Run("run 3", "click MainMenu Play", "click LevelSelectMenu PlayLevel " + level, "click BriefingMenu Play", "run 4", "click HintMenu OK");
     }
 
-    static string Screen(Vector3 world)
-    {
-        return Mathf.RoundToInt(world.x / BaseMenu.pixelSize + UnityEngine.Screen.width / 2) + " " + Mathf.RoundToInt(world.y / BaseMenu.pixelSize + UnityEngine.Screen.height / 2);
-    }
-
     // Drag from the point to the point and let go: the active plant aims there and shoots.
     static void Shoot(Vector3 world)
     {
-        HostGame.Run("drag " + Screen(world), "release " + Screen(world));
+        HostGame.Run("drag " + HostGame.Screen(world), "release " + HostGame.Screen(world));
     }
 
     static T Plant<T>() where T : BasePlant
@@ -44,16 +39,6 @@ public class PlantTests
         return BaseEnemy.all.OfType<T>().First();
     }
 
-    static int Level(string field)
-    {
-        return (int)typeof(GameLogic).GetField(field, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(Object.FindObjectsOfType<GameLogic>().Single());
-    }
-
-    static int Points()
-    {
-        return Level("_levelPoints");
-    }
-
     // Tapping a plant selects it (keys 1-3 too); dragging aims and letting go shoots. A shot costs its points until
     // it hits; the tomato splashes 2.01, the sunflower hits 0.41, and the enemy dies.
     [Fact]
@@ -64,16 +49,16 @@ public class PlantTests
         Tomato tomato = Plant<Tomato>();
         BaseEnemy enemy = Leftmost();
         Assert.Equal(3.5f, enemy.health);
-        HostGame.Run("tap " + Screen(tomato.transform.position + Vector3.up * 0.2f));
-        int points = Points();
+        HostGame.Run("tap " + HostGame.Screen(tomato.transform.position + Vector3.up * 0.2f));
+        int points = HostGame.Level();
         Shoot(enemy.transform.position + Vector3.up * 0.3f);
         Assert.Equal(PLANT_PHASE.AIM_START, tomato.phase);
         HostGame.Run("run 1.5");
-        Assert.Equal(points - 65, Points());
+        Assert.Equal(points - 65, HostGame.Level());
         Assert.Equal("1", tomato.ammoInfo.count.text);
         HostGame.Run("run 1");
         Assert.Equal(3.5f - 2.01f, enemy.health, 3);
-        Assert.Equal(points, Points());
+        Assert.Equal(points, HostGame.Level());
 
         HostGame.Run("key Alpha1", "run 1.5");
         Shoot(enemy.transform.position + Vector3.up * 0.3f);
@@ -104,17 +89,17 @@ public class PlantTests
         BaseEnemy enemy = Leftmost();
         Assert.Equal(3.5f, enemy.health);
 
-        int points = Points();
+        int points = HostGame.Level();
         HostGame.Run("key Alpha3");
         Shoot(PathClass.XYToCellCenter(4, 4.5f));
         Assert.Equal(PLANT_PHASE.AIM_START, pumpkin.phase);
-        Assert.Equal(points - 200, Points());
+        Assert.Equal(points - 200, HostGame.Level());
         HostGame.Run("run 11");
         Assert.Equal(PLANT_PHASE.ATTACK_LOOP, pumpkin.phase);
         Assert.Equal(PathClass.XToCellCenterX(4), pumpkin.transform.position.x, 3);
         HostGame.Run("run 3");
         Assert.True(enemy.health <= 0);
-        Assert.Equal(points + 80, Points()); // the shot's 200 back and the kill's 80
+        Assert.Equal(points + 80, HostGame.Level()); // the shot's 200 back and the kill's 80
         Assert.Equal(PLANT_PHASE.RELOAD_START, pumpkin.phase);
         Assert.Equal(home, pumpkin.transform.position);
         HostGame.Run("run 19");
@@ -324,6 +309,6 @@ public class PlantTests
             HostGame.Run("run 0.5");
         }
         Assert.Equal(new[] { CARROT_BOX_TYPE.COINS }, CarrotBox.takenBox);
-        Assert.Equal(10, Level("_coinsCoins"));
+        Assert.Equal(10, HostGame.Level("_coinsCoins"));
     }
 }

@@ -54,11 +54,11 @@ public class TapTests
         GoodPilotClick pilot = null;
         Assert.True(Play(() => (pilot = OnScreen<GoodPilotClick>(p => FlyerAt(p.owner.transform.position.x - CONST.CELL_SIZE.x * 0.5f * Math.Sign(p.owner.transform.localScale.x)))) != null, 60));
         Dictionary<BaseEnemy, float> health = BaseEnemy.all.ToDictionary(e => e, e => e.health);
-        int points = Points();
+        int points = HostGame.Level();
         HostGame.Tap(pilot.owner.transform.position);
         Assert.True(pilot == null); // called once
         Assert.True(Play(() => health.Any(e => e.Key != null && e.Key.health < e.Value), 3));
-        Assert.True(Points() >= points); // the hit gives the 75 back
+        Assert.True(HostGame.Level() >= points); // the hit gives the 75 back
     }
 
     [Fact]
@@ -85,10 +85,10 @@ public class TapTests
         KamikazeWick wick = null;
         Assert.True(Play(() => (wick = OnScreen<KamikazeWick>(w => w.kamikaze.WickEnabled() && (float)burnt.GetValue(w) < -0.75f)) != null, 60));
         Kamikaze kamikaze = wick.kamikaze;
-        int points = Points(), fertilizers = Fertilizer.GetCount();
+        int points = HostGame.Level(), fertilizers = Fertilizer.GetCount();
         HostGame.Tap(wick.center.position);
         Assert.True(kamikaze == null);
-        Assert.True(Points() >= points + 50 + 167);
+        Assert.True(HostGame.Level() >= points + 50 + 167);
         Assert.Equal(fertilizers, Fertilizer.GetCount());
 
         // Level 1_15 starts with two pyrotechnists: a wick can be tapped while it burns.
@@ -96,9 +96,9 @@ public class TapTests
         PyrotechnistWick pyroWick = null;
         Assert.True(Play(() => (pyroWick = OnScreen<PyrotechnistWick>(w => w.pyrotechnist.WickEnabled())) != null, 60));
         Pyrotechnist pyrotechnist = pyroWick.pyrotechnist;
-        points = Points();
+        points = HostGame.Level();
         HostGame.Tap(pyroWick.transform.position);
-        Assert.Equal(points + 50 + 268 + 50, Points());
+        Assert.Equal(points + 50 + 268 + 50, HostGame.Level());
         Assert.True(Play(() => pyrotechnist == null, 5));
     }
 
@@ -144,11 +144,11 @@ public class TapTests
 
         // First aid: the weakest fertilizer is whole again, for FIRST_AID_POINTS a health.
         Assert.True(Play(() => Fertilizer.GetCount() < 6, 60));
-        int health = Fertilizer.GetCount(), points = Points();
+        int health = Fertilizer.GetCount(), points = HostGame.Level();
         HostGame.Run("click GameMenu UsePowerup 2");
         Assert.Equal(0, Upgrade.GetSpec(2));
         Assert.True(Fertilizer.GetCount() > health);
-        Assert.Equal(points + (Fertilizer.GetCount() - health) * CONST.FIRST_AID_POINTS, Points());
+        Assert.Equal(points + (Fertilizer.GetCount() - health) * CONST.FIRST_AID_POINTS, HostGame.Level());
     }
 
     [Fact]
@@ -258,11 +258,6 @@ public class TapTests
     static bool FlyerAt(float x)
     {
         return BaseEnemy.all.Any(e => e is BirdEnemy && e.health > 0 && Mathf.Abs(e.transform.position.x - x) < 0.3f);
-    }
-
-    static int Points()
-    {
-        return (int)typeof(GameLogic).GetField("_levelPoints", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(Object.FindObjectsOfType<GameLogic>().Single());
     }
 
     static bool OnScreen(Vector3 world)
