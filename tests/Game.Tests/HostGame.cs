@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using System.Linq;
 using System.Reflection;
 using System.Reflection.Emit;
 using UnityEngine;
@@ -64,10 +65,11 @@ public static class HostGame
         }
     }
 
-    // A returning player (the intro seen) in level N of the map, played from the map through its briefing.
-    public static void PlayLevel(int level)
+    // A returning player (the intro seen, and the PlayerPrefs keys given set to 1) in level N of the map, played from
+    // the map through its briefing.
+    public static void PlayLevel(int level, params string[] prefs)
     {
-        NewGame("was_intro");
+        NewGame(new[] { "was_intro" }.Concat(prefs).ToArray());
         Run("run 3", "click MainMenu Play", "click LevelSelectMenu PlayLevel " + level, "click BriefingMenu Play", "run 4");
     }
 

@@ -106,7 +106,7 @@ public class TapTests
     public void PowerupsBombFreezeAndHealInPlay()
     {
         // A player who has won levels 12, 16 and 23 and holds one of each powerup, in level 1_16.
-        PlayLevel(46, "points_0_12", "points_0_16", "points_0_23", "spec_0", "spec_1", "spec_2");
+        HostGame.PlayLevel(46, "points_0_12", "points_0_16", "points_0_23", "spec_0", "spec_1", "spec_2");
         GameMenu menu = (GameMenu)BaseMenu.activeMenu;
         Assert.Equal(new[] { "1", "1", "1" }, menu.powerupButton.Select(b => b.count.text));
 
@@ -178,7 +178,7 @@ public class TapTests
     public void WithNoneLeftTheBuyWindowSellsAPackForCoins()
     {
         // Level 1_16 with one untouchable, used at once; then 1000 coins.
-        PlayLevel(46, "points_0_12", "spec_1");
+        HostGame.PlayLevel(46, "points_0_12", "spec_1");
         Assert.True(Play(() => BaseEnemy.all.Any(e => OnScreen(e.transform.position)), 20));
         HostGame.Run("click GameMenu UsePowerup 1");
         Play(() => false, 8);
@@ -217,12 +217,6 @@ public class TapTests
     }
 
     // A returning player with these PlayerPrefs keys set to 1 in level N, through the map and its briefing.
-    static void PlayLevel(int level, params string[] prefs)
-    {
-        HostGame.NewGame(new[] { "was_intro" }.Concat(prefs).ToArray());
-        HostGame.Run("run 3", "click MainMenu Play", "click LevelSelectMenu PlayLevel " + level, "click BriefingMenu Play", "run 4");
-    }
-
     // Plays on frame by frame, as a player who closes the hints and turns down the upgrade offers,
     // until the condition holds (true) or the time is up (false).
     static bool Play(Func<bool> until, float seconds)
