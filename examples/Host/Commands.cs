@@ -1,4 +1,5 @@
-// The host's commands: run SECONDS; tap|drag|release X Y; key NAME; click COMPONENT METHOD [ARG]; show.
+// The host's commands: run SECONDS; tap|drag|release X Y; key NAME; click COMPONENT METHOD [ARG]; press BUTTON;
+// pause on|off; show.
 using System;
 using System.Globalization;
 using System.Linq;
@@ -45,6 +46,13 @@ public static class Commands
                 break;
             case "click":
                 Click(w[1], w[2], w.Length > 3 ? w[3] : null);
+                break;
+            case "press":
+                Press(w[1]);
+                break;
+            case "pause":
+                EngineHost.Pause(w[1] == "on");
+                Frames(1);
                 break;
             case "show":
                 Show();
@@ -98,6 +106,19 @@ public static class Commands
             // As in Unity, an exception in a button's handler is logged and the game goes on.
             Debug.LogError(e.InnerException.GetType().Name + ": " + e.InnerException.Message + "\n" + e.InnerException.StackTrace);
         }
+        Frames(1);
+    }
+
+    // A button wired in the scene: runs the onClick listeners of the active, interactable button of that name.
+    static void Press(string name)
+    {
+        Button button = Object.FindObjectsOfType<Button>().FirstOrDefault(b => b.name == name && b.interactable);
+        if (button == null)
+        {
+            Console.WriteLine("no active button " + name);
+            return;
+        }
+        button.onClick.Invoke();
         Frames(1);
     }
 

@@ -54,8 +54,24 @@ public static partial class Scenes
         free.slots = UiSlots<ShopCoinsSlot>(free.content, 3, 1);
         shop.shopFreeCoinsTab = free;
 
+        // Sales: slots 0-1 the hot deals, 2 double coins, 3 the powerup set, 4 the complete plant set (buttons wired in
+        // Interface); icons 0-2 a plant, 3 a coin pack (5: double coins) or powerup set (6).
         ShopSalesTab sales = Add<ShopSalesTab>("SalesTab", shop.transform);
-        sales.slots = new ShopPowerupsSlot[0];
+        sales.slots = UiSlots<ShopPlantsSlot>(sales.content, 5, 2);
+        string[] saleNames = { "Deal0", "Deal1", "DoubleCoins", "PowerupSet", "CompleteSet" };
+        for (int i = 0; i < saleNames.Length; ++i)
+        {
+            sales.slots[i].name = saleNames[i];
+            ((ShopPlantsSlot)sales.slots[i]).icons = UiParts<Image>("icon", sales.slots[i].transform, 4);
+        }
+        sales.backSprites = UiSprites("slot_back_", 2);
+        sales.backIconSprites = UiSprites("plant_back_", 3);
+        sales.frontIconSprites = UiSprites("plant_front_", 3);
+        sales.backPlantIconSprites = UiSprites("plant_back_", 3);
+        sales.frontPlantIconSprites = UiSprites("plant_front_", 3);
+        sales.plantIconSprites = UiSprites("plant_", ShopPlantsTab.adapter.Length);
+        sales.powerupsSprites = UiSprites("powerup_", 7);
+        sales.coinsSprites = UiSprites("coins_", CONST.PRICE_COINS.Length + 1);
         shop.shopSalesTab = sales;
 
         // The tab bar: a button and a "selected" mark per tab; OpenTab shows a page with its mark.

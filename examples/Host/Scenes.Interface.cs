@@ -79,6 +79,16 @@ public static partial class Scenes
         briefing.waitMenu = wait;
         hotDeal.waitMenu = wait;
         hotDeal.successMenu = success;
+        // The sales slots' buttons: a deal opens in the hot deal window, the others buy as the shop's tabs do.
+        ShopPowerupsSlot[] sales = shop.shopSalesTab.slots;
+        for (int i = 0; i < 2; ++i)
+        {
+            int deal = i;
+            sales[i].GetComponent<Button>().onClick.AddListener(() => { hotDeal.Show(deal); hotDeal.Open(); });
+        }
+        sales[2].GetComponent<Button>().onClick.AddListener(shop.BuyDoubleCoins);
+        sales[3].GetComponent<Button>().onClick.AddListener(() => shop.BuyPowerup(6));
+        sales[4].GetComponent<Button>().onClick.AddListener(() => shop.BuyPlant(7));
 
         MenuController controller = Add<MenuController>("MenuController");
         controller.groups = new[] { new MenuController.Group { menus = new BaseMenu[] { main, map, briefing, shop, achievements, hotDeal, success, wait, lives, openLocation, loading } } };

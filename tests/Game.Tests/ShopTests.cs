@@ -304,4 +304,33 @@ public class ShopTests
         Assert.Matches(@"^(29|30):[0-5]\d$", map.hotDealMenu.timer.text);
         Assert.Equal(LocalizedTexts.GetValue(TEXT_ID.HOT_DEALS_MONEY_1), map.hotDealMenu.slots[0].description.text);
     }
+
+    [Fact]
+    public void TheSalesTabShowsTheSalesItsBadgeCountsAndBuysThemThroughTheStore()
+    {
+        HostGame.NewGame("was_intro");
+        PlayerPrefs.SetString("Discount", "COINS;COINS,POT;" + (DateTime.UtcNow.Ticks + 30 * TimeSpan.TicksPerMinute) + ";True;False");
+        HostGame.Restart();
+        HostGame.Run("run 3", "click MainMenu Play", "click LevelSelectMenu OpenShop 5");
+        ShopMenu shop = Assert.IsType<ShopMenu>(BaseMenu.activeMenu);
+        ShopPowerupsSlot[] sales = shop.shopSalesTab.slots;
+        Assert.Equal("2", shop.saleCount.text); // the deal and double coins
+        Assert.Equal(new[] { true, false, true, false, false }, sales.Select(slot => slot.gameObject.activeSelf));
+        Assert.Equal(LocalizedTexts.GetValue(TEXT_ID.DISCOUNT_COINS), sales[0].caption.text);
+        Assert.Equal(Discount.prices[4 + 1], sales[0].price.text);
+        Assert.Equal(Caption(35), sales[2].caption.text);
+        Assert.Equal(ShopDesc.list[35].price, sales[2].price.text);
+
+        HostGame.Run("press Deal0");
+        HotDealMenu deal = Assert.IsType<HotDealMenu>(BaseMenu.activePopupMenu);
+        Assert.Equal(LocalizedTexts.GetValue(TEXT_ID.HOT_DEALS_MONEY_2), deal.slots[0].description.text);
+        HostGame.Run("click HotDealMenu Buy");
+        AssertFailureShown(shop.waitMenu);
+        HostGame.Run("click WaitMenu Cancel", "press DoubleCoins");
+        AssertFailureShown(shop.waitMenu);
+        Assert.Equal(0, Upgrade.GetCoins());
+        Assert.Equal(2, Upgrade.GetMedals());
+        Assert.Single(Discount.list);
+        Assert.False(Upgrade.doubleCoins);
+    }
 }

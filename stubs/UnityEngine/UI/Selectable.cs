@@ -34,7 +34,27 @@ namespace UnityEngine.UI
         public virtual void OnPointerExit(PointerEventData eventData) { }
     }
 
-    public class Button : Selectable { }
+    // onClick: the listeners that the scene wires to the button, run in order when it is pressed.
+    public class Button : Selectable
+    {
+        public class ButtonClickedEvent
+        {
+            System.Action m_Listeners;
+
+            public void AddListener(System.Action call)
+            {
+                m_Listeners += call;
+            }
+
+            public void Invoke()
+            {
+                if (m_Listeners != null)
+                    m_Listeners();
+            }
+        }
+
+        public ButtonClickedEvent onClick { get; } = new ButtonClickedEvent();
+    }
 
     public class Toggle : Selectable
     {
