@@ -48,6 +48,7 @@ public static class Review_APvDZ
 		Debug.LogWarning("Review_APvDZ SHOW");
 		_step++;
 		string[] array = LocalizedTexts.GetValue(TEXT_ID.RATE_US).Split('\n');
+		Tips.Instance.setMessDia(array[1], array[2], () => ReviewCallback(1), array[3], () => ReviewCallback(0), array[0]);
 	}
 
 	public static void ReviewCallback(int index)

@@ -10,6 +10,12 @@ using UnityEngine.SceneManagement;
 // from the test before), started at scene 0 with the host's scenes, then driven with the host's own commands.
 public static class HostGame
 {
+    // The test device speaks English unless a test sets another LANG.
+    static HostGame()
+    {
+        Environment.SetEnvironmentVariable("LANG", "en_US.UTF-8");
+    }
+
     public static void NewGame(params string[] prefs)
     {
         Environment.SetEnvironmentVariable("UNITY_PLAYERPREFS", Path.Combine(Path.GetTempPath(), "apvdz-" + Guid.NewGuid().ToString("N") + ".txt"));
@@ -31,8 +37,9 @@ public static class HostGame
         SceneManager.LoadSceneAsync(0);
     }
 
-    // A new run of the game on the same PlayerPrefs file: the file is read again, Upgrade and Discount load their values,
-    // and what a new process starts without is reset: the menu "interface" opens, the map's animations, new achievements.
+    // A new run of the game on the same PlayerPrefs file: the file is read again, Upgrade, Discount and the sound switch
+    // load their values, the device's language is read, and what a new process starts without is reset: the menu
+    // "interface" opens, the map's animations, new achievements, the listener's volume.
     public static void Restart()
     {
         string file = Environment.GetEnvironmentVariable("UNITY_PLAYERPREFS");
@@ -41,6 +48,9 @@ public static class HostGame
         Environment.SetEnvironmentVariable("UNITY_PLAYERPREFS", file);
         Reinitialize(typeof(Upgrade));
         Reinitialize(typeof(Discount));
+        Reinitialize(typeof(Localization_APvDZ));
+        AudioListener.volume = 1f;
+        Reinitialize(typeof(SoundMusic));
         MenuController.startMenuIndex = 0;
         LevelSelectMenu.needMove = false;
         CameraHorFOV.needAnim = false;

@@ -202,20 +202,21 @@ public class MetaTests
         HostGame.NewGame("was_intro", "points_0_3");
         HostGame.Run("run 3");
         PlayFromTheMap(4);
+        PlayToTheEnd(true);
+        HostGame.Run("run 6");
+        string[] rate = LocalizedTexts.GetValue(TEXT_ID.RATE_US).Split('\n');
+        Assert.Equal(rate[0] + "\n" + rate[1], Tips.Instance.dialog);
         TextWriter console = Console.Out;
         StringWriter log = new StringWriter();
         Console.SetOut(log);
         try
         {
-            PlayToTheEnd(true);
-            HostGame.Run("run 6");
-            Review_APvDZ.ReviewCallback(1); // the rating dialog's "rate" button
+            HostGame.Run("click Tips Yes");
         }
         finally
         {
             Console.SetOut(console);
         }
-        Assert.Single(log.ToString().Split('\n'), l => l.Contains("Review_APvDZ SHOW"));
         Assert.Contains("OpenURL: " + APvDZ_Platform.review_link, log.ToString());
         Assert.False(Review_APvDZ.MustShow(14)); // rated: not asked again at level 15
     }
@@ -267,12 +268,13 @@ public class MetaTests
     }
 
     [Fact]
-    public void MenusTakeTheirTextsInTheChosenLanguageWithEnglishForTheRest()
+    public void MenusTakeTheirTextsInTheDevicesLanguageWithEnglishForTheRest()
     {
-        Localization_APvDZ.language = LANGUAGE.GERMAN;
+        Environment.SetEnvironmentVariable("LANG", "de_DE.UTF-8");
         try
         {
             HostGame.NewGame("was_intro");
+            Assert.Equal(LANGUAGE.GERMAN, Localization_APvDZ.language);
             HostGame.Run("run 3", "click MainMenu Play", "click LevelSelectMenu PlayLevel 0");
             BriefingMenu briefing = Find<BriefingMenu>();
             Assert.Equal(TextsTxt(TEXT_ID.WIN_LOSE_HEADER) + "1", briefing.caption.text);
@@ -292,12 +294,13 @@ public class MetaTests
         }
         finally
         {
+            Environment.SetEnvironmentVariable("LANG", "en_US.UTF-8");
             Localization_APvDZ.language = LANGUAGE.ENGLISH;
         }
     }
 
     [Fact]
-    public void TheSoundSwitchOfThePauseMenuIsKept()
+    public void TheSoundSwitchOfThePauseMenuSilencesTheGameAndIsKept()
     {
         HostGame.PlayLevel(0);
         HostGame.Run("click HintMenu OK", "key Escape", "run 0.1");
@@ -305,14 +308,17 @@ public class MetaTests
         Assert.True(pause.toggleSoundButton.isOn);
         HostGame.Run("click PauseMenu ToggleSound False", "click PauseMenu Resume");
         Assert.False(SoundMusic.isOnSound);
+        Assert.Equal(0f, AudioListener.volume);
 
         HostGame.Restart();
         Assert.False(SoundMusic.isOnSound);
+        Assert.Equal(0f, AudioListener.volume);
         HostGame.Run("key Escape", "click PauseMenu OpenLevelSelect", "click WaitMenu OK", "run 1");
         HostGame.Run("click LevelSelectMenu PlayLevel 0", "click BriefingMenu Play", "run 4", "click HintMenu OK", "key Escape", "run 0.1");
         Assert.False(Find<PauseMenu>().toggleSoundButton.isOn);
         HostGame.Run("click PauseMenu ToggleSound True");
         Assert.True(SoundMusic.isOnSound);
+        Assert.Equal(1f, AudioListener.volume);
     }
 
     [Fact]

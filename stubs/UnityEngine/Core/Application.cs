@@ -8,8 +8,46 @@ namespace UnityEngine
         ReachableViaLocalAreaNetwork
     }
 
+    public enum SystemLanguage
+    {
+        Chinese,
+        English,
+        French,
+        German,
+        Italian,
+        Japanese,
+        Korean,
+        Russian,
+        Spanish,
+        ChineseSimplified,
+        ChineseTraditional,
+        Unknown
+    }
+
     public sealed class Application
     {
+        // The device's language: this machine's language setting, the LANG environment variable (de_DE.UTF-8: German).
+        public static SystemLanguage systemLanguage
+        {
+            get
+            {
+                string lang = System.Environment.GetEnvironmentVariable("LANG") ?? "";
+                switch (lang.Length < 2 ? lang : lang.Substring(0, 2))
+                {
+                    case "zh": return SystemLanguage.Chinese;
+                    case "en": return SystemLanguage.English;
+                    case "fr": return SystemLanguage.French;
+                    case "de": return SystemLanguage.German;
+                    case "it": return SystemLanguage.Italian;
+                    case "ja": return SystemLanguage.Japanese;
+                    case "ko": return SystemLanguage.Korean;
+                    case "ru": return SystemLanguage.Russian;
+                    case "es": return SystemLanguage.Spanish;
+                    default: return SystemLanguage.Unknown;
+                }
+            }
+        }
+
         public static NetworkReachability internetReachability
         {
             get { return NetworkReachability.NotReachable; }

@@ -1,4 +1,4 @@
-// Stand-in for Unity: sound clips and sources; they keep what is set and play nothing.
+// Stand-in for Unity: sound clips, sources and the listener; they keep what is set and play nothing.
 namespace UnityEngine
 {
     public enum AudioRolloffMode
@@ -9,6 +9,11 @@ namespace UnityEngine
     }
 
     public sealed class AudioClip : Object { }
+
+    public sealed class AudioListener
+    {
+        public static float volume { get; set; } = 1f;
+    }
 
     public class AudioSource : Behaviour
     {
