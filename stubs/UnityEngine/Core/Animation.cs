@@ -6,16 +6,6 @@ using System.Collections.Generic;
 
 namespace UnityEngine
 {
-    public enum WrapMode
-    {
-        Default = 0,
-        Once = 1,
-        Clamp = 1,
-        Loop = 2,
-        PingPong = 4,
-        ClampForever = 8
-    }
-
     // A reference to an engine-side object; true while it exists.
     public class TrackedReference
     {
@@ -37,9 +27,6 @@ namespace UnityEngine
 
         public float speed { get; set; } = 1f;
         public float time { get; set; }
-
-        // Default plays once, as Once.
-        public WrapMode wrapMode { get; set; }
     }
 
     public sealed class AnimationClip : Object
@@ -131,21 +118,9 @@ namespace UnityEngine
                 if (!s.m_Playing)
                     continue;
                 s.time += deltaTime * s.speed;
-                if (s.time >= 0f && s.time < s.length)
-                    continue;
-                switch (s.wrapMode)
-                {
-                    case WrapMode.Loop:
-                    case WrapMode.PingPong:
-                        s.time -= (float)Math.Floor(s.time / s.length) * s.length;
-                        break;
-                    case WrapMode.ClampForever:
-                        s.time = s.time < 0f ? 0f : s.length;
-                        break;
-                    default:
-                        Stop(s);
-                        break;
-                }
+                // Played once: past its end (or before its start), it stops.
+                if (s.time < 0f || s.time >= s.length)
+                    Stop(s);
             }
         }
     }

@@ -92,26 +92,5 @@ namespace UnityEngine
         {
             Input.keysDown.Add(key);
         }
-
-        public static void SetTouches(params Touch[] touches)
-        {
-            Input.s_Touches = touches;
-        }
-
-        public static void SetAcceleration(Vector3 acceleration)
-        {
-            Input.acceleration = acceleration;
-        }
-
-        public static void SetDeviceOrientation(DeviceOrientation orientation)
-        {
-            Input.deviceOrientation = orientation;
-        }
-
-        public static void SetScreen(int width, int height)
-        {
-            Screen.width = width;
-            Screen.height = height;
-        }
     }
 }

@@ -1,4 +1,5 @@
-// Stand-in for Unity: Input and Screen; the host sets their values through EngineHost.
+// Stand-in for Unity: Input and Screen. The host presses keys through EngineHost; the rest are fixed: a landscape
+// 1280x720 screen, no touches, no tilt.
 using System.Collections.Generic;
 
 namespace UnityEngine
@@ -56,7 +57,7 @@ namespace UnityEngine
     public sealed class Input
     {
         internal static readonly HashSet<KeyCode> keysDown = new HashSet<KeyCode>();
-        internal static Touch[] s_Touches = new Touch[0];
+        static readonly Touch[] s_Touches = new Touch[0];
 
         // True during the frame the key went down.
         public static bool GetKeyDown(KeyCode key)
@@ -64,8 +65,8 @@ namespace UnityEngine
             return keysDown.Contains(key);
         }
 
-        public static Vector3 acceleration { get; internal set; }
-        public static DeviceOrientation deviceOrientation { get; internal set; }
+        public static Vector3 acceleration { get; }
+        public static DeviceOrientation deviceOrientation { get; }
 
         public static int touchCount
         {
@@ -80,8 +81,8 @@ namespace UnityEngine
 
     public sealed class Screen
     {
-        public static int width { get; internal set; } = 1280;
-        public static int height { get; internal set; } = 720;
+        public static int width { get; } = 1280;
+        public static int height { get; } = 720;
         public static ScreenOrientation orientation { get; set; } = ScreenOrientation.LandscapeLeft;
     }
 }

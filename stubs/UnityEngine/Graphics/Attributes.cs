@@ -55,6 +55,7 @@ namespace UnityEngine
     }
 }
 
+// The namespace that CanvasScalerAM's "using UnityEngine.Serialization" needs; this attribute is its one type.
 namespace UnityEngine.Serialization
 {
     [AttributeUsage(AttributeTargets.Field, AllowMultiple = true)]

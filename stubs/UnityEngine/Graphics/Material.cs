@@ -1,6 +1,4 @@
-// Stand-in for Unity: materials, shaders and textures; they keep what is set and draw nothing.
-using System.Collections.Generic;
-
+// Stand-in for Unity: materials, shaders and textures; they keep what the game reads back and draw nothing.
 namespace UnityEngine
 {
     public sealed class Shader : Object { }
@@ -11,20 +9,10 @@ namespace UnityEngine
         public virtual int height { get; set; }
     }
 
-    public sealed class Texture2D : Texture
-    {
-        public Texture2D(int width, int height)
-        {
-            this.width = width;
-            this.height = height;
-        }
-    }
+    public sealed class Texture2D : Texture { }
 
     public class Material : Object
     {
-        Dictionary<string, float> m_Floats = new Dictionary<string, float>();
-        Dictionary<string, Texture> m_Textures = new Dictionary<string, Texture>();
-
         // The renderer whose own copy this is (see Renderer.material).
         [System.NonSerialized] internal Renderer owner;
 
@@ -47,34 +35,17 @@ namespace UnityEngine
             mainTexture = source.mainTexture;
             mainTextureOffset = source.mainTextureOffset;
             mainTextureScale = source.mainTextureScale;
-            m_Floats = new Dictionary<string, float>(source.m_Floats);
-            m_Textures = new Dictionary<string, Texture>(source.m_Textures);
         }
 
         internal Material() { }
 
+        // Shader properties are only read by the drawing, which the stand-in does not do.
         public void SetFloat(string name, float value)
         {
-            m_Floats[name] = value;
-        }
-
-        public float GetFloat(string name)
-        {
-            float v;
-            m_Floats.TryGetValue(name, out v);
-            return v;
         }
 
         public void SetTexture(string name, Texture value)
         {
-            m_Textures[name] = value;
-        }
-
-        public Texture GetTexture(string name)
-        {
-            Texture t;
-            m_Textures.TryGetValue(name, out t);
-            return t;
         }
 
         public bool SetPass(int pass)
