@@ -10,9 +10,17 @@ using UnityEngine.SceneManagement;
 // from the test before), started at scene 0 with the host's scenes, then driven with the host's own commands.
 public static class HostGame
 {
+    // The PlayerPrefs file of the last new game; the next new game deletes it.
+    static string lastFile;
+
     public static void NewGame(params string[] prefs)
     {
-        Environment.SetEnvironmentVariable("UNITY_PLAYERPREFS", Path.Combine(Path.GetTempPath(), "apvdz-" + Guid.NewGuid().ToString("N") + ".txt"));
+        if (lastFile != null)
+        {
+            File.Delete(lastFile);
+        }
+        lastFile = Path.Combine(Path.GetTempPath(), "apvdz-" + Guid.NewGuid().ToString("N") + ".txt");
+        Environment.SetEnvironmentVariable("UNITY_PLAYERPREFS", lastFile);
         foreach (string key in prefs)
         {
             PlayerPrefs.SetInt(key, 1);
@@ -33,6 +41,7 @@ public static class HostGame
 
     // A new run of the game on the same PlayerPrefs file: the file is read again, Upgrade and Discount load their values,
     // and what a new process starts without is reset: the menu "interface" opens, the map's animations, new achievements.
+    // (The detour through file + "_none" only reads: no such file is written.)
     public static void Restart()
     {
         string file = Environment.GetEnvironmentVariable("UNITY_PLAYERPREFS");
