@@ -27,12 +27,12 @@ public class BossTests
             BaseEnemy e = target == null ? null : target();
             if (e != null)
             {
-                Vector2 p = e.GetCollider().center / BaseMenu.pixelSize + new Vector2(Screen.width, Screen.height) * 0.5f;
+                string at = HostGame.Screen(e.GetCollider().center);
                 if (plantKey != null)
                 {
                     HostGame.Run("key Alpha" + plantKey(e));
                 }
-                HostGame.Run("drag " + (int)p.x + " " + (int)p.y, "release " + (int)p.x + " " + (int)p.y);
+                HostGame.Run("drag " + at, "release " + at);
             }
             HostGame.Run("run 0.4");
         }

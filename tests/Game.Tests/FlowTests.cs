@@ -1,6 +1,5 @@
 using System;
 using System.Linq;
-using System.Reflection;
 using UnityEngine;
 using Xunit;
 using Object = UnityEngine.Object;
@@ -34,22 +33,20 @@ public class FlowTests
     }
 
     // Level 1 of the map, with airstrikes bought before.
-    static void StartLevel1WithAirstrikes()
+    static void StartLevel1WithAirstrikes(params string[] prefs)
     {
-        Upgrade.AddSpec(0, 5);
-        HostGame.Run("run 3", "click MainMenu Play", "click LevelSelectMenu PlayLevel 0", "click BriefingMenu Play", "run 4", "click HintMenu OK");
+        HostGame.PlayLevel(0, () => Upgrade.AddSpec(0, 5), prefs);
+        HostGame.Run("click HintMenu OK");
     }
 
     // An airstrike falls whenever a zombie comes near, until the level is won. Gives the level's points and the
     // fertilizers' health as the frame that ended it began (nothing public shows the points during play).
     static int WinWithAirstrikes(out int points)
     {
-        FieldInfo field = typeof(GameLogic).GetField("_levelPoints", BindingFlags.NonPublic | BindingFlags.Instance);
-        GameLogic game = Object.FindObjectsOfType<GameLogic>().Single();
         int health = points = 0;
         for (int frame = 0, wait = 0; frame < 1800 && !GameLogic.isEnd; frame++)
         {
-            points = (int)field.GetValue(game);
+            points = HostGame.Level();
             health = Fertilizer.GetCount();
             if (--wait < 0 && Object.FindObjectsOfType<BaseEnemy>().Any(e => e.health > 0 && e.transform.position.x < 5))
             {
@@ -157,11 +154,12 @@ public class FlowTests
     [Fact]
     public void AWonLevelScoresPaysRatesRefundsTheLifeAndTheMapMovesToTheNextLevel()
     {
-        HostGame.NewGame("was_intro");
         StartLevel1WithAirstrikes();
+        // A life goes after FREE_ROUND_TIME of play; the win gives it back.
+        HostGame.Run("run " + (CONST.FREE_ROUND_TIME + 1));
+        Assert.Equal(CONST.MAX_LIFE_COUNT - 1, Upgrade.GetLifes());
         int points;
         int health = WinWithAirstrikes(out points);
-        // A life went after FREE_ROUND_TIME of play; the win gives it back.
         Assert.Equal(5, Upgrade.GetLifes());
         HostGame.Run("run 8");
         WinLoseMenu menu = Assert.IsType<WinLoseMenu>(BaseMenu.activeMenu);
@@ -188,8 +186,7 @@ public class FlowTests
     [Fact]
     public void AReplayPaysTheReplayTablesAndBonusCoinsDoubledAndTheMapStays()
     {
-        HostGame.NewGame("was_intro", "double_coins", "points_0_0");
-        StartLevel1WithAirstrikes();
+        StartLevel1WithAirstrikes("double_coins", "points_0_0");
         GameLogic.TakeBonus(BONUS_TYPE.COIN_GOLD); // a gold coin tapped: 20
         int health = WinWithAirstrikes(out _);
         HostGame.Run("run 10");
@@ -207,16 +204,19 @@ public class FlowTests
     [Fact]
     public void ALostLevelKeepsNothingShowsNewAchievementsFirstAndRestarts()
     {
-        HostGame.NewGame("was_intro");
         // Upgrades bought in the shop before the level bring an achievement, shown at the level's end.
-        for (int i = 0; i < 6; i++)
-            Upgrade.SetValue((UPGRADE_ENTITY)i, 2);
-        Assert.Equal(new[] { (int)ACHIEVEMENT.POLKAN }, APvDZ_Progress.newAchievements);
-        HostGame.Run("run 3", "click MainMenu Play", "click LevelSelectMenu PlayLevel 16", "click BriefingMenu Play", "run 4");
+        HostGame.PlayLevel(16, () =>
+        {
+            for (int i = 0; i < 6; i++)
+                Upgrade.SetValue((UPGRADE_ENTITY)i, 2);
+            Assert.Equal(new[] { (int)ACHIEVEMENT.POLKAN }, APvDZ_Progress.newAchievements);
+        });
 
-        // Level 17's first zombie brings the first aid hint: play waits, the pause button too, until it is used.
+        // Level 17's first zombie brings the first aid hint with two free ones: play waits, the pause button too, until
+        // one is used.
         GameMenu game = Object.FindObjectsOfType<GameMenu>().Single();
         Assert.True(game.powerupButton[2].hint.activeSelf);
+        Assert.Equal("2", game.powerupButton[2].count.text);
         Assert.True(GameLogic.isPause);
         HostGame.Run("click GameMenu Pause");
         Assert.Null(BaseMenu.activePopupMenu);

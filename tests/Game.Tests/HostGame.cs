@@ -78,8 +78,19 @@ public static class HostGame
     // the map through its briefing.
     public static void PlayLevel(int level, params string[] prefs)
     {
+        PlayLevel(level, null, prefs);
+    }
+
+    // The same, with what the player does first at the main menu (e.g. upgrades bought, videos watched).
+    public static void PlayLevel(int level, Action atTheMenu, params string[] prefs)
+    {
         NewGame(new[] { "was_intro" }.Concat(prefs).ToArray());
-        Run("run 3", "click MainMenu Play", "click LevelSelectMenu PlayLevel " + level, "click BriefingMenu Play", "run 4");
+        Run("run 3");
+        if (atTheMenu != null)
+        {
+            atTheMenu();
+        }
+        Run("click MainMenu Play", "click LevelSelectMenu PlayLevel " + level, "click BriefingMenu Play", "run 4");
     }
 
     // Where a point of the world shows on the screen, "X Y" in pixels: the inverse of PlantControl's mapping.

@@ -44,12 +44,6 @@ public class MenuTests
         return bar.hearts.Count(h => ((Color32)h.color).r == 255);
     }
 
-    static string OnScreen(Component c)
-    {
-        Vector2 p = (Vector2)c.transform.position / BaseMenu.pixelSize + new Vector2(Screen.width, Screen.height) * 0.5f;
-        return (int)p.x + " " + (int)p.y;
-    }
-
     [Fact]
     public void MenusOpenAndBackOrEscapeClosesOnlyTheTopOne()
     {
@@ -304,31 +298,6 @@ public class MenuTests
         Assert.Equal(0, Upgrade.GetMedals());
     }
 
-    [Fact]
-    public void AWonLevelGivesBackTheLifeSpentAfterTheFreeRoundTimeAndTheMapMovesOnToTheNext()
-    {
-        HostGame.PlayLevel(0);
-        HostGame.Run("click HintMenu OK", "run " + (CONST.FREE_ROUND_TIME + 1));
-        Assert.Equal(CONST.MAX_LIFE_COUNT - 1, Upgrade.GetLifes());
-        for (int t = 0; t < 200 && !GameLogic.isEnd; t++)
-        {
-            HostGame.Run("run 1");
-        }
-        Assert.False(GameLogic.isLose);
-        Assert.Equal(CONST.MAX_LIFE_COUNT, Upgrade.GetLifes());
-
-        // The map shows the avatar walking on; level 2 opens at the end of the walk.
-        HostGame.Run("run 6", "click WinLoseMenu NextLevel", "run 1");
-        LevelSelectMenu map = Map();
-        Assert.Equal(1, GameLogic.levelLocationNumber);
-        Assert.True(LevelSelectMenu.needMove);
-        Assert.False(map.buttons[1].back.interactable);
-        HostGame.Run("run 3");
-        Assert.False(LevelSelectMenu.needMove);
-        Assert.True(map.buttons[1].back.interactable);
-        Assert.Equal(APvDZ_Progress.GetLevelStars(0, 0), Stars(map.buttons[0]));
-    }
-
     // Every plant shoots at the boss, and first aid heals the fertilizers, until the level is won.
     static void ShootAt<T>() where T : BaseEnemy
     {
@@ -341,7 +310,9 @@ public class MenuTests
             T boss = Object.FindObjectsOfType<T>().FirstOrDefault();
             foreach (BasePlant plant in boss == null ? new BasePlant[0] : Object.FindObjectsOfType<BasePlant>())
             {
-                HostGame.Run("tap " + OnScreen(plant), "drag " + OnScreen(boss), "drag " + OnScreen(boss), "release " + OnScreen(boss));
+                string at = HostGame.Screen(boss.transform.position);
+                HostGame.Tap(plant.transform.position);
+                HostGame.Run("drag " + at, "drag " + at, "release " + at);
             }
             Commands.Frames(15);
         }

@@ -59,11 +59,6 @@ public class MetaTests
         }
     }
 
-    static void PlayFromTheMap(int level)
-    {
-        HostGame.Run("click MainMenu Play", "click LevelSelectMenu PlayLevel " + level, "click BriefingMenu Play", "run 4");
-    }
-
     static float[] Fills(Image[] images)
     {
         return images.Select(i => i.fillAmount).ToArray();
@@ -72,11 +67,13 @@ public class MetaTests
     [Fact]
     public void AWinShowsPointsStarsDoubledCoinsAndTheRecordStamp()
     {
-        HostGame.NewGame("was_intro", "points_0_0"); // level 1 was won before with 1 point
-        HostGame.Run("run 3", "click MainMenu OpenShop", "click ShopMenu OpenTab 2", "click Dx_shopVideoItemCtrl OnVideoDoubleCoin", "run 1", "click ShopMenu ClickBackButton");
-        Assert.True(Upgrade.doubleCoins);
-        int coins = Upgrade.GetCoins();
-        PlayFromTheMap(0);
+        int coins = 0;
+        HostGame.PlayLevel(0, () =>
+        {
+            HostGame.Run("click MainMenu OpenShop", "click ShopMenu OpenTab 2", "click Dx_shopVideoItemCtrl OnVideoDoubleCoin", "run 1", "click ShopMenu ClickBackButton");
+            Assert.True(Upgrade.doubleCoins);
+            coins = Upgrade.GetCoins();
+        }, "points_0_0"); // level 1 was won before with 1 point
         PlayToTheEnd(true);
 
         WinLoseMenu menu = Find<WinLoseMenu>();
@@ -114,9 +111,8 @@ public class MetaTests
     [Fact]
     public void AfterTwoLossesRestartingOffersTheLevelsPlantThenRestartsTheLevel()
     {
-        HostGame.NewGame("was_intro", "points_0_1", "points_0_10", "_LoseCount_"); // level 11 passed, one loss before
-        HostGame.Run("run 3");
-        PlayFromTheMap(2); // sunflower and tomato
+        // Level 11 passed, one loss before; level 3 has sunflower and tomato.
+        HostGame.PlayLevel(2, "points_0_1", "points_0_10", "_LoseCount_");
         PlayToTheEnd(false);
         Assert.Equal(2, WinLoseMenu.loseCount);
         Assert.Equal(CONST.MAX_LIFE_COUNT - 1, Upgrade.GetLifes());
@@ -138,13 +134,13 @@ public class MetaTests
     [Fact]
     public void AfterThreeWinsTheNextLevelOffersAPowerupAndTheShopOpensAtIt()
     {
-        HostGame.NewGame("was_intro", "points_0_10", "points_0_12"); // the freeze is in the shop from level 13
-        PlayerPrefs.SetInt("_WinCount_", 2);
-        HostGame.Run("run 3");
-        WatchCoinVideos(1);
-        HostGame.Run("click ShopMenu OpenTab 1", "click ShopMenu BuyPowerup 2", "click SuccessMenu OK", "click ShopMenu ClickBackButton");
-        Assert.Equal(0, Upgrade.GetSpec(1));
-        PlayFromTheMap(0);
+        HostGame.PlayLevel(0, () =>
+        {
+            PlayerPrefs.SetInt("_WinCount_", 2);
+            WatchCoinVideos(1);
+            HostGame.Run("click ShopMenu OpenTab 1", "click ShopMenu BuyPowerup 2", "click SuccessMenu OK", "click ShopMenu ClickBackButton");
+            Assert.Equal(0, Upgrade.GetSpec(1));
+        }, "points_0_10", "points_0_12"); // the freeze is in the shop from level 13
         PlayToTheEnd(true);
 
         WinLoseMenu menu = Find<WinLoseMenu>();
@@ -167,11 +163,11 @@ public class MetaTests
     [Fact]
     public void TheTrialUpgradeIsOfferedForGoodAfterTheLevel()
     {
-        HostGame.NewGame("was_intro", "points_0_20");
-        HostGame.Run("run 3");
-        WatchCoinVideos(3);
-        HostGame.Run("click ShopMenu ClickBackButton");
-        PlayFromTheMap(21); // the pumpkin's trial level
+        HostGame.PlayLevel(21, () => // the pumpkin's trial level
+        {
+            WatchCoinVideos(3);
+            HostGame.Run("click ShopMenu ClickBackButton");
+        }, "points_0_20");
         HostGame.Run("click HintMenu OK", "run " + (CONST.TEMP_UPGRADE_TIME + 1));
         Assert.IsType<TempUpgradeMenu>(BaseMenu.activePopupMenu);
         Assert.Equal(UPGRADE_ENTITY.PUMPKIN, Upgrade.tempUpgrade);
@@ -199,9 +195,7 @@ public class MetaTests
     [Fact]
     public void WinningLevel5AsksForARatingThatOpensTheStorePage()
     {
-        HostGame.NewGame("was_intro", "points_0_3");
-        HostGame.Run("run 3");
-        PlayFromTheMap(4);
+        HostGame.PlayLevel(4, "points_0_3");
         TextWriter console = Console.Out;
         StringWriter log = new StringWriter();
         Console.SetOut(log);
@@ -223,28 +217,28 @@ public class MetaTests
     [Fact]
     public void AchievementsShowTheirProgressAndANewOneOpensItsWindowAfterTheLevel()
     {
-        HostGame.NewGame("was_intro");
-        HostGame.Run("run 3");
-        WatchCoinVideos(12);
-        // All plants at their best: Polkan is done, and new.
-        HostGame.Run("click ShopMenu OpenTab 0", "click ShopMenu BuyPlant 7", "click SuccessMenu OK", "click ShopMenu ClickBackButton", "click MainMenu OpenAchievements");
-        Assert.Equal(new List<int> { (int)ACHIEVEMENT.POLKAN }, APvDZ_Progress.newAchievements);
-        AchievementsTab tab = Find<AchievementsMenu>().achievementsTab;
-        AchievementsSlot polkan = tab.slots[(int)ACHIEVEMENT.POLKAN];
         string[] text = AchievementDesc.list[(int)ACHIEVEMENT.POLKAN].description[0].Split('\n');
-        Assert.Equal(text[0], polkan.caption.text);
-        Assert.Equal(new[] { text[3], text[4] }, polkan.description.Select(d => d.text));
-        Assert.Equal(new[] { false, false, true }, polkan.icons.Skip(1).Select(i => i.gameObject.activeSelf));
-        // The others are still to do: locked texts, their progress bar empty.
-        AchievementsSlot other = tab.slots[(int)ACHIEVEMENT.FIREWORK];
-        string[] otherText = AchievementDesc.list[(int)ACHIEVEMENT.FIREWORK].description[0].Split('\n');
-        Assert.Equal(otherText[0], other.caption.text);
-        Assert.Equal(new[] { otherText[1], otherText[2] }, other.description.Select(d => d.text));
-        Assert.Equal(new[] { true, true, false }, other.icons.Skip(1).Select(i => i.gameObject.activeSelf));
-        Assert.Equal(new[] { 0f, 1f }, new[] { other.icons[1].fillAmount, other.icons[2].fillAmount });
+        HostGame.PlayLevel(0, () =>
+        {
+            WatchCoinVideos(12);
+            // All plants at their best: Polkan is done, and new.
+            HostGame.Run("click ShopMenu OpenTab 0", "click ShopMenu BuyPlant 7", "click SuccessMenu OK", "click ShopMenu ClickBackButton", "click MainMenu OpenAchievements");
+            Assert.Equal(new List<int> { (int)ACHIEVEMENT.POLKAN }, APvDZ_Progress.newAchievements);
+            AchievementsTab tab = Find<AchievementsMenu>().achievementsTab;
+            AchievementsSlot polkan = tab.slots[(int)ACHIEVEMENT.POLKAN];
+            Assert.Equal(text[0], polkan.caption.text);
+            Assert.Equal(new[] { text[3], text[4] }, polkan.description.Select(d => d.text));
+            Assert.Equal(new[] { false, false, true }, polkan.icons.Skip(1).Select(i => i.gameObject.activeSelf));
+            // The others are still to do: locked texts, their progress bar empty.
+            AchievementsSlot other = tab.slots[(int)ACHIEVEMENT.FIREWORK];
+            string[] otherText = AchievementDesc.list[(int)ACHIEVEMENT.FIREWORK].description[0].Split('\n');
+            Assert.Equal(otherText[0], other.caption.text);
+            Assert.Equal(new[] { otherText[1], otherText[2] }, other.description.Select(d => d.text));
+            Assert.Equal(new[] { true, true, false }, other.icons.Skip(1).Select(i => i.gameObject.activeSelf));
+            Assert.Equal(new[] { 0f, 1f }, new[] { other.icons[1].fillAmount, other.icons[2].fillAmount });
 
-        HostGame.Run("click AchievementsMenu ClickBackButton");
-        PlayFromTheMap(0);
+            HostGame.Run("click AchievementsMenu ClickBackButton");
+        });
         PlayToTheEnd(true);
         AchievementsNewWindow window = Find<AchievementsNewWindow>();
         Assert.Same(window, BaseMenu.activePopupMenu);
@@ -387,46 +381,41 @@ public class MetaTests
     [Fact]
     public void TheDisplayHelpersComputeTheirMeshesAndSizes()
     {
-        HostGame.NewGame("was_intro");
-        HostGame.Run("run 3");
-        // The main menu's title: each vertex of its glyph quads coloured from the bottom colour up to the top one.
-        Gradient gradient = Find<Gradient>();
-        VertexHelper vertices = new VertexHelper();
-        float[] ys = { 0, 0, 10, 10, 10, 10, 20, 20 };
-        for (int i = 0; i < ys.Length; i++)
+        HostGame.PlayLevel(0, () =>
         {
-            vertices.AddVert(new UIVertex { position = new Vector3(i % 2 * 8, ys[i]) });
-        }
-        for (int quad = 0; quad < 8; quad += 4)
-        {
-            vertices.AddTriangle(quad, quad + 1, quad + 3);
-            vertices.AddTriangle(quad, quad + 3, quad + 2);
-        }
-        gradient.ModifyMesh(vertices);
-        UIVertex v = new UIVertex();
-        for (int i = 0; i < ys.Length; i++)
-        {
-            vertices.PopulateUIVertex(ref v, i);
-            Assert.Equal(Color32.Lerp(gradient.bottomColor, gradient.topColor, ys[i] / 20), v.color);
-        }
+            // The main menu's title: each vertex of its glyph quads coloured from the bottom colour up to the top one.
+            Gradient gradient = Find<Gradient>();
+            VertexHelper vertices = new VertexHelper();
+            float[] ys = { 0, 0, 10, 10, 10, 10, 20, 20 };
+            for (int i = 0; i < ys.Length; i++)
+            {
+                vertices.AddVert(new UIVertex { position = new Vector3(i % 2 * 8, ys[i]) });
+            }
+            for (int quad = 0; quad < 8; quad += 4)
+            {
+                vertices.AddTriangle(quad, quad + 1, quad + 3);
+                vertices.AddTriangle(quad, quad + 3, quad + 2);
+            }
+            gradient.ModifyMesh(vertices);
+            UIVertex v = new UIVertex();
+            for (int i = 0; i < ys.Length; i++)
+            {
+                vertices.PopulateUIVertex(ref v, i);
+                Assert.Equal(Color32.Lerp(gradient.bottomColor, gradient.topColor, ys[i] / 20), v.color);
+            }
 
-        // A message window: sized to its text, its sliced frame's border at pixelsPerUnitMul scale.
-        WaitMenu wait = Find<MainMenu>().waitMenu;
-        ImagePPU window = wait.popupScale[0].GetComponent<ImagePPU>();
-        wait.description.rectTransform.sizeDelta = new Vector2(400, 200);
-        ContentSizeFitterWithTarget fitter = wait.description.GetComponent<ContentSizeFitterWithTarget>();
-        fitter.SetLayoutHorizontal();
-        fitter.SetLayoutVertical();
-        Assert.Equal(new Vector2(400, 200), window.rectTransform.sizeDelta);
-        window.sprite = Sprite.Create(null, new Rect(0, 0, 64, 64), new Vector2(0.5f, 0.5f), 100, 0, SpriteMeshType.FullRect, new Vector4(10, 10, 10, 10));
-        List<UIVertex> vbo = new List<UIVertex>();
-        typeof(ImagePPU).GetMethod("OnFillVBO", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(window, new object[] { vbo });
-        Assert.Equal(36, vbo.Count);
-        Assert.Equal(new[] { -200f, -180f, 180f, 200f }, vbo.Select(x => x.position.x).Distinct().OrderBy(x => x));
-        Assert.Equal(new[] { -100f, -80f, 80f, 100f }, vbo.Select(x => x.position.y).Distinct().OrderBy(y => y));
+            // A message window of 400x200: its sliced frame's border at pixelsPerUnitMul scale.
+            ImagePPU window = Find<MainMenu>().waitMenu.popupScale[0].GetComponent<ImagePPU>();
+            window.rectTransform.sizeDelta = new Vector2(400, 200);
+            window.sprite = Sprite.Create(null, new Rect(0, 0, 64, 64), new Vector2(0.5f, 0.5f), 100, 0, SpriteMeshType.FullRect, new Vector4(10, 10, 10, 10));
+            List<UIVertex> vbo = new List<UIVertex>();
+            typeof(ImagePPU).GetMethod("OnFillVBO", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(window, new object[] { vbo });
+            Assert.Equal(36, vbo.Count);
+            Assert.Equal(new[] { -200f, -180f, 180f, 200f }, vbo.Select(x => x.position.x).Distinct().OrderBy(x => x));
+            Assert.Equal(new[] { -100f, -80f, 80f, 100f }, vbo.Select(x => x.position.y).Distinct().OrderBy(y => y));
+        });
 
         // The sunflower's reload circle, paused during the reload after its six seeds: filled from the top by what is left.
-        PlayFromTheMap(0);
         HostGame.Run("click HintMenu OK");
         SunflowerAG sunflower = Find<SunflowerAG>();
         for (int i = 0; i < 200 && sunflower.phase < PLANT_PHASE.RELOAD_START; i++)

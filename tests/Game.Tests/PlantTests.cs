@@ -10,12 +10,14 @@ public class PlantTests
     // A returning player who bought these upgrades ("PEAS=2") plays map level N from its briefing.
     static void Play(int level, params string[] upgrades)
     {
-        HostGame.NewGame("was_intro");
-        foreach (string u in upgrades)
+        HostGame.PlayLevel(level, () =>
         {
-            Upgrade.SetValue((UPGRADE_ENTITY)System.Enum.Parse(typeof(UPGRADE_ENTITY), u.Split('=')[0]), int.Parse(u.Split('=')[1]));
-        }
-        HostGame.Run("run 3", "click MainMenu Play", "click LevelSelectMenu PlayLevel " + level, "click BriefingMenu Play", "run 4", "click HintMenu OK");
+            foreach (string u in upgrades)
+            {
+                Upgrade.SetValue((UPGRADE_ENTITY)System.Enum.Parse(typeof(UPGRADE_ENTITY), u.Split('=')[0]), int.Parse(u.Split('=')[1]));
+            }
+        });
+        HostGame.Run("click HintMenu OK");
     }
 
     // Drag from the point to the point and let go: the active plant aims there and shoots.

@@ -152,29 +152,6 @@ public class TapTests
     }
 
     [Fact]
-    public void TheFirstAidHintGivesTwoFreeOnes()
-    {
-        // A new player's level 16: at the first enemy the first-aid button is shown with two to use, the game waits.
-        HostGame.PlayLevel(16);
-        GameMenu menu = (GameMenu)BaseMenu.activeMenu;
-        PowerupButton firstAid = menu.powerupButton[2];
-        Assert.True(Play(() => firstAid.hint.activeSelf, 20));
-        Commands.Frames(1);
-        Assert.True(GameLogic.isPause);
-        Assert.Equal(0, Upgrade.GetSpec(2)); // unlocked
-        Assert.Equal("2", firstAid.count.text);
-        Assert.True(firstAid.button.interactable); // the only way on: the pause is refused meanwhile
-        HostGame.Run("click GameMenu Pause");
-        Assert.True(BaseMenu.activePopupMenu == null);
-
-        HostGame.Run("click GameMenu UsePowerup 2");
-        Assert.False(firstAid.hint.activeSelf);
-        Assert.False(GameLogic.isPause);
-        Assert.Equal("1", firstAid.count.text);
-        Assert.Equal(0, Upgrade.GetSpec(2));
-    }
-
-    [Fact]
     public void WithNoneLeftTheBuyWindowSellsAPackForCoins()
     {
         // Level 1_16 with one untouchable, used at once; then 1000 coins.
@@ -216,7 +193,6 @@ public class TapTests
         Assert.Equal(0, intelligent.health);
     }
 
-    // A returning player with these PlayerPrefs keys set to 1 in level N, through the map and its briefing.
     // Plays on frame by frame, as a player who closes the hints and turns down the upgrade offers,
     // until the condition holds (true) or the time is up (false).
     static bool Play(Func<bool> until, float seconds)
