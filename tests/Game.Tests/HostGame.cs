@@ -10,6 +10,9 @@ using UnityEngine.SceneManagement;
 // from the test before), started at scene 0 with the host's scenes, then driven with the host's own commands.
 public static class HostGame
 {
+    // The PlayerPrefs file of the last new game; the next new game deletes it.
+    static string lastFile;
+
     // The test device speaks English unless a test sets another LANG.
     static HostGame()
     {
@@ -18,7 +21,12 @@ public static class HostGame
 
     public static void NewGame(params string[] prefs)
     {
-        Environment.SetEnvironmentVariable("UNITY_PLAYERPREFS", Path.Combine(Path.GetTempPath(), "apvdz-" + Guid.NewGuid().ToString("N") + ".txt"));
+        if (lastFile != null)
+        {
+            File.Delete(lastFile);
+        }
+        lastFile = Path.Combine(Path.GetTempPath(), "apvdz-" + Guid.NewGuid().ToString("N") + ".txt");
+        Environment.SetEnvironmentVariable("UNITY_PLAYERPREFS", lastFile);
         foreach (string key in prefs)
         {
             PlayerPrefs.SetInt(key, 1);
@@ -39,7 +47,8 @@ public static class HostGame
 
     // A new run of the game on the same PlayerPrefs file: the file is read again, Upgrade, Discount and the sound switch
     // load their values, the device's language is read, and what a new process starts without is reset: the menu
-    // "interface" opens, the map's animations, new achievements, the listener's volume.
+    // "interface" opens, the map's animations, new achievements, the listener's volume. (The detour through
+    // file + "_none" only reads: no such file is written.)
     public static void Restart()
     {
         string file = Environment.GetEnvironmentVariable("UNITY_PLAYERPREFS");
@@ -79,8 +88,19 @@ public static class HostGame
     // the map through its briefing.
     public static void PlayLevel(int level, params string[] prefs)
     {
+        PlayLevel(level, null, prefs);
+    }
+
+    // The same, with what the player does first at the main menu (e.g. upgrades bought, videos watched).
+    public static void PlayLevel(int level, Action atTheMenu, params string[] prefs)
+    {
         NewGame(new[] { "was_intro" }.Concat(prefs).ToArray());
-        Run("run 3", "click MainMenu Play", "click LevelSelectMenu PlayLevel " + level, "click BriefingMenu Play", "run 4");
+        Run("run 3");
+        if (atTheMenu != null)
+        {
+            atTheMenu();
+        }
+        Run("click MainMenu Play", "click LevelSelectMenu PlayLevel " + level, "click BriefingMenu Play", "run 4");
     }
 
     // Where a point of the world shows on the screen, "X Y" in pixels: the inverse of PlantControl's mapping.
