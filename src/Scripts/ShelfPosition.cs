@@ -1,4 +1,5 @@
 using UnityEngine;
+using System;
 
 [System.Serializable]
 public class ShelfPosition
@@ -23,7 +24,7 @@ public class ShelfPosition
 
 	public ShelfPosition(string data)
 	{
-		string[] array = data.Split("//".ToCharArray())[0].Split(" ".ToCharArray());
+		string[] array = data.Split("//".ToCharArray())[0].Split(" ".ToCharArray(), StringSplitOptions.RemoveEmptyEntries);
 		x = ((array.Length > 0) ? int.Parse(array[0]) : 0);
 		y = ((array.Length > 1) ? int.Parse(array[1]) : 0);
 		width = ((array.Length > 2) ? int.Parse(array[2]) : 0);

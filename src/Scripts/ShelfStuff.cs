@@ -1,3 +1,6 @@
+using System;
+using System.Globalization;
+
 [System.Serializable]
 public class ShelfStuff
 {
@@ -27,11 +30,11 @@ public class ShelfStuff
 
 	public ShelfStuff(string data)
 	{
-		string[] array = data.Split("//".ToCharArray())[0].Split(" ".ToCharArray());
+		string[] array = data.Split("//".ToCharArray())[0].Split(" ".ToCharArray(), StringSplitOptions.RemoveEmptyEntries);
 		name = ((array.Length > 0) ? array[0] : string.Empty);
-		x = ((array.Length > 1) ? float.Parse(array[1]) : 0f);
-		y = ((array.Length > 2) ? float.Parse(array[2]) : 0f);
-		scale = ((array.Length > 3) ? float.Parse(array[3]) : 1f);
+		x = ((array.Length > 1) ? float.Parse(array[1], CultureInfo.InvariantCulture) : 0f);
+		y = ((array.Length > 2) ? float.Parse(array[2], CultureInfo.InvariantCulture) : 0f);
+		scale = ((array.Length > 3) ? float.Parse(array[3], CultureInfo.InvariantCulture) : 1f);
 		flip = array.Length > 4 && bool.Parse(array[4]);
 	}
 

@@ -1,5 +1,7 @@
 using System;
+using System.Globalization;
 using System.IO;
+using System.Linq;
 using Xunit;
 
 public class LevelDataTests
@@ -27,6 +29,19 @@ public class LevelDataTests
         EnemyAppearance full = new EnemyAppearance("HEAVY_INFANTRY 4 1.5 0.25 True");
         Assert.Equal(new object[] { ENEMY_TYPE.HEAVY_INFANTRY, 4f, 1.5f, 0.25f, true }, new object[] { full.enemyType, full.deltaTime, full.speedScale, full.bossHealth, full.waitForDeath });
         Assert.Equal(full.ToString(), new EnemyAppearance(full.ToString()).ToString());
+
+        // A device that writes 0,75 reads the files' 0.75 all the same.
+        CultureInfo culture = CultureInfo.CurrentCulture;
+        CultureInfo.CurrentCulture = new CultureInfo("de-DE");
+        try
+        {
+            level.FromString(File.ReadAllText(Path.Combine(LevelsDir, "0_01.txt")));
+        }
+        finally
+        {
+            CultureInfo.CurrentCulture = culture;
+        }
+        Assert.Equal(new[] { 0.75f, 0.5f }, level.enemyAppearances.Where(e => e.bossHealth > 0).Select(e => e.bossHealth));
     }
 
     [Fact]

@@ -13,6 +13,8 @@ public class ParameterTests
         Assert.Equal(1f, d.infantryChansePilot);
         Assert.Equal(6, d.countBaron);
         Assert.Equal(1f, d.infantryChanseBaron);
+        d = new DescentParameter("2  0.5 // doubled and trailing spaces");
+        Assert.Equal(new[] { 2f, 0.5f, 2f, 0.5f }, new[] { d.countPilot, d.infantryChansePilot, d.countBaron, d.infantryChanseBaron });
 
         DescentParameter back = new DescentParameter(new DescentParameter(2, 0.25f, 3, 0.5f).ToString());
         Assert.Equal(new[] { 2f, 0.25f, 3f, 0.5f }, new[] { back.countPilot, back.infantryChansePilot, back.countBaron, back.infantryChanseBaron });

@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 
 [Serializable]
 public class BonusChanses
@@ -31,10 +32,10 @@ public class BonusChanses
 
 	public BonusChanses(string data)
 	{
-		string[] array = data.Split("//".ToCharArray())[0].Split(" ".ToCharArray());
+		string[] array = data.Split("//".ToCharArray())[0].Split(" ".ToCharArray(), StringSplitOptions.RemoveEmptyEntries);
 		if (array.Length > 0)
 		{
-			this.aerobomb = float.Parse(array[0]);
+			this.aerobomb = float.Parse(array[0], CultureInfo.InvariantCulture);
 		}
 		else
 		{
@@ -42,7 +43,7 @@ public class BonusChanses
 		}
 		if (array.Length > 1)
 		{
-			this.reload = float.Parse(array[1]);
+			this.reload = float.Parse(array[1], CultureInfo.InvariantCulture);
 		}
 		else
 		{
@@ -50,7 +51,7 @@ public class BonusChanses
 		}
 		if (array.Length > 2)
 		{
-			this.health = float.Parse(array[2]);
+			this.health = float.Parse(array[2], CultureInfo.InvariantCulture);
 		}
 		else
 		{
@@ -58,7 +59,7 @@ public class BonusChanses
 		}
 		if (array.Length > 3)
 		{
-			this.froze = float.Parse(array[3]);
+			this.froze = float.Parse(array[3], CultureInfo.InvariantCulture);
 		}
 		else
 		{
@@ -66,7 +67,7 @@ public class BonusChanses
 		}
 		if (array.Length > 4)
 		{
-			this.slow = float.Parse(array[4]);
+			this.slow = float.Parse(array[4], CultureInfo.InvariantCulture);
 		}
 		else
 		{
@@ -74,7 +75,7 @@ public class BonusChanses
 		}
 		if (array.Length > 5)
 		{
-			this.coinSilver = float.Parse(array[5]);
+			this.coinSilver = float.Parse(array[5], CultureInfo.InvariantCulture);
 		}
 		else
 		{
@@ -82,7 +83,7 @@ public class BonusChanses
 		}
 		if (array.Length > 6)
 		{
-			this.coinGold = float.Parse(array[6]);
+			this.coinGold = float.Parse(array[6], CultureInfo.InvariantCulture);
 		}
 		else
 		{
@@ -90,7 +91,7 @@ public class BonusChanses
 		}
 		if (array.Length > 7)
 		{
-			this.minTime = float.Parse(array[7]);
+			this.minTime = float.Parse(array[7], CultureInfo.InvariantCulture);
 		}
 		else
 		{
@@ -98,7 +99,7 @@ public class BonusChanses
 		}
 		if (array.Length > 8)
 		{
-			this.maxTime = float.Parse(array[8]);
+			this.maxTime = float.Parse(array[8], CultureInfo.InvariantCulture);
 		}
 		else
 		{
@@ -130,7 +131,7 @@ public class BonusChanses
 		}
 		if (array.Length > 12)
 		{
-			this.poision = float.Parse(array[12]);
+			this.poision = float.Parse(array[12], CultureInfo.InvariantCulture);
 		}
 		else
 		{
@@ -138,7 +139,7 @@ public class BonusChanses
 		}
 		if (array.Length > 13)
 		{
-			this.earthquake = float.Parse(array[13]);
+			this.earthquake = float.Parse(array[13], CultureInfo.InvariantCulture);
 			return;
 		}
 		this.earthquake = 0f;

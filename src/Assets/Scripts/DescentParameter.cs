@@ -1,4 +1,6 @@
 using UnityEngine;
+using System;
+using System.Globalization;
 
 [System.Serializable]
 public class	DescentParameter
@@ -19,11 +21,11 @@ public class	DescentParameter
     }
     public	DescentParameter(string data)
     {
-        string[]	parameters  = data.Split("//".ToCharArray())[0].Split(" ".ToCharArray());
+        string[]	parameters  = data.Split("//".ToCharArray())[0].Split(" ".ToCharArray(), StringSplitOptions.RemoveEmptyEntries);
         countPilot	            = parameters.Length <= 0 ? 1 : Mathf.Clamp(int.Parse(parameters[0]), 1, 6);
-        infantryChansePilot	    = parameters.Length <= 1 ? 1f : Mathf.Clamp(float.Parse(parameters[1]), 0f, 1f);
+        infantryChansePilot	    = parameters.Length <= 1 ? 1f : Mathf.Clamp(float.Parse(parameters[1], CultureInfo.InvariantCulture), 0f, 1f);
         countBaron	            = parameters.Length <= 2 ? countPilot : Mathf.Clamp(int.Parse(parameters[2]), 1, 6);
-        infantryChanseBaron	    = parameters.Length <= 3 ? infantryChansePilot : Mathf.Clamp(float.Parse(parameters[3]), 0f, 1f);
+        infantryChanseBaron	    = parameters.Length <= 3 ? infantryChansePilot : Mathf.Clamp(float.Parse(parameters[3], CultureInfo.InvariantCulture), 0f, 1f);
     }
 
     public override string	ToString ()

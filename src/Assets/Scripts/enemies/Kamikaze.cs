@@ -1,6 +1,7 @@
 using UnityEngine;
 using TorreNor;
 using System;
+using System.Globalization;
 
 using Random = UnityEngine.Random;
 
@@ -97,11 +98,11 @@ public class KamikazeParameter
 
 	public KamikazeParameter(string data)
 	{
-		string[] s = data.Split("//".ToCharArray())[0].Split(" ".ToCharArray());
+		string[] s = data.Split("//".ToCharArray())[0].Split(" ".ToCharArray(), StringSplitOptions.RemoveEmptyEntries);
 		
-		moveSpeed = (s.Length > 0)? float.Parse(s[0]) : 0.70f;
-		wickTimeMin = (s.Length > 1)? float.Parse(s[1]) : 5.0f;
-		wickTimeMax = (s.Length > 2)? float.Parse(s[2]) : 20.0f;
+		moveSpeed = (s.Length > 0)? float.Parse(s[0], CultureInfo.InvariantCulture) : 0.70f;
+		wickTimeMin = (s.Length > 1)? float.Parse(s[1], CultureInfo.InvariantCulture) : 5.0f;
+		wickTimeMax = (s.Length > 2)? float.Parse(s[2], CultureInfo.InvariantCulture) : 20.0f;
 	}
 	
 	public override string ToString()

@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 
 // One line of a level's enemy list: "TYPE deltaTime [speedScale] [bossHealth] [waitForDeath]".
 public class EnemyAppearance
@@ -11,11 +12,11 @@ public class EnemyAppearance
 
     public EnemyAppearance(string data)
     {
-        string[] p = data.Split("//".ToCharArray())[0].Split(" ".ToCharArray());
+        string[] p = data.Split("//".ToCharArray())[0].Split(" ".ToCharArray(), StringSplitOptions.RemoveEmptyEntries);
         enemyType = (ENEMY_TYPE)StringExt.EnumParse<ENEMY_TYPE>(p[0]);
-        deltaTime = p.Length > 1 ? Single.Parse(p[1]) : 0;
-        speedScale = p.Length > 2 ? Single.Parse(p[2]) : 1;
-        bossHealth = p.Length > 3 ? Single.Parse(p[3]) : 0;
+        deltaTime = p.Length > 1 ? Single.Parse(p[1], CultureInfo.InvariantCulture) : 0;
+        speedScale = p.Length > 2 ? Single.Parse(p[2], CultureInfo.InvariantCulture) : 1;
+        bossHealth = p.Length > 3 ? Single.Parse(p[3], CultureInfo.InvariantCulture) : 0;
         waitForDeath = p.Length > 4 && Boolean.Parse(p[4]);
     }
 

@@ -1,5 +1,6 @@
 using UnityEngine;
 using System;
+using System.Globalization;
 
 public class FrogParameter
 {
@@ -11,9 +12,9 @@ public class FrogParameter
     
     public FrogParameter(string data)
     {
-        string[] p = data.Split("//".ToCharArray())[0].Split(" ".ToCharArray());
-        frogMinTime = p.Length > 0 ? Single.Parse(p[0]) : 0;
-        frogMaxTime = p.Length > 1 ? Single.Parse(p[1]) : 0;
+        string[] p = data.Split("//".ToCharArray())[0].Split(" ".ToCharArray(), StringSplitOptions.RemoveEmptyEntries);
+        frogMinTime = p.Length > 0 ? Single.Parse(p[0], CultureInfo.InvariantCulture) : 0;
+        frogMaxTime = p.Length > 1 ? Single.Parse(p[1], CultureInfo.InvariantCulture) : 0;
         frogCount = p.Length > 2 ? Int32.Parse(p[2]) : 0;
     }
 

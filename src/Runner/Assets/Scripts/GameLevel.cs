@@ -1,6 +1,7 @@
 using UnityEngine;
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 
 [Serializable]
 public class GameLevel
@@ -134,7 +135,7 @@ public class GameLevel
                 }
                 if (k == (int)FILE_MODE.COUNT)
                 {
-                    string[] p = i.Split("//".ToCharArray())[0].Split(" ".ToCharArray());
+                    string[] p = i.Split("//".ToCharArray())[0].Split(" ".ToCharArray(), StringSplitOptions.RemoveEmptyEntries);
                     string value = p[0];
                     switch (fileMode)
                     {
@@ -181,9 +182,9 @@ public class GameLevel
                         case FILE_MODE.BOSS_TYPE:
                             bossType = (BOSS_TYPE)StringExt.EnumParse<BOSS_TYPE>(value);
                             if(p.Length > 1)
-                                bossHealth = Single.Parse(p[1]);
+                                bossHealth = Single.Parse(p[1], CultureInfo.InvariantCulture);
                             if (p.Length > 2)
-                                bossSpeed = Single.Parse(p[2]);
+                                bossSpeed = Single.Parse(p[2], CultureInfo.InvariantCulture);
                             break;
                         case FILE_MODE.FOG:
                             fog = int.Parse(i);
@@ -192,7 +193,7 @@ public class GameLevel
                             frogParameter = new FrogParameter(i);
                             break;
                         case FILE_MODE.BOX_POINTS:
-                            boxPoints = Single.Parse(i);
+                            boxPoints = Single.Parse(i, CultureInfo.InvariantCulture);
                             break;
                     }
                 }

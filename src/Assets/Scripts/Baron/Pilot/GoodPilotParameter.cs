@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 
 public class GoodPilotParameter
 {
@@ -20,11 +21,11 @@ public class GoodPilotParameter
 
     public GoodPilotParameter(string data)
     {
-        string[] spl = data.Split(new string[] { "//" }, StringSplitOptions.None)[0].Split(new string[] { " " }, StringSplitOptions.None);
-        pilotMinTime = spl.Length <= 0 ? 0 : float.Parse(spl[0]);
-        pilotMaxTime = spl.Length <= 1 ? 0 : float.Parse(spl[1]);
-        baronMinTime = spl.Length <= 2 ? 0 : float.Parse(spl[2]);
-        baronMaxTime = spl.Length <= 3 ? 0 : float.Parse(spl[3]);
+        string[] spl = data.Split(new string[] { "//" }, StringSplitOptions.None)[0].Split(new string[] { " " }, StringSplitOptions.RemoveEmptyEntries);
+        pilotMinTime = spl.Length <= 0 ? 0 : float.Parse(spl[0], CultureInfo.InvariantCulture);
+        pilotMaxTime = spl.Length <= 1 ? 0 : float.Parse(spl[1], CultureInfo.InvariantCulture);
+        baronMinTime = spl.Length <= 2 ? 0 : float.Parse(spl[2], CultureInfo.InvariantCulture);
+        baronMaxTime = spl.Length <= 3 ? 0 : float.Parse(spl[3], CultureInfo.InvariantCulture);
     }
 
     public override string ToString()
