@@ -707,7 +707,7 @@ public class Enemies : MonoBehaviour
 		if (_soundTime <= 0f && !GetComponent<AudioSource>().isPlaying)
 		{
 			_soundTime = UnityEngine.Random.value * 5f + 10f;
-			GetComponent<AudioSource>().clip = sounds[(int)(UnityEngine.Random.value * 7f)];
+			GetComponent<AudioSource>().clip = sounds[UnityEngine.Random.Range(0, 7)];
 			int num = GameLogic.levelLocationNumber + 1;
 			if (num != 13 && num != 29 && num != 34 && num != 42)
 			{

@@ -112,7 +112,7 @@ public class Dyson : JumpEnemy
 			_idleCount = 0;
 			if (_currentAnim == 2) {
 				float lastTime = _time / animLength [_currentAnim];
-				_time = lastTime / anim [animName [2]].length;
+				_time = lastTime * anim [animName [2]].length;
 			}
 			animLength [2] = anim [animName [2]].length;
 			anim [animName [2]].speed = 1f;

@@ -169,7 +169,7 @@ public static partial class Scenes
     }
 
     // An enemy; one with animations gets a skinned mesh and its freeze, thaw and poison effects. Those without
-    // (items, bullets, boxes, the caged plant) have no Animation: BaseEnemy would replay anim -1 after a pause.
+    // (items, bullets, boxes, the caged plant) have no Animation.
     static T Enemy<T>(string name, Transform parent = null, bool animated = true) where T : BaseEnemy
     {
         T e = Obj(name, parent ?? _prefabs).AddComponent<T>();

@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using System.Linq;
 using System.Reflection;
 using UnityEngine;
@@ -106,6 +107,24 @@ public class PlantTests
         Assert.Equal(home, pumpkin.transform.position);
         HostGame.Run("run 19");
         Assert.Equal(PLANT_PHASE.IDLE, pumpkin.phase);
+
+        // Waiting at the fertilizer's cell on 2_03, it lets be the gorillas shot dead on their lianas far off.
+        Play(63);
+        pumpkin = Plant<Pumpkin>();
+        HostGame.Run("key Alpha2");
+        Shoot(PathClass.XYToCellCenter(2, 4.5f));
+        bool fallingWhileWaiting = false;
+        for (int i = 0; i < 210; i++)
+        {
+            foreach (GorillaEnemy gorilla in BaseEnemy.all.OfType<GorillaEnemy>().Where(g => g.health > 0).ToArray())
+            {
+                gorilla.ApplyDamage(gorilla.health);
+            }
+            Commands.Frames(1);
+            fallingWhileWaiting |= pumpkin.phase == PLANT_PHASE.ATTACK_LOOP && BaseEnemy.all.OfType<GorillaEnemy>().Any();
+        }
+        Assert.True(fallingWhileWaiting);
+        Assert.Equal(PLANT_PHASE.ATTACK_LOOP, pumpkin.phase);
     }
 
     // The corn has one shot, then reloads through its loop (its AmmoInfo filling back); a shot asked for meanwhile
@@ -178,6 +197,24 @@ public class PlantTests
             HostGame.Run("run 13");
         }
         Assert.Equal(new[] { false, false, true }, super);
+    }
+
+    // A baron shot down falls and blows up on what walks below it, not on the parachutist it has just dropped.
+    [Fact]
+    public void AShotDownBaronFallsPastTheParachutistItDropped()
+    {
+        Play(61);
+        JumpEnemy parachutist = null;
+        for (int i = 0; i < 2700 && parachutist == null; i++)
+        {
+            Commands.Frames(1);
+            parachutist = JumpEnemy.all.FirstOrDefault(j => j.IsDescent() && j.transform.position.x < 15f);
+        }
+        BaseEnemy baron = Enemy<RedBaron>();
+        baron.ApplyDamage(baron.health);
+        HostGame.Run("run 1");
+        Assert.True(baron != null && baron.health <= 0);
+        Assert.Equal(2.5f, parachutist.health);
     }
 
     // The pepper's ammo flies a parabola and does no harm itself: it leaves a fire that burns what stands in it
@@ -257,6 +294,18 @@ public class PlantTests
         HostGame.Run("run 1.5");
         Assert.All(Object.FindObjectsOfType<PeasAmmo>(), a => Assert.Equal(0.61f + CONST.PEAS_SECRET_ADD_DAMAGE[0], a._damage, 3));
         Assert.Equal(5, Object.FindObjectsOfType<PeasAmmo>().Length);
+
+        // A box on its way lights the glow of the slot it carries its gadget to (on 1_15 the second box's is the second).
+        Play(45);
+        FieldInfo target = typeof(JumpEnemy).GetField("_target", BindingFlags.NonPublic | BindingFlags.Instance);
+        List<int[]> lit = new List<int[]>();
+        for (int i = 0; i < 36; i++)
+        {
+            HostGame.Run("run 1");
+            lit.AddRange(CarrotBox.all.Where(b => b.glows.Any(g => g.activeSelf)).Select(b => new[] { (int)target.GetValue(b), System.Array.FindIndex(b.glows, g => g.activeSelf) }));
+        }
+        Assert.Contains(lit, l => l[0] != 0);
+        Assert.All(lit, l => Assert.Equal(l[0], l[1]));
     }
 
     // Level 8 lends the sunflower its second upgrade after 30 s of play: the game pauses on the offer, and once it is

@@ -103,7 +103,7 @@ public class Bonus : InputElementBase
 
 	private bool HitTest(Vector2 position)
 	{
-		return (new Vector2(base.transform.position.x, base.transform.position.y) - position).sqrMagnitude <= CONST.CHARACTER_SIZE_MULTIPLIER * 0.5f * 0.5f;
+		return (new Vector2(base.transform.position.x, base.transform.position.y) - position).sqrMagnitude <= CONST.CHARACTER_SIZE_MULTIPLIER * 0.5f * CONST.CHARACTER_SIZE_MULTIPLIER * 0.5f;
 	}
 
 	public override PRIORITY priority

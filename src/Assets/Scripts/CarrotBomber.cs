@@ -98,7 +98,7 @@ public class CarrotBomber : BaseEnemy
 		while (j < this._descentCount) {
 			int num;
 			do {
-				num = (int)(UnityEngine.Random.value * 6f);
+				num = UnityEngine.Random.Range (0, 6);
 			} while (this.descentPosition[num] || num <= 3);
 			this.descentPosition[num] = true;
 			j++;

@@ -62,7 +62,7 @@ public class CarrotBox : JumpEnemy
 			} else {
 				num++;
 			}
-			this._target = (int)(3f * UnityEngine.Random.value);
+			this._target = UnityEngine.Random.Range (0, 3);
 			break;
 		case 1:
 			if (UnityEngine.Random.value > 0.5f) {
@@ -103,14 +103,14 @@ public class CarrotBox : JumpEnemy
 		this.animLength [2] = 0.666666663f;
 		this.anim [JumpEnemy._animName [2]].speed = this.anim [JumpEnemy._animName [2]].length / this.animLength [2];
 		this.animLength [6] = 0.666666663f;
-		this.anim [JumpEnemy._animName [6]].speed = this.anim [JumpEnemy._animName [2]].length / this.animLength [6];
+		this.anim [JumpEnemy._animName [6]].speed = this.anim [JumpEnemy._animName [6]].length / this.animLength [6];
 		this._back = true;
 		int i = 0;
 		while (i < this.glows.Length) {
 			this.glows [i].SetActive (false);
 			i++;
 		}
-		this._target = (int)(UnityEngine.Random.value * 3f);
+		this._target = UnityEngine.Random.Range (0, 3);
 	}
 	
 	/// <summary>
@@ -191,7 +191,7 @@ public class CarrotBox : JumpEnemy
 			for (int i = 0; i < 4; i++) {
 				uv [i] += new Vector2 (1f, 1f);
 			}
-			this.glows [target - 1].SetActive (true);
+			this.glows [this._target].SetActive (true);
 		}
 		mesh.uv = uv;
 		this.box.mesh = mesh;

@@ -37,7 +37,7 @@ public class PilotBase : BaseEnemy {
 		{
 			do
 			{
-				descentIndex = (int)(Random.value * 6);
+				descentIndex = Random.Range(0, 6);
 			} while(descentPosition[descentIndex]);
 			descentPosition[descentIndex] = true;
 		}
@@ -208,7 +208,7 @@ public class PilotBase : BaseEnemy {
 			if (enemy.CanCollide() && result.isExist)
 				return result;
 		}
-		return result;
+		return IntersectResult.noExist;
 	}
 	protected void SetRotation(Vector3 velocity)
 	{

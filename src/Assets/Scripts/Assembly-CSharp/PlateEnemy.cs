@@ -87,7 +87,7 @@ public class PlateEnemy : BaseEnemy
 		{
 			return false;
 		}
-		node = list[(int)(UnityEngine.Random.value * (float)list.Count)];
+		node = list[UnityEngine.Random.Range(0, list.Count)];
 		node.isBusy = true;
 		return true;
 	}

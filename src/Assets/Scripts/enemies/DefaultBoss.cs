@@ -73,11 +73,11 @@ public class DefaultBoss : BaseEnemy
         {
             if (!(this is KingBoss) && Localization_APvDZ.language == LANGUAGE.RUSSIAN)
             {
-                procent	= (int)(Random.value * 4);
+                procent	= Random.Range(0, 4);
             }
             else
             {
-                procent	= (int)(Random.value * 3);
+                procent	= Random.Range(0, 3);
             }
         }
 

@@ -138,7 +138,7 @@ public class JumpEnemy : BaseEnemy
 				animLength[i] = 0f;
 			}
 		}
-		_target = (int)(UnityEngine.Random.value * 2f);
+		_target = UnityEngine.Random.Range(0, 2);
 	}
 
 	public void Start()
@@ -165,9 +165,9 @@ public class JumpEnemy : BaseEnemy
 		{
 			if (_prevStartPosition == 255)
 			{
-				_prevStartPosition = (int)(UnityEngine.Random.value * 3f);
+				_prevStartPosition = UnityEngine.Random.Range(0, 3);
 			}
-			startPosition = (int)(UnityEngine.Random.value * 2f);
+			startPosition = UnityEngine.Random.Range(0, 2);
 			if (_prevStartPosition == 0)
 			{
 				startPosition++;

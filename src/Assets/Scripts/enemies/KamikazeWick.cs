@@ -22,7 +22,7 @@ public class KamikazeWick: InputElementBase
 	{
 		if(GameLogic.isPause) return false;
 
-		return (new Vector2(center.position.x, center.position.y) - position).sqrMagnitude <= CONST.CELL_RADIUS*0.4f;
+		return (new Vector2(center.position.x, center.position.y) - position).sqrMagnitude <= CONST.CELL_RADIUS*0.4f*CONST.CELL_RADIUS*0.4f;
 	}
 	
 	public override InputElementBase Press(Vector2 position)

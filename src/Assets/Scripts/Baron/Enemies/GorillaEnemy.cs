@@ -303,7 +303,7 @@ public class GorillaEnemy : BaseEnemy
 	
 	public override bool PumpkinCollide(Node node)
 	{
-		return ((_phase >= GORILLA_PHASE.SPECIAL_START && _phase >= GORILLA_PHASE.ATTACK_END)
-		|| (_phase >= GORILLA_PHASE.JUMP_START && _phase >= GORILLA_PHASE.JUMP_END)) && node.x == 2 && node.y == (float)(4 + _target * 2);
+		return ((_phase >= GORILLA_PHASE.SPECIAL_START && _phase <= GORILLA_PHASE.ATTACK_END)
+		|| (_phase >= GORILLA_PHASE.JUMP_START && _phase <= GORILLA_PHASE.JUMP_END)) && node.x == 2 && node.y == (float)(4 + _target * 2);
 	}
 }

@@ -81,7 +81,8 @@ public class GoodPilotBase : MonoBehaviour
 				return;
 			} else {
 				if(_currentAnimPos >= 0) {
-					PlayAnim(_currentAnim, _currentAnimPos);
+					if(_currentAnim >= 0)
+						PlayAnim(_currentAnim, _currentAnimPos);
 					_currentAnimPos = -1f;
 				}
 			}
@@ -180,7 +181,7 @@ public class GoodPilotBase : MonoBehaviour
 			_currentAnim = anim;
 			dif = animLength[anim] - time;
 		} else {
-			Debug.LogError("NO ANIMATION: " + animName[_currentAnim]);
+			Debug.LogError("NO ANIMATION: " + animName[anim]);
 			this.anim.Stop();
 			_currentAnim = -1;
 		}
