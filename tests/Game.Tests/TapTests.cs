@@ -47,6 +47,18 @@ public class TapTests
     }
 
     [Fact]
+    public void AReloadBonusTakenAfterTheLastParachuteCameEndsInItsTime()
+    {
+        // Level 1_26: the twelfth parachute is in the air when a RELOAD bonus is taken; it ends while the box drifts on.
+        HostGame.PlayLevel(56);
+        Assert.True(Play(() => Bonuses.count == 12, 80));
+        GameLogic.TakeBonus(BONUS_TYPE.RELOAD);
+        Play(() => false, 11);
+        Assert.False(GameLogic.isEnd);
+        Assert.False(Bonuses.isReload);
+    }
+
+    [Fact]
     public void AFriendlyPilotCalledOverEnemiesBombsThem()
     {
         // Level 2_26 sends friendly pilots and barons across the top; called over a flying enemy, the bomb falls on it.

@@ -35,11 +35,11 @@ public class Bonuses : MonoBehaviour
 
 	public void Update()
 	{
-		if (GameLogic.isPause || GameLogic.isEnd || (GameLogic.bonusChanses.totalCount > 0 && Bonuses.count >= GameLogic.bonusChanses.totalCount))
+		if (GameLogic.isPause || GameLogic.isEnd)
 		{
 			return;
 		}
-		if (this._aeroBonusTime > 0f)
+		if (this._aeroBonusTime > 0f && (GameLogic.bonusChanses.totalCount <= 0 || Bonuses.count < GameLogic.bonusChanses.totalCount))
 		{
 			this._aeroBonusTime -= Time.deltaTime;
 			if (this._aeroBonusTime <= 0f)
