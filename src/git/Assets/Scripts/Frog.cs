@@ -292,7 +292,7 @@ public class Frog : InputElementBase
                         min = dist;
                         _targetEnemy = i;
                     }
-                } else if (dist < min)
+                } else if (dist < min && dist > 2 * CONST.CELL_RADIUS)
                 {
                     min = dist;
                     _targetEnemy = i;
