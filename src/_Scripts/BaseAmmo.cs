@@ -99,9 +99,10 @@ public class BaseAmmo: MonoBehaviour
 			if ( enemy == excludeEnemy )
 				continue;
 
-			intersection = enemy.IsCollision( collider );
-			if ( intersection.isExist )
+			IntersectResult hit = enemy.IsCollision( collider );
+			if ( hit.isExist )
 			{
+				intersection = hit;
 				Impact( enemy );
 				
 				if ( !allEnemies )
