@@ -563,7 +563,7 @@ public class GameLogic : MonoBehaviour
         if (!_this._lifeSpent)
         {
             _this._lifeSpent = true;
-            if (!win)
+            if (!win && locationNumber >= 0)
             {
                 Upgrade.SpendLife();
             }
@@ -571,7 +571,7 @@ public class GameLogic : MonoBehaviour
         }
         else
         {
-            if (win)
+            if (win && locationNumber >= 0)
             {
                 Upgrade.UnSpendLife(1);
                 Debug.Log("UnSpendLife");
