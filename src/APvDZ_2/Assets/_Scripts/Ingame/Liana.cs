@@ -15,7 +15,7 @@ public class Liana : MonoBehaviour
 			return;
 		}
 
-		if(_startPosition == Vector3.zero)
+		if(_time == 0f)
 		{
 			_startPosition = transform.position;
 		}
