@@ -2,9 +2,9 @@ using UnityEngine;
 
 public class Rotate : MonoBehaviour
 {
-	private static float _time;
+	private float _time;
 
-	private static int phase;
+	private int phase;
 
 	public float speed = 1f;
 
