@@ -115,6 +115,9 @@ public class PathClass : MonoBehaviour
     {
         if (_this == null) return;
         if (_container != null) {
+            foreach (Transform shelf in _container.transform) {
+                if (shelf.name == _this.shelfPrefab.name + "(Clone)") Destroy (shelf.GetComponent<MeshFilter> ().sharedMesh);
+            }
             Destroy (_container);
         }
     }
