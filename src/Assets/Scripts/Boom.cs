@@ -33,6 +33,7 @@ public class Boom : MonoBehaviour {
     public void OnDestroy()
     {
         Remove(this);
+        Destroy(_meshFilter.mesh);
     }
 
     public static int MakeDamage(Vector3 pos, float radius, float damage, bool burn)
