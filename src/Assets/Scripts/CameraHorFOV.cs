@@ -30,7 +30,8 @@ public class CameraHorFOV : MonoBehaviour
         }
         _intro = GameLogic.locationNumber * 30 + GameLogic.levelNumber < 89;
         Invoke ("Fade", 8f);
-        GetComponent<Camera> ().fieldOfView = 80f;
+        if (noFOV)
+            GetComponent<Camera> ().fieldOfView = 80f;
     }
 
     public
