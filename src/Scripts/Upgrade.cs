@@ -268,6 +268,7 @@ public class Upgrade {
                 return coins;
             } else {
                 _coins = 0;
+                __coinsHash = GetMd5Hash("0");
                 SaveValues();
                 if (onChangeCoins != null) onChangeCoins(0);
                 return 0;
@@ -304,7 +305,8 @@ public class Upgrade {
             if (VerifyMd5Hash(medals.ToString(), __medalsHash)) {
                 return medals;
             } else {
-                __medals = 0;
+                _medals = 0;
+                __medalsHash = GetMd5Hash("0");
                 SaveValues();
                 if (onChangeMedals != null) onChangeMedals(0);
                 return 0;
