@@ -192,6 +192,15 @@ public class TapTests
         Assert.Equal(1000 - CONST.PRICE_SPEC[2], Upgrade.GetCoins());
         Assert.Equal(CONST.POWERUP_ADD_COUNT[7 + 2] - 1, Upgrade.GetSpec(1));
         Assert.False(((GameMenu)BaseMenu.activeMenu).powerupButton[1].button.interactable); // used: locked a while
+
+        // The caller hears "not bought" once: the coin pack turned down, then the coin pack that the store fails.
+        List<bool> answers = new List<bool>();
+        buy.Show(1, BaseMenu.activeMenu, answers.Add);
+        HostGame.Run("click BuyPowerupMenu Buy 1", "click WaitMenu Cancel");
+        buy.Show(1, BaseMenu.activeMenu, answers.Add);
+        HostGame.Run("click BuyPowerupMenu Buy 1", "click WaitMenu OK", "click WaitMenu Cancel");
+        Assert.Equal(new[] { false, false }, answers);
+        Assert.True(BaseMenu.activePopupMenu == null);
     }
 
     [Fact]

@@ -100,7 +100,7 @@ public class BuyPowerupMenu : BaseMenu
                                 {
                                     if (_callback != null)
                                     {
-                                        ClickBackButton();
+                                        base.ClickBackButton();
                                         _callback(false);
                                     }
                                 });
@@ -111,7 +111,7 @@ public class BuyPowerupMenu : BaseMenu
                     }
                     else if (_callback != null)
                     {
-                        ClickBackButton();
+                        base.ClickBackButton();
                         _callback(false);
                     }
                 });
