@@ -556,7 +556,7 @@ public class Discount
 
 		Discount newDiscount = null;
 		if (availableTypes != null && availableTypes.Count > 0) {
-			switch (availableTypes [(int)(availableTypes.Count * UnityEngine.Random.value)]) {
+			switch (availableTypes [UnityEngine.Random.Range (0, availableTypes.Count)]) {
 			case TYPE.PARTIAL:
 				newDiscount = new Discount () {
 					_slots = new Slot[] {
