@@ -65,7 +65,7 @@ public class ADManager : MonoBehaviour {
     private int insertTimeLimit;
     Dictionary<Action, float> times = new Dictionary<Action, float>();
     public void setTimeOut(Action acb,float time){
-        times.Add(acb, time);
+        times[acb] = time;
     }
 
 	private float bjgcount;
@@ -97,8 +97,8 @@ public class ADManager : MonoBehaviour {
             float fl = times[tmpacs[i]];
             times[ac]-=Time.unscaledDeltaTime;
             if(times[tmpacs[i]]<=0){
-                tmpacs[i]();
                 times.Remove(tmpacs[i]);
+                tmpacs[i]();
             }
             
         }
