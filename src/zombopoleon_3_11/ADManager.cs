@@ -154,6 +154,7 @@ public class ADManager : MonoBehaviour {
     private int ADIndex;
     public void showVideo(ADCallback adc,int index) {
         action = null;
+        falsecb = null;
 		print ("==showVideo==");
 		ADIndex = index;
         adcallback = adc;
@@ -189,6 +190,7 @@ public class ADManager : MonoBehaviour {
     public void showVideo(Action action1,Action falsecb = null){
 		action = action1;
         this.falsecb = falsecb;
+        adcallback = null;
             
         if(ggtype == 0){
 			onVideoComplete();
