@@ -446,7 +446,7 @@ public class Upgrade {
     public static int UnlockNextLocation(bool forStars) {
         const int maxLocation = 2;
         for (int i = maxLocation; i > 0; --i) {
-            if (WasLocationUnlocked(i - 1)) {
+            if (!WasLocationUnlocked(i) && WasLocationUnlocked(i - 1)) {
                 UnlockLocation(i);
                 ApplicationStatistics.OpenLocation(!forStars ? "Coins" : "Stars", i);
                 return i;
