@@ -50,6 +50,7 @@ public class Upgrade {
         }
         _addDamage = PlayerPrefs.GetInt("add_damage", 0) > 0;
         _doubleCoins = PlayerPrefs.GetInt("double_coins", 0) > 0;
+        _wasUnlocked = PlayerPrefs.GetInt("was_unlocked", 0) > 0;
         for (int i = 0; i < 10; ++i)
             if (i < 3) {
                 _unlockedLocation[i] = PlayerPrefs.GetInt("location_unlocked_" + i, 0) > 0;
@@ -103,6 +104,7 @@ public class Upgrade {
         }
         PlayerPrefs.SetInt("add_damage", _addDamage ? 1 : 0);
         PlayerPrefs.SetInt("double_coins", _doubleCoins ? 1 : 0);
+        PlayerPrefs.SetInt("was_unlocked", _wasUnlocked ? 1 : 0);
         for (int i = 0; i < 10; ++i)
             if (i < 3) {
                 PlayerPrefs.SetInt("location_unlocked_" + i, _unlockedLocation[i] ? 1 : 0);
