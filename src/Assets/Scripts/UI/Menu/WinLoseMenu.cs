@@ -159,6 +159,13 @@ public class WinLoseMenu : BaseMenu {
 		if( _phase == WIN_LOSE_PHASE.END ) {
 			for( int i = 0 ; i < 3 ; i++ ) {
 				stars[i].fillAmount = i <= 0 ? (float)_points / CONST.STAR_PRICE[GameLogic.locationNumber,GameLogic.levelNumber,i] : ( (float)_points - CONST.STAR_PRICE[GameLogic.locationNumber,GameLogic.levelNumber,i-1] ) / ( CONST.STAR_PRICE[GameLogic.locationNumber,GameLogic.levelNumber,i] - CONST.STAR_PRICE[GameLogic.locationNumber,GameLogic.levelNumber,i-1] ) ;
+				float rest = _starCount - i ;
+				if( i < _starCount ) {
+					if( rest > 1 - CONST.STAR_TRESHOLD && rest < 1 )
+						stars[i].fillAmount *= ( 1 - CONST.STAR_TRESHOLD ) / rest ;
+					else if( rest < CONST.STAR_TRESHOLD && rest > 0 )
+						stars[i].fillAmount *= CONST.STAR_TRESHOLD / rest ;
+				}
 			}
 			doubleCoinsAnim.gameObject.SetActive( _doubleCoins ) ;
 		}
