@@ -35,7 +35,7 @@ public class Flags : MonoBehaviour
         foreach (Transform i in transform)
             i.gameObject.SetActive(false);
 
-        for(int level = loc_lev + 1; level < 90; level++)
+        for(int level = loc_lev + 1; level < 120; level++)
         {
             if (this[level] != null)
             {
