@@ -10,20 +10,20 @@ public class Gravedigger : JumpEnemy
     {
         base.Init();
         _healthMax = _health = 7f;
-        animLength[2] = (1f + (UnityEngine.Random.value * 2f - 1f) * 0.15f) / 0.6f / CONST.JUMP_SPEED_MUL[APvDZ_Progress.complexity + 2];
-        anim[JumpEnemy._animName[2]].speed = anim[JumpEnemy._animName[2]].length / animLength[2];
-        animLength[6] = (1f + (UnityEngine.Random.value * 2f - 1f) * 0.15f) / 0.6f / CONST.JUMP_SPEED_MUL[APvDZ_Progress.complexity + 2];
-        anim[JumpEnemy._animName[6]].speed = anim[JumpEnemy._animName[6]].length / animLength[6];
+        animLength[2] = (1f + (Random.value * 2f - 1f) * 0.15f) / 0.6f / CONST.JUMP_SPEED_MUL[APvDZ_Progress.complexity + 2];
+        anim[_animName[2]].speed = anim[_animName[2]].length / animLength[2];
+        animLength[6] = (1f + (Random.value * 2f - 1f) * 0.15f) / 0.6f / CONST.JUMP_SPEED_MUL[APvDZ_Progress.complexity + 2];
+        anim[_animName[6]].speed = anim[_animName[6]].length / animLength[6];
     }
 
     public override Box _GetCollider()
     {
         if (_isItem)
-            return new Box(new UnityEngine.Vector2(base.transform.position.x - 0.5f * CONST.CELL_RADIUS, base.transform.position.y), new UnityEngine.Vector2(base.transform.position.x + 0.4f * CONST.CELL_RADIUS, base.transform.position.y + 1.8f * CONST.CELL_RADIUS));
+            return new Box(new Vector2(transform.position.x - 0.5f * CONST.CELL_RADIUS, transform.position.y), new Vector2(transform.position.x + 0.4f * CONST.CELL_RADIUS, transform.position.y + 1.8f * CONST.CELL_RADIUS));
         else if (!_isItem && _phase == JUMP_ENEMY_PHASE.JUMP)
-            return new Box(new UnityEngine.Vector2(base.transform.position.x - 0.5f * CONST.CELL_RADIUS, base.transform.position.y + 0.3f * CONST.CELL_RADIUS), new UnityEngine.Vector2(base.transform.position.x + 0.4f * CONST.CELL_RADIUS, base.transform.position.y + 1.6f * CONST.CELL_RADIUS));
+            return new Box(new Vector2(transform.position.x - 0.5f * CONST.CELL_RADIUS, transform.position.y + 0.3f * CONST.CELL_RADIUS), new Vector2(transform.position.x + 0.4f * CONST.CELL_RADIUS, transform.position.y + 1.6f * CONST.CELL_RADIUS));
         else
-            return new Box(new UnityEngine.Vector2(base.transform.position.x - 0.5f * CONST.CELL_RADIUS, base.transform.position.y), new UnityEngine.Vector2(base.transform.position.x + 0.4f * CONST.CELL_RADIUS, base.transform.position.y + 1.3f * CONST.CELL_RADIUS));
+            return new Box(new Vector2(transform.position.x - 0.5f * CONST.CELL_RADIUS, transform.position.y), new Vector2(transform.position.x + 0.4f * CONST.CELL_RADIUS, transform.position.y + 1.3f * CONST.CELL_RADIUS));
     }
 
     protected override float PlayAnim(int anim, float time, bool blend)
@@ -51,7 +51,7 @@ public class Gravedigger : JumpEnemy
     {
         if (_isItem)
         {
-            if (_nextNode.x == 0x8 && UnityEngine.Random.value < .45f)
+            if (_nextNode.x == 0x8 && Random.value < .45f)
             {
                 if (plate.Prepare())
                 {
@@ -61,7 +61,7 @@ public class Gravedigger : JumpEnemy
                     return true;
                 }
             }
-            else if (_nextNode.x == 0x7 && UnityEngine.Random.value < .75f)
+            else if (_nextNode.x == 0x7 && Random.value < .75f)
             {
                 if (plate.Prepare())
                 {
@@ -88,8 +88,8 @@ public class Gravedigger : JumpEnemy
     protected override void StartSpecialEnd()
     {
         base.StartSpecialEnd();
-        plate.transform.parent = base.transform.parent;
-        plate.GetComponent<UnityEngine.Renderer>().enabled = true;
+        plate.transform.parent = transform.parent;
+        plate.GetComponent<Renderer>().enabled = true;
         plate.Throw(_nextNode.y);
     }
 

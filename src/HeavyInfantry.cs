@@ -7,15 +7,15 @@ public class HeavyInfantry : JumpEnemy
     {
         base.Init();
         _healthMax = _health = 3.5f;
-        animLength[2] = (1f + (UnityEngine.Random.value * 2f - 1f) * 0.15f) / 0.5f / CONST.JUMP_SPEED_MUL[APvDZ_Progress.complexity + 2];
-        anim[JumpEnemy._animName[2]].speed = anim[JumpEnemy._animName[2]].length / animLength[2];
+        animLength[2] = (1f + (Random.value * 2f - 1f) * 0.15f) / 0.5f / CONST.JUMP_SPEED_MUL[APvDZ_Progress.complexity + 2];
+        anim[_animName[2]].speed = anim[_animName[2]].length / animLength[2];
     }
 
     public override Box _GetCollider()
     {
         if (_phase == JUMP_ENEMY_PHASE.JUMP)
-            return new Box(new UnityEngine.Vector2(base.transform.position.x - 0.5f * CONST.CELL_RADIUS, base.transform.position.y), new UnityEngine.Vector2(base.transform.position.x + 0.4f * CONST.CELL_RADIUS, base.transform.position.y + 1.5f * CONST.CELL_RADIUS));
+            return new Box(new Vector2(transform.position.x - 0.5f * CONST.CELL_RADIUS, transform.position.y), new Vector2(transform.position.x + 0.4f * CONST.CELL_RADIUS, transform.position.y + 1.5f * CONST.CELL_RADIUS));
         else
-            return new Box(new UnityEngine.Vector2(base.transform.position.x - 0.5f * CONST.CELL_RADIUS, base.transform.position.y), new UnityEngine.Vector2(base.transform.position.x + 0.4f * CONST.CELL_RADIUS, base.transform.position.y + 1.3f * CONST.CELL_RADIUS));
+            return new Box(new Vector2(transform.position.x - 0.5f * CONST.CELL_RADIUS, transform.position.y), new Vector2(transform.position.x + 0.4f * CONST.CELL_RADIUS, transform.position.y + 1.3f * CONST.CELL_RADIUS));
     }
 }

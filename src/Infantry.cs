@@ -7,13 +7,13 @@ public class Infantry : JumpEnemy
     {
         base.Init();
         _healthMax = _health = 2.5f;
-        animLength[2] = (1f + (UnityEngine.Random.value * 2f - 1f) * 0.15f) / 0.4f / CONST.JUMP_SPEED_MUL[APvDZ_Progress.complexity + 2];
-        anim[JumpEnemy._animName[2]].speed = anim[JumpEnemy._animName[2]].length / animLength[2];
+        animLength[2] = (1f + (Random.value * 2f - 1f) * 0.15f) / 0.4f / CONST.JUMP_SPEED_MUL[APvDZ_Progress.complexity + 2];
+        anim[_animName[2]].speed = anim[_animName[2]].length / animLength[2];
     }
 
     public override Box _GetCollider()
     {
-        return new Box(new UnityEngine.Vector2(base.transform.position.x - 0.4f * CONST.CELL_RADIUS, base.transform.position.y), new UnityEngine.Vector2(base.transform.position.x + 0.4f * CONST.CELL_RADIUS, base.transform.position.y + 1f * CONST.CELL_RADIUS));
+        return new Box(new Vector2(transform.position.x - 0.4f * CONST.CELL_RADIUS, transform.position.y), new Vector2(transform.position.x + 0.4f * CONST.CELL_RADIUS, transform.position.y + 1f * CONST.CELL_RADIUS));
     }
 
     protected override void NextPhase(bool blend)
@@ -21,7 +21,7 @@ public class Infantry : JumpEnemy
         if (_phase == JUMP_ENEMY_PHASE.ATTACK_START)
         {
             Boom.Show(transform.position, 2 * CONST.CELL_RADIUS, 4.1f, false, 0, false);
-            UnityEngine.Object.Destroy(gameObject);
+            Destroy(gameObject);
         }
 
         base.NextPhase(blend);

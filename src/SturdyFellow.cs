@@ -7,7 +7,7 @@ public class SturdyFellow : BirdEnemy
     {
         base.Init();
         _healthMax = _health = 9f;
-        _speed = 1.0f * (1f + (UnityEngine.Random.value * 2f - 1f) * 0.2f) * CONST.FLY_SPEED_MUL[APvDZ_Progress.complexity + 2];
+        _speed = 1.0f * (1f + (Random.value * 2f - 1f) * 0.2f) * CONST.FLY_SPEED_MUL[APvDZ_Progress.complexity + 2];
         animLength[0] = animLength[1] = CONST.CELL_SIZE.x / _speed;
         anim[animName[0]].speed = anim[animName[0]].length / animLength[0];
         anim[animName[1]].speed = anim[animName[1]].length / animLength[1];
