@@ -51,7 +51,7 @@ public class Gravedigger : JumpEnemy
     {
         if (_isItem)
         {
-            if (_nextNode.x == 0x8 && Random.value < .45f)
+            if (_nextNode.x == 8 && Random.value < .45f)
             {
                 if (plate.Prepare())
                 {
@@ -61,7 +61,7 @@ public class Gravedigger : JumpEnemy
                     return true;
                 }
             }
-            else if (_nextNode.x == 0x7 && Random.value < .75f)
+            else if (_nextNode.x == 7 && Random.value < .75f)
             {
                 if (plate.Prepare())
                 {
@@ -71,7 +71,7 @@ public class Gravedigger : JumpEnemy
                     return true;
                 }
             }
-            else if (_nextNode.x == 0x6)
+            else if (_nextNode.x == 6)
             {
                 if (plate.Prepare())
                 {
