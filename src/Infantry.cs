@@ -32,14 +32,14 @@ public class Infantry : JumpEnemy
         if(_health <= 0f || _isEating || (GameLogic.isEnd && value < 10000f))
             return;
 
-        bool flag1 = _health > 0f && !_isEating && (int)_phase >= 0 && (int)_phase <= 2;
-        bool flag2 = _health > 0f && !_isEating && _phase == JUMP_ENEMY_PHASE.ATTACK_START;
+        bool wasLanding = _health > 0f && !_isEating && _phase >= JUMP_ENEMY_PHASE.LAND_START && _phase <= JUMP_ENEMY_PHASE.LAND_END;
+        bool wasAttacking = _health > 0f && !_isEating && _phase == JUMP_ENEMY_PHASE.ATTACK_START;
 
         base.ApplyDamage(value, burn);
 
-        if(flag1 && _health <= 0f)
+        if(wasLanding && _health <= 0f)
             APvDZ_Progress.IncParam(ACHIEVEMENT.DESCENT);
-        if(flag2 && _health <= 0f)
+        if(wasAttacking && _health <= 0f)
             APvDZ_Progress.IncParam(ACHIEVEMENT.INFANTRY_GRENADE);
     }
 }
