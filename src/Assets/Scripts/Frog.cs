@@ -194,7 +194,7 @@ public class Frog : InputElementBase
                     Destroy(gameObject);
                     return;
                 }
-                node = candidates[UnityEngine.Random.Range(0, candidates.Count)];
+                node = candidates[Random.Range(0, candidates.Count)];
                 node.isBusy = true;
 				transform.position = PathClass.NodeToCellBottom(node) - Vector3.forward*6.5f;
             }
