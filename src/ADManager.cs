@@ -94,7 +94,6 @@ public class ADManager : MonoBehaviour {
         for (int i = 0; i < tmpacs.Count; i++)
         {
             Action ac = tmpacs[i];
-            float fl = times[tmpacs[i]];
             times[ac]-=Time.unscaledDeltaTime;
             if(times[tmpacs[i]]<=0){
                 times.Remove(tmpacs[i]);
