@@ -73,10 +73,9 @@ public class AndroidMainfestScript
     public void ReplaceValue(string fpath, string bjStr, string bfStr, string afStr, string rpconent)
     {
         MonoBehaviour.print(rpconent);
-        string path = fpath;
-        if (File.Exists(path))
+        if (File.Exists(fpath))
         {
-            string[] lines = File.ReadAllLines(path);
+            string[] lines = File.ReadAllLines(fpath);
             for (int i = 0; i < lines.Length; i++)
             {
                 if (lines[i].Contains(bjStr))
@@ -84,7 +83,7 @@ public class AndroidMainfestScript
                     lines[i] = replace(lines[i], bjStr, bfStr, afStr, rpconent);
                 }
             }
-            File.WriteAllLines(path, lines);
+            File.WriteAllLines(fpath, lines);
         }
     }
     /// <summary>
@@ -97,11 +96,10 @@ public class AndroidMainfestScript
     public void ReplaceValue1(string fpath, string bjStr, string fgf, string rpconent)
     {
         MonoBehaviour.print(rpconent);
-        string path = fpath;
         string mxx = string.Empty;
-        if (File.Exists(path))
+        if (File.Exists(fpath))
         {
-            string[] lines = File.ReadAllLines(path);
+            string[] lines = File.ReadAllLines(fpath);
             for (int i = 0; i < lines.Length; i++)
             {
                 if (lines[i].Contains(bjStr))
@@ -121,7 +119,7 @@ public class AndroidMainfestScript
                 }
                 mxx = lines[i];
             }
-            File.WriteAllLines(path, lines);
+            File.WriteAllLines(fpath, lines);
         }
     }
     /// <summary>
