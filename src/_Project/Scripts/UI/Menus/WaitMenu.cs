@@ -14,14 +14,14 @@ public class WaitMenu : BaseMenu
 
     Action<bool> _callback;
 
-    public void Show(string caption, string text, bool b1, bool b2, bool b3, BaseMenu backMenu, Action<bool> callback = null)
+    public void Show(string caption, string text, bool showExtra, bool showCancel, bool showOk, BaseMenu backMenu, Action<bool> callback = null)
     {
         _callback = callback;
         this.caption.text = caption;
         description.text = text;
-        extra.SetActive(b1);
-        cancelButton.SetActive(b2);
-        okButton.SetActive(b3);
+        extra.SetActive(showExtra);
+        cancelButton.SetActive(showCancel);
+        okButton.SetActive(showOk);
         OpenWithBack(backMenu);
     }
 
