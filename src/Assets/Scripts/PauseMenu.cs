@@ -54,7 +54,7 @@ public class PauseMenu : BaseMenu
     public void Restart ()
     {
         restartExitMenu.Show (LocalizedTexts.GetValue (TEXT_ID.POPUP_RESTART_HEADER),
-            LocalizedTexts.values[GameLogic.lifeSpent ? 79 : 26].values[(int)Localization_APvDZ.language],
+            LocalizedTexts.GetValue (GameLogic.lifeSpent ? TEXT_ID.POPUP_RESTART_LIFE : TEXT_ID.POPUP_RESTART),
             GameLogic.lifeSpent, true, true, this, delegate(bool result) {
             if (result) {
                 _Restart ();
@@ -90,7 +90,7 @@ public class PauseMenu : BaseMenu
     public void OpenLevelSelect ()
     {
         restartExitMenu.Show (LocalizedTexts.GetValue (TEXT_ID.POPUP_EXIT2MAIN_HEADER),
-            LocalizedTexts.values[GameLogic.lifeSpent ? 80 : 28].values[(int)Localization_APvDZ.language],
+            LocalizedTexts.GetValue (GameLogic.lifeSpent ? TEXT_ID.POPUP_EXIT2MAIN_LIFE : TEXT_ID.POPUP_EXIT2MAIN),
             GameLogic.lifeSpent, true, true, this, delegate(bool result) {
             if (result) {
                 loadingMenu.Open ();
