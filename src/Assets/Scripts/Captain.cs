@@ -55,13 +55,13 @@ public class Captain : DefaultBoss
 	public override void Init ()
 	{
 		base.Init ();
-		this.animLength = new float[this.animName.Length];
+		animLength = new float[animName.Length];
 		int i = 0;
 		while (i < 6) {
-			if (this.anim[this.animName[i]] != null) {
-				this.animLength[i] = this.anim[this.animName[i]].length;
+			if (anim[animName[i]] != null) {
+				animLength[i] = anim[animName[i]].length;
 			} else {
-				this.animLength[i] = 0f;
+				animLength[i] = 0f;
 			}
 			i++;
 		}
@@ -74,7 +74,7 @@ public class Captain : DefaultBoss
 	{
 		base.Awake ();
 		_this = this;
-		this.PlayAnim (0);
+		PlayAnim (0);
 	}
 
 	/// <summary>
@@ -95,26 +95,26 @@ public class Captain : DefaultBoss
 	/// <param name="burn">If set to <c>true</c> burn.</param>
 	public override void ApplyDamage (float value, bool burn)
 	{
-		int num = Mathf.FloorToInt (this._health / this.healthMax / step);
+		int stepsBefore = Mathf.FloorToInt (_health / healthMax / step);
 		base.ApplyDamage (value, false);
-		if (this._health <= 0f || (GameLogic.isEnd && value < 10000f)) {
+		if (_health <= 0f || (GameLogic.isEnd && value < 10000f)) {
 			return;
 		}
-		int num2 = Mathf.FloorToInt (this._health / this.healthMax / step);
-		if (num != num2 && this._time <= 0f) {
-			this._audio.GetComponent<AudioSource> ().clip = this.sounds [2];
-			this._audio.GetComponent<AudioSource> ().Play ();
-			this._time = this.PlayAnim (1);
+		int stepsAfter = Mathf.FloorToInt (_health / healthMax / step);
+		if (stepsBefore != stepsAfter && _time <= 0f) {
+			_audio.GetComponent<AudioSource> ().clip = sounds [2];
+			_audio.GetComponent<AudioSource> ().Play ();
+			_time = PlayAnim (1);
 		}
-		if (this._dmg < this._percent.Length && this._health / this._healthMax < this._percent [this._dmg]) {
-			this._dmg++;
-			if (this.smr == null) {
+		if (_dmg < _percent.Length && _health / _healthMax < _percent [_dmg]) {
+			_dmg++;
+			if (smr == null) {
 				return;
 			}
-			Mesh mesh = UnityEngine.Object.Instantiate<Mesh> (this.smr.sharedMesh);
+			Mesh mesh = Instantiate (smr.sharedMesh);
 			Vector2[] uv = mesh.uv;
 			for (int i = 0; i < uv.Length; i++) {
-				switch (this._dmg) {
+				switch (_dmg) {
 				case 1:
 					uv [i] += Vector2.right * 0.5f;
 					break;
@@ -127,7 +127,7 @@ public class Captain : DefaultBoss
 				}
 			}
 			mesh.uv = uv;
-			this.smr.sharedMesh = mesh;
+			smr.sharedMesh = mesh;
 		}
 	}
 
@@ -154,9 +154,9 @@ public class Captain : DefaultBoss
 	{
 		CameraDebug.Shake ();
 		if (CONST.MUST_BOSS_DIE (BOSS_TYPE.DEFAULT, GameLogic.locationNumber, GameLogic.levelNumber)) {
-			this._time = this.PlayAnim (4);
+			_time = PlayAnim (4);
 		} else {
-			this._time = this.PlayAnim (5);
+			_time = PlayAnim (5);
 		}
 	}
 
@@ -166,23 +166,23 @@ public class Captain : DefaultBoss
 	override protected void PhaseUpdate ()
 	{
 		base.PhaseUpdate ();
-		if (this._health <= 0f) {
-			this._time -= Time.deltaTime;
-			if (this._time <= 0f) {
+		if (_health <= 0f) {
+			_time -= Time.deltaTime;
+			if (_time <= 0f) {
 				GameLogic.GameOver (true);
 			}
-		} else if (this._time > 0f) {
-			this._time -= Time.deltaTime;
-			if (this._time <= 0f) {
-				this.PlayAnim (0);
+		} else if (_time > 0f) {
+			_time -= Time.deltaTime;
+			if (_time <= 0f) {
+				PlayAnim (0);
 			}
 		} else {
-			this._timeIdle += Time.deltaTime;
-			if (this._timeIdle >= 15f) {
-				this._time = this.PlayAnim (3);
-				this._timeIdle = 0f;
-				this._audio.GetComponent<AudioSource> ().clip = this.sounds [1];
-				this._audio.GetComponent<AudioSource> ().Play ();
+			_timeIdle += Time.deltaTime;
+			if (_timeIdle >= 15f) {
+				_time = PlayAnim (3);
+				_timeIdle = 0f;
+				_audio.GetComponent<AudioSource> ().clip = sounds [1];
+				_audio.GetComponent<AudioSource> ().Play ();
 			}
 		}
 	}
