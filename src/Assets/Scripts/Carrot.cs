@@ -7,16 +7,16 @@ namespace TorreNor
 	{
 		public Circle(Vector2 center, float radius)
 		{
-			this._center = center;
-			this._radius = radius;
-			this._sqrRadius = radius * radius;
+			_center = center;
+			_radius = radius;
+			_sqrRadius = radius * radius;
 		}
 
 		public Vector2 center
 		{
 			get
 			{
-				return this._center;
+				return _center;
 			}
 		}
 
@@ -24,7 +24,7 @@ namespace TorreNor
 		{
 			get
 			{
-				return this._radius;
+				return _radius;
 			}
 		}
 
@@ -32,7 +32,7 @@ namespace TorreNor
 		{
 			get
 			{
-				return this._sqrRadius;
+				return _sqrRadius;
 			}
 		}
 
@@ -55,9 +55,9 @@ public class Carrot : JumpEnemy
 	public override void Init ()
 	{
 		base.Init ();
-		this._healthMax = (this._health = 7f);
-		this.animLength [2] = (1f + (UnityEngine.Random.value * 2f - 1f) * 0.15f) / 1.5f;
-		this.anim [JumpEnemy._animName [2]].speed = this.anim [JumpEnemy._animName [2]].length / this.animLength [2];
+		_healthMax = _health = 7f;
+		animLength [2] = (1f + (Random.value * 2f - 1f) * 0.15f) / 1.5f;
+		anim [_animName [2]].speed = anim [_animName [2]].length / animLength [2];
 	}
 
 	/// <summary>
@@ -66,7 +66,7 @@ public class Carrot : JumpEnemy
 	/// <returns>The collider.</returns>
 	public override Box _GetCollider ()
 	{
-		return new Box (new Vector2 (base.transform.position.x - 0.2f * CONST.CELL_RADIUS, base.transform.position.y), new Vector2 (base.transform.position.x + 0.4f * CONST.CELL_RADIUS, base.transform.position.y + 1.2f * CONST.CELL_RADIUS));
+		return new Box (new Vector2 (transform.position.x - 0.2f * CONST.CELL_RADIUS, transform.position.y), new Vector2 (transform.position.x + 0.4f * CONST.CELL_RADIUS, transform.position.y + 1.2f * CONST.CELL_RADIUS));
 	}
 
 	/// <summary>
@@ -94,9 +94,9 @@ public class Carrot : JumpEnemy
 	/// <param name="blend">If set to <c>true</c> blend.</param>
 	override protected void NextPhase (bool blend)
 	{
-		bool flag = this._phase == JUMP_ENEMY_PHASE.DEATH_START;
+		bool wasDeathStart = _phase == JUMP_ENEMY_PHASE.DEATH_START;
 		base.NextPhase (blend);
-		if (flag && this._phase == JUMP_ENEMY_PHASE.DEATH_LOOP && GameLogic.levelLocationNumber == 3) {
+		if (wasDeathStart && _phase == JUMP_ENEMY_PHASE.DEATH_LOOP && GameLogic.levelLocationNumber == 3) {
 			GameLogic.SetHint (12);
 		}
 	}
@@ -106,16 +106,16 @@ public class Carrot : JumpEnemy
 	/// </summary>
 	override protected void ChangeState ()
 	{
-		if (this.smr == null) {
+		if (smr == null) {
 			return;
 		}
-		Mesh mesh = Object.Instantiate<Mesh> (this.smr.sharedMesh);
+		Mesh mesh = Instantiate (smr.sharedMesh);
 		Vector2[] uv = mesh.uv;
 		for (int i = 0; i < uv.Length; i++) {
 			uv [i] += new Vector2 (0.497f, -0.069f);
 		}
 		mesh.uv = uv;
-		this.smr.sharedMesh = mesh;
+		smr.sharedMesh = mesh;
 	}
 
 	/// <summary>
@@ -155,6 +155,6 @@ public class Carrot : JumpEnemy
 	/// </summary>
 	public override void StartRetire ()
 	{
-		this._retireStarted = false;
+		_retireStarted = false;
 	}
 }

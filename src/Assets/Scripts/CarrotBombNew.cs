@@ -12,10 +12,10 @@ public class CarrotBombNew : JumpEnemy
 	public override void Init ()
 	{
 		base.Init ();
-		this._healthMax = (this._health = 7f);
-		this.animLength [2] = (1f + (UnityEngine.Random.value * 2f - 1f) * 0.15f) / 1.5f;
-		this.anim [JumpEnemy._animName [2]].speed = this.anim [JumpEnemy._animName [2]].length / this.animLength [2];
-		this._back = true;
+		_healthMax = _health = 7f;
+		animLength [2] = (1f + (Random.value * 2f - 1f) * 0.15f) / 1.5f;
+		anim [_animName [2]].speed = anim [_animName [2]].length / animLength [2];
+		_back = true;
 	}
 	
 	/// <summary>
@@ -24,7 +24,7 @@ public class CarrotBombNew : JumpEnemy
 	/// <returns>The collider.</returns>
 	public override Box _GetCollider ()
 	{
-		return new Box (new Vector2 (base.transform.position.x - 0.4f * CONST.CELL_RADIUS, base.transform.position.y), new Vector2 (base.transform.position.x + 0.2f * CONST.CELL_RADIUS, base.transform.position.y + 1.2f * CONST.CELL_RADIUS));
+		return new Box (new Vector2 (transform.position.x - 0.4f * CONST.CELL_RADIUS, transform.position.y), new Vector2 (transform.position.x + 0.2f * CONST.CELL_RADIUS, transform.position.y + 1.2f * CONST.CELL_RADIUS));
 	}
 	
 	/// <summary>
@@ -33,7 +33,7 @@ public class CarrotBombNew : JumpEnemy
 	/// <returns><c>true</c> if this instance can attack; otherwise, <c>false</c>.</returns>
 	override protected bool CanAttack ()
 	{
-		return this._nextNode == Node.endNodes [3];
+		return _nextNode == Node.endNodes [3];
 	}
 	
 	/// <summary>
@@ -42,8 +42,8 @@ public class CarrotBombNew : JumpEnemy
 	/// <param name="burn">If set to <c>true</c> burn.</param>
 	override protected void StartDeath (bool burn)
 	{
-		Boom.Show (base.transform.position, 1.3f * CONST.CELL_RADIUS, 5.1f, true, 0, true);
-		UnityEngine.Object.Destroy (base.gameObject);
+		Boom.Show (transform.position, 1.3f * CONST.CELL_RADIUS, 5.1f, true, 0, true);
+		Destroy (gameObject);
 	}
 	
 	/// <summary>
@@ -51,16 +51,16 @@ public class CarrotBombNew : JumpEnemy
 	/// </summary>
 	override protected void ChangeState ()
 	{
-		if (this.smr == null) {
+		if (smr == null) {
 			return;
 		}
-		Mesh mesh = UnityEngine.Object.Instantiate<Mesh> (this.smr.sharedMesh);
+		Mesh mesh = Instantiate (smr.sharedMesh);
 		Vector2[] uv = mesh.uv;
 		for (int i = 0; i < uv.Length; i++) {
 			uv [i] += new Vector2 (0.497f, -0.069f);
 		}
 		mesh.uv = uv;
-		this.smr.sharedMesh = mesh;
+		smr.sharedMesh = mesh;
 	}
 	
 	/// <summary>
