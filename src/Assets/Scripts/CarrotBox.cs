@@ -43,39 +43,39 @@ public class CarrotBox : JumpEnemy
 	/// <returns>The targeet.</returns>
 	private int SelectTargeet()
 	{
-		int num = 0;
-		int num2 = 0;
+		int maxLevel = 0;
+		int maxCount = 0;
 		for (int i = 0; i < 3; i++) {
-			if (CarrotBox.gadgetLevels[i] > num) {
-				num = CarrotBox.gadgetLevels[i];
-				num2 = 1;
-			} else if (CarrotBox.gadgetLevels[i] == num) {
-				num2++;
+			if (gadgetLevels[i] > maxLevel) {
+				maxLevel = gadgetLevels[i];
+				maxCount = 1;
+			} else if (gadgetLevels[i] == maxLevel) {
+				maxCount++;
 			}
 		}
-		switch (num2) {
+		switch (maxCount) {
 		case 0:
 		case 3:
-			if (num >= 3) {
-				this.boxType = CARROT_BOX_TYPE.COINS;
-				num = 0;
+			if (maxLevel >= 3) {
+				boxType = CARROT_BOX_TYPE.COINS;
+				maxLevel = 0;
 			} else {
-				num++;
+				maxLevel++;
 			}
-			this._target = UnityEngine.Random.Range (0, 3);
+			_target = Random.Range (0, 3);
 			break;
 		case 1:
-			if (UnityEngine.Random.value > 0.5f) {
+			if (Random.value > 0.5f) {
 				for (int j = 0; j < 3; j++) {
-					if (CarrotBox.gadgetLevels[j] < num) {
-						this._target = j;
+					if (gadgetLevels[j] < maxLevel) {
+						_target = j;
 						break;
 					}
 				}
 			} else {
 				for (int k = 2; k >= 0; k--) {
-					if (CarrotBox.gadgetLevels[k] < num) {
-						this._target = k;
+					if (gadgetLevels[k] < maxLevel) {
+						_target = k;
 						break;
 					}
 				}
@@ -83,14 +83,14 @@ public class CarrotBox : JumpEnemy
 			break;
 		case 2:
 			for (int l = 0; l < 3; l++) {
-				if (CarrotBox.gadgetLevels[l] < num) {
-					this._target = l;
+				if (gadgetLevels[l] < maxLevel) {
+					_target = l;
 					break;
 				}
 			}
 			break;
 		}
-		return num;
+		return maxLevel;
 	}
 	
 	/// <summary>
@@ -99,18 +99,18 @@ public class CarrotBox : JumpEnemy
 	public override void Init ()
 	{
 		base.Init ();
-		this._healthMax = (this._health = 10.5f);
-		this.animLength [2] = 0.666666663f;
-		this.anim [JumpEnemy._animName [2]].speed = this.anim [JumpEnemy._animName [2]].length / this.animLength [2];
-		this.animLength [6] = 0.666666663f;
-		this.anim [JumpEnemy._animName [6]].speed = this.anim [JumpEnemy._animName [6]].length / this.animLength [6];
-		this._back = true;
+		_healthMax = _health = 10.5f;
+		animLength [2] = 0.666666663f;
+		anim [_animName [2]].speed = anim [_animName [2]].length / animLength [2];
+		animLength [6] = 0.666666663f;
+		anim [_animName [6]].speed = anim [_animName [6]].length / animLength [6];
+		_back = true;
 		int i = 0;
-		while (i < this.glows.Length) {
-			this.glows [i].SetActive (false);
+		while (i < glows.Length) {
+			glows [i].SetActive (false);
 			i++;
 		}
-		this._target = UnityEngine.Random.Range (0, 3);
+		_target = Random.Range (0, 3);
 	}
 	
 	/// <summary>
@@ -119,7 +119,7 @@ public class CarrotBox : JumpEnemy
 	/// <returns>The collider.</returns>
 	public override Box _GetCollider ()
 	{
-		return new Box (new Vector2 (base.transform.position.x - 0.4f * CONST.CELL_RADIUS, base.transform.position.y), new Vector2 (base.transform.position.x + 0.2f * CONST.CELL_RADIUS, base.transform.position.y + 1.2f * CONST.CELL_RADIUS));
+		return new Box (new Vector2 (transform.position.x - 0.4f * CONST.CELL_RADIUS, transform.position.y), new Vector2 (transform.position.x + 0.2f * CONST.CELL_RADIUS, transform.position.y + 1.2f * CONST.CELL_RADIUS));
 	}
 	
 	/// <summary>
@@ -128,7 +128,7 @@ public class CarrotBox : JumpEnemy
 	/// <returns><c>true</c> if this instance can attack; otherwise, <c>false</c>.</returns>
 	override protected bool CanAttack ()
 	{
-		return this._nextNode == Node.endNodes [3];
+		return _nextNode == Node.endNodes [3];
 	}
 	
 	/// <summary>
@@ -136,10 +136,10 @@ public class CarrotBox : JumpEnemy
 	/// </summary>
 	override protected void ChangeState ()
 	{
-		if (this.smr == null) {
+		if (smr == null) {
 			return;
 		}
-		Mesh mesh = UnityEngine.Object.Instantiate<Mesh> (this.smr.sharedMesh);
+		Mesh mesh = Instantiate (smr.sharedMesh);
 		Vector2[] uv = mesh.uv;
 		for (int i = 0; i < uv.Length; i++) {
 			if (i > 7) {
@@ -149,7 +149,7 @@ public class CarrotBox : JumpEnemy
 			}
 		}
 		mesh.uv = uv;
-		this.smr.sharedMesh = mesh;
+		smr.sharedMesh = mesh;
 	}
 	
 	/// <summary>
@@ -176,25 +176,25 @@ public class CarrotBox : JumpEnemy
 	/// </summary>
 	override protected void StartAttack ()
 	{
-		int target = this.SelectTargeet ();
-		this._back = false;
-		this._phase = JUMP_ENEMY_PHASE.MOVE_IN_CELL;
-		Vector3 localScale = base.transform.localScale;
+		SelectTargeet ();
+		_back = false;
+		_phase = JUMP_ENEMY_PHASE.MOVE_IN_CELL;
+		Vector3 localScale = transform.localScale;
 		localScale.x *= -1f;
-		base.transform.localScale = localScale;
-		this._currentNode = this._nextNode;
-		this.NextPhase (false);
-		Mesh mesh = this.box.mesh;
+		transform.localScale = localScale;
+		_currentNode = _nextNode;
+		NextPhase (false);
+		Mesh mesh = box.mesh;
 		Vector2[] uv = mesh.uv;
-		Debug.Log (this.boxType);
-		if (this.boxType != CARROT_BOX_TYPE.COINS) {
+		Debug.Log (boxType);
+		if (boxType != CARROT_BOX_TYPE.COINS) {
 			for (int i = 0; i < 4; i++) {
 				uv [i] += new Vector2 (1f, 1f);
 			}
-			this.glows [this._target].SetActive (true);
+			glows [_target].SetActive (true);
 		}
 		mesh.uv = uv;
-		this.box.mesh = mesh;
+		box.mesh = mesh;
 	}
 	
 	/// <summary>
@@ -206,7 +206,7 @@ public class CarrotBox : JumpEnemy
 	/// <param name="blend">If set to <c>true</c> blend.</param>
 	override protected float PlayAnim (int anim, float time, bool blend)
 	{
-		if (!this._back && anim >= 2 && anim <= 5) {
+		if (!_back && anim >= 2 && anim <= 5) {
 			anim += 4;
 		}
 		return base.PlayAnim (anim, time, blend);
@@ -219,15 +219,15 @@ public class CarrotBox : JumpEnemy
 	override protected void StartDeath (bool burn)
 	{
 		base.StartDeath (false);
-		if (!this._back) {
-			GameObject gameObject = UnityEngine.Object.Instantiate<GameObject> (Prefabs.fertelizerEffect [3]);
-			Vector3 position = this.box.transform.position;
+		if (!_back) {
+			GameObject effect = Instantiate (Prefabs.fertelizerEffect [3]);
+			Vector3 position = box.transform.position;
 			position.z = -7f;
-			gameObject.transform.position = position;
+			effect.transform.position = position;
 		}
 		int i = 0;
-		while (i < this.glows.Length) {
-			this.glows [i].SetActive (false);
+		while (i < glows.Length) {
+			glows [i].SetActive (false);
 			i++;
 		}
 	}
@@ -238,7 +238,7 @@ public class CarrotBox : JumpEnemy
 	public override void Awake ()
 	{
 		base.Awake ();
-		CarrotBox.all.Add (this);
+		all.Add (this);
 	}
 	
 	/// <summary>
@@ -247,7 +247,7 @@ public class CarrotBox : JumpEnemy
 	public override void OnDestroy ()
 	{
 		base.OnDestroy ();
-		CarrotBox.all.Remove (this);
+		all.Remove (this);
 	}
 	
 	/// <summary>
@@ -255,8 +255,8 @@ public class CarrotBox : JumpEnemy
 	/// </summary>
 	public static void Reset ()
 	{
-		CarrotBox.takenBox.Clear ();
-		CarrotBox.gadgetLevels = new int[3];
+		takenBox.Clear ();
+		gadgetLevels = new int[3];
 	}
 	
 	/// <summary>
@@ -273,16 +273,16 @@ public class CarrotBox : JumpEnemy
 	/// </summary>
 	public void Reach ()
 	{
-		CarrotBox.takenBox.Add (this.boxType);
-		switch (this.boxType) {
+		takenBox.Add (boxType);
+		switch (boxType) {
 		case CARROT_BOX_TYPE.COINS:
 			GameLogic.TakeBonus(BONUS_TYPE.COIN_SILVER);
 			break;
 		case CARROT_BOX_TYPE.GADGET:
-			if (++CarrotBox.gadgetLevels[this._target] > 3) {
-				CarrotBox.gadgetLevels[this._target] = 3;
+			if (++gadgetLevels[_target] > 3) {
+				gadgetLevels[_target] = 3;
 			}
-			GameLogic.TakeGadget((this._target != 2) ? (this._target + 1) : 0);
+			GameLogic.TakeGadget((_target != 2) ? (_target + 1) : 0);
 			break;
 		}
 		GameLogic.AddPoints (400, "REACH CARROT");
@@ -293,6 +293,6 @@ public class CarrotBox : JumpEnemy
 	/// </summary>
 	public override void StartRetire ()
 	{
-		this._retireStarted = false;
+		_retireStarted = false;
 	}
 }
