@@ -83,28 +83,28 @@ public class CarrotBomber : BaseEnemy
 	public override void Init ()
 	{
 		base.Init ();
-		this.animLength = new float[4];
+		animLength = new float[4];
 		int i = 0;
 		while (i < 4) {
-			if (this.anim[CarrotBomber._animName[i]] != null) {
-				this.animLength[i] = this.anim[CarrotBomber._animName[i]].length;
+			if (anim[_animName[i]] != null) {
+				animLength[i] = anim[_animName[i]].length;
 			} else {
-				this.animLength[i] = 0f;
+				animLength[i] = 0f;
 			}
 			i++;
 		}
-		this._descentCount = 1;
+		_descentCount = 1;
 		int j = 0;
-		while (j < this._descentCount) {
-			int num;
+		while (j < _descentCount) {
+			int descentIndex;
 			do {
-				num = UnityEngine.Random.Range (0, 6);
-			} while (this.descentPosition[num] || num <= 3);
-			this.descentPosition[num] = true;
+				descentIndex = UnityEngine.Random.Range (0, 6);
+			} while (descentPosition[descentIndex] || descentIndex <= 3);
+			descentPosition[descentIndex] = true;
 			j++;
 		}
-		this._healthMax = (this._health = 5f);
-		this._speed = 1.75f;
+		_healthMax = _health = 5f;
+		_speed = 1.75f;
 	}
 
 	/// <summary>
@@ -112,13 +112,13 @@ public class CarrotBomber : BaseEnemy
 	/// </summary>
 	public override void Appearance ()
 	{
-		base.transform.position = new Vector3 (PathClass.XToCellCenterX (-1f), PathClass.YToCellBottomY (0f), 0.05f);
-		base.transform.localScale = Vector3.one * CONST.CHARACTER_SIZE_MULTIPLIER;
-		Vector3 localScale = base.transform.localScale;
+		transform.position = new Vector3 (PathClass.XToCellCenterX (-1f), PathClass.YToCellBottomY (0f), 0.05f);
+		transform.localScale = Vector3.one * CONST.CHARACTER_SIZE_MULTIPLIER;
+		Vector3 localScale = transform.localScale;
 		localScale.x *= -1f;
-		base.transform.localScale = localScale;
-		this.StartMove ();
-		EnemyDepthSort.AddFly (base.transform);
+		transform.localScale = localScale;
+		StartMove ();
+		EnemyDepthSort.AddFly (transform);
 	}
 
 	/// <summary>
@@ -127,7 +127,7 @@ public class CarrotBomber : BaseEnemy
 	public override void OnDestroy ()
 	{
 		base.OnDestroy ();
-		EnemyDepthSort.RemoveFly (base.transform);
+		EnemyDepthSort.RemoveFly (transform);
 	}
 
 	/// <summary>
@@ -135,68 +135,68 @@ public class CarrotBomber : BaseEnemy
 	/// </summary>
 	override protected void PhaseUpdate ()
 	{
-		switch (this._phase) {
+		switch (_phase) {
 		case BOMBER_PHASE.MOVE:
-			this.transform.position += this._speed * Time.deltaTime * CONST.CELL_SIZE.x * Vector3.right * this.GetCoef ();
-			if (this.transform.position.x > PathClass.XToCellCenterX (13f)) {
-				UnityEngine.Object.Destroy (base.gameObject);
+			transform.position += _speed * Time.deltaTime * CONST.CELL_SIZE.x * Vector3.right * GetCoef ();
+			if (transform.position.x > PathClass.XToCellCenterX (13f)) {
+				Destroy (gameObject);
 			}
-            if(base.transform.position.x > PathClass.XToCellCenterX(d_num + 4.25f))
+            if(transform.position.x > PathClass.XToCellCenterX(d_num + 4.25f))
             {
-                if(base.transform.position.x < PathClass.XToCellCenterX(d_num + 5.25f) && d_num < 5)
+                if(transform.position.x < PathClass.XToCellCenterX(d_num + 5.25f) && d_num < 5)
                 {
-                    if (this.descentPosition[d_num += 1])
+                    if (descentPosition[d_num += 1])
                     {
-                        this.StartDescent(d_num);
+                        StartDescent(d_num);
                     }
                 }
             }
-            if(!this.wasView)
+            if(!wasView)
             {
-                if(base.transform.position.x < PathClass.XToCellCenterX(11))
+                if(transform.position.x < PathClass.XToCellCenterX(11))
                 {
-                    this.wasView = true;
-                    GameLogic.ViewEnemy(this.GetType());
+                    wasView = true;
+                    GameLogic.ViewEnemy(GetType());
                 }
             }
 			break;
 		case BOMBER_PHASE.DESCENT:
-			if (this._time > this.animLength[1]) {
-				if (this._descentCount <= 0) {
-					this.StartEscape();
+			if (_time > animLength[1]) {
+				if (_descentCount <= 0) {
+					StartEscape();
 				} else {
-					this.StartMove();
+					StartMove();
 				}
 			}
 			break;
 		case BOMBER_PHASE.DEATH_START:
 		case BOMBER_PHASE.DEATH_LOOP:
 		{
-			if (this._phase == BOMBER_PHASE.DEATH_START && this._time > this.animLength[2]) {
-				this._phase = BOMBER_PHASE.DEATH_LOOP;
-				this.PlayAnim(3, 0f);
+			if (_phase == BOMBER_PHASE.DEATH_START && _time > animLength[2]) {
+				_phase = BOMBER_PHASE.DEATH_LOOP;
+				PlayAnim(3, 0f);
 			}
-			Vector3 position = base.transform.position;
-			base.transform.position = this._startDeathPosition + this._startDeathVelocity * this._time + 0.125f * CONST.GRAVITY * this._time * this._time * CONST.CELL_SIZE.y;
-			this.SetRotation(base.transform.position - position);
-			if (base.transform.position.y <= PathClass.YToCellCenterY(9f)) {
-				UnityEngine.Object.Destroy (base.gameObject);
+			Vector3 lastPosition = transform.position;
+			transform.position = _startDeathPosition + _startDeathVelocity * _time + 0.125f * CONST.GRAVITY * _time * _time * CONST.CELL_SIZE.y;
+			SetRotation(transform.position - lastPosition);
+			if (transform.position.y <= PathClass.YToCellCenterY(9f)) {
+				Destroy (gameObject);
 			}
-			Circle collider = new Circle(new Vector2(base.transform.position.x - 0.2f * CONST.CELL_RADIUS, base.transform.position.y), 0.4f * CONST.CELL_RADIUS);
+			Circle collider = new Circle(new Vector2(transform.position.x - 0.2f * CONST.CELL_RADIUS, transform.position.y), 0.4f * CONST.CELL_RADIUS);
 			if (IsCollisionCircleEnemy(collider).isExist) {
-				Boom.Show (base.transform.position, 1.3f * CONST.CELL_RADIUS, 5.1f, true, 0, true);
+				Boom.Show (transform.position, 1.3f * CONST.CELL_RADIUS, 5.1f, true, 0, true);
 				CameraDebug.Shake ();
-				UnityEngine.Object.Destroy (base.gameObject);
+				Destroy (gameObject);
 			}
 			break;
 		}
 		case BOMBER_PHASE.ESCAPE:
 		{
-			Vector3 position2 = base.transform.position;
-			base.transform.position = this._startEscapePosition + this._startEscapeVelocity * this._time - 0.05f * CONST.GRAVITY * this._time * this._time * CONST.CELL_SIZE.y;
-			this.SetRotation(base.transform.position - position2);
-			if (base.transform.position.y >= PathClass.YToCellCenterY(-2f)) {
-				UnityEngine.Object.Destroy (base.gameObject);
+			Vector3 lastPosition = transform.position;
+			transform.position = _startEscapePosition + _startEscapeVelocity * _time - 0.05f * CONST.GRAVITY * _time * _time * CONST.CELL_SIZE.y;
+			SetRotation(transform.position - lastPosition);
+			if (transform.position.y >= PathClass.YToCellCenterY(-2f)) {
+				Destroy (gameObject);
 			}
 			break;
 		}
@@ -208,9 +208,9 @@ public class CarrotBomber : BaseEnemy
 	/// </summary>
 	private void StartMove()
 	{
-		this._phase = BOMBER_PHASE.MOVE;
-		this._time = 0f;
-		this.PlayAnim (0);
+		_phase = BOMBER_PHASE.MOVE;
+		_time = 0f;
+		PlayAnim (0);
 	}
 
 	/// <summary>
@@ -221,11 +221,11 @@ public class CarrotBomber : BaseEnemy
 	{
 		JumpEnemy jumpEnemy = (JumpEnemy)Enemies.DescentEnemy (ENEMY_TYPE.PILOT_GOOD);
 		jumpEnemy.Appearance (true, position);
-		((CarrotBox)jumpEnemy).boxType = this.boxType;
-		this._time = 0f;
-		this.PlayAnim (1, this._time);
-		this._phase = BOMBER_PHASE.DESCENT;
-		this._descentCount--;
+		((CarrotBox)jumpEnemy).boxType = boxType;
+		_time = 0f;
+		PlayAnim (1, _time);
+		_phase = BOMBER_PHASE.DESCENT;
+		_descentCount--;
 	}
 
 	/// <summary>
@@ -233,11 +233,11 @@ public class CarrotBomber : BaseEnemy
 	/// </summary>
 	private void StartEscape()
 	{
-		this._startEscapePosition = base.transform.position;
-		this._startEscapeVelocity = 1.5f * Vector3.right * this._speed * CONST.CELL_SIZE.x;
-		this._time = 0f;
-		this.PlayAnim (0, this._time);
-		this._phase = BOMBER_PHASE.ESCAPE;
+		_startEscapePosition = transform.position;
+		_startEscapeVelocity = 1.5f * Vector3.right * _speed * CONST.CELL_SIZE.x;
+		_time = 0f;
+		PlayAnim (0, _time);
+		_phase = BOMBER_PHASE.ESCAPE;
 	}
 
 	/// <summary>
@@ -247,11 +247,11 @@ public class CarrotBomber : BaseEnemy
 	override protected void StartDeath (bool burn)
 	{
 		base.StartDeath (burn);
-		this._startDeathPosition = base.transform.position;
-		this._startDeathVelocity = -Vector3.right * this._speed * CONST.CELL_SIZE.x;
-		this._time = 0f;
-		this._phase = BOMBER_PHASE.DEATH_START;
-		this.PlayAnim (2, this._time);
+		_startDeathPosition = transform.position;
+		_startDeathVelocity = -Vector3.right * _speed * CONST.CELL_SIZE.x;
+		_time = 0f;
+		_phase = BOMBER_PHASE.DEATH_START;
+		PlayAnim (2, _time);
 	}
 
 	/// <summary>
@@ -269,10 +269,10 @@ public class CarrotBomber : BaseEnemy
 	/// <returns>The collider.</returns>
 	override public Box _GetCollider ()
 	{
-		if (this._phase < BOMBER_PHASE.DEATH_START) {
-			return new Box (new Vector2 (base.transform.position.x - 0.6f * CONST.CELL_RADIUS, base.transform.position.y - 0.2f * CONST.CELL_RADIUS), new Vector2 (base.transform.position.x + 0.6f * CONST.CELL_RADIUS, base.transform.position.y + 0.9f * CONST.CELL_RADIUS));
+		if (_phase < BOMBER_PHASE.DEATH_START) {
+			return new Box (new Vector2 (transform.position.x - 0.6f * CONST.CELL_RADIUS, transform.position.y - 0.2f * CONST.CELL_RADIUS), new Vector2 (transform.position.x + 0.6f * CONST.CELL_RADIUS, transform.position.y + 0.9f * CONST.CELL_RADIUS));
 		}
-		return new Box (new Vector2 (base.transform.position.x - 0.6f * CONST.CELL_RADIUS, base.transform.position.y - 0.4f * CONST.CELL_RADIUS), new Vector2 (base.transform.position.x + 0.2f * CONST.CELL_RADIUS, base.transform.position.y + 0.7f * CONST.CELL_RADIUS));
+		return new Box (new Vector2 (transform.position.x - 0.6f * CONST.CELL_RADIUS, transform.position.y - 0.4f * CONST.CELL_RADIUS), new Vector2 (transform.position.x + 0.2f * CONST.CELL_RADIUS, transform.position.y + 0.7f * CONST.CELL_RADIUS));
 	}
 
 	/// <summary>
@@ -292,7 +292,7 @@ public class CarrotBomber : BaseEnemy
 	protected void SetRotation(Vector3 velocity)
 	{
 		if (velocity.x <= 0f) {
-			this.transform.eulerAngles = new Vector3 (0f, 0f, 180f / Mathf.PI * Mathf.Atan2 (-velocity.y, -velocity.x));
+			transform.eulerAngles = new Vector3 (0f, 0f, 180f / Mathf.PI * Mathf.Atan2 (-velocity.y, -velocity.x));
 		}
 	}
 
@@ -302,7 +302,7 @@ public class CarrotBomber : BaseEnemy
 	/// <param name="time">Time.</param>
 	public override bool Slowdown (float time)
 	{
-		return this._phase < BOMBER_PHASE.DEATH_START && base.Slowdown (time);
+		return _phase < BOMBER_PHASE.DEATH_START && base.Slowdown (time);
 	}
 
 	/// <summary>
@@ -310,8 +310,8 @@ public class CarrotBomber : BaseEnemy
 	/// </summary>
 	private void SaveDefaultValues ()
 	{
-		if (this._animSpeed == null) {
-			this._animSpeed = new float[] { this.anim[this.animName[0]].speed, this.anim[this.animName[1]].speed };
+		if (_animSpeed == null) {
+			_animSpeed = new float[] { anim[animName[0]].speed, anim[animName[1]].speed };
 		}
 	}
 
@@ -320,10 +320,10 @@ public class CarrotBomber : BaseEnemy
 	/// </summary>
 	override protected void SetSlowdownEffect ()
 	{
-		this.SaveDefaultValues ();
+		SaveDefaultValues ();
 		base.SetSlowdownEffect ();
-		this.anim[this.animName[0]].speed = this._animSpeed[0] * 0.5f;
-		this.anim[this.animName[1]].speed = this._animSpeed[1] * 0.5f;
+		anim[animName[0]].speed = _animSpeed[0] * 0.5f;
+		anim[animName[1]].speed = _animSpeed[1] * 0.5f;
 	}
 
 	/// <summary>
@@ -332,7 +332,7 @@ public class CarrotBomber : BaseEnemy
 	/// <param name="time">Time.</param>
 	public override void Poison (float time)
 	{
-		if (this._phase < BOMBER_PHASE.DEATH_START) {
+		if (_phase < BOMBER_PHASE.DEATH_START) {
 			base.Poison (time);
 		}
 	}
@@ -343,9 +343,9 @@ public class CarrotBomber : BaseEnemy
 	override protected void SetDefaultEffect ()
 	{
 		base.SetDefaultEffect ();
-		if (this._animSpeed != null) {
-			this.anim[this.animName[0]].speed = this._animSpeed[0];
-			this.anim[this.animName[1]].speed = this._animSpeed[1];
+		if (_animSpeed != null) {
+			anim[animName[0]].speed = _animSpeed[0];
+			anim[animName[1]].speed = _animSpeed[1];
 		}
 	}
 
@@ -355,11 +355,11 @@ public class CarrotBomber : BaseEnemy
 	/// <returns>The coef.</returns>
 	override protected float GetCoef ()
 	{
-		float num = base.GetCoef ();
-		if (this._slowdownTime > 0f && (this._phase == BOMBER_PHASE.MOVE || this._phase == BOMBER_PHASE.DESCENT)) {
-			num = 0.5f;
+		float coef = base.GetCoef ();
+		if (_slowdownTime > 0f && (_phase == BOMBER_PHASE.MOVE || _phase == BOMBER_PHASE.DESCENT)) {
+			coef = 0.5f;
 		}
-		return num;
+		return coef;
 	}
 
 	/// <summary>
@@ -377,7 +377,7 @@ public class CarrotBomber : BaseEnemy
 	public override void StartEat()
 	{
 		base.StartEat ();
-		this.anim[this.animName[this._currentAnim]].speed = 0f;
+		anim[animName[_currentAnim]].speed = 0f;
 	}
 
 	/// <summary>
@@ -387,12 +387,12 @@ public class CarrotBomber : BaseEnemy
 	/// <param name="burn">If set to <c>true</c> burn.</param>
 	public override void ApplyDamage (float value, bool burn)
 	{
-		if (this._health <= 0f || this._isEating || (GameLogic.isEnd && value < 10000f)) {
+		if (_health <= 0f || _isEating || (GameLogic.isEnd && value < 10000f)) {
 			return;
 		}
-		bool flag = this._health > 0f && !this._isEating && this._slowdownTime > 0f;
+		bool wasSlowdown = _health > 0f && !_isEating && _slowdownTime > 0f;
 		base.ApplyDamage (value, burn);
-		if (flag && this._health <= 0f) {
+		if (wasSlowdown && _health <= 0f) {
             APvDZ_Progress.IncParam(ACHIEVEMENT.PILOT_SLOW);
 		}
 	}
