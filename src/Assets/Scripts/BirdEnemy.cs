@@ -8,186 +8,186 @@ public class BirdEnemy : BaseEnemy
 	{
 		get
 		{
-			return BirdEnemy._animName;
+			return _animName;
 		}
 	}
 
 	public override void Init()
 	{
 		base.Init();
-		this.animLength = new float[this.animName.Length];
-		for (int i = 0; i < this.animName.Length; i++)
+		animLength = new float[animName.Length];
+		for (int i = 0; i < animName.Length; i++)
 		{
-			if (this.anim[this.animName[i]])
+			if (anim[animName[i]])
 			{
-				this.animLength[i] = this.anim[this.animName[i]].length;
+				animLength[i] = anim[animName[i]].length;
 			}
 			else
 			{
-				this.animLength[i] = 0f;
+				animLength[i] = 0f;
 			}
 		}
-		this._specialNumber = ((UnityEngine.Random.value >= 0.5f) ? -1 : (4 + (int)(UnityEngine.Random.value * 17f)));
+		_specialNumber = ((UnityEngine.Random.value >= 0.5f) ? -1 : (4 + (int)(UnityEngine.Random.value * 17f)));
 	}
 
 	public void Start()
 	{
-		this._speed *= this.speedScale;
+		_speed *= speedScale;
 	}
 
 	public override void Appearance()
 	{
-		base.transform.position = new Vector3(PathClass.XToCellCenterX(13f), PathClass.YToCellBottomY(0f), -0.5f * UnityEngine.Random.value);
-		this.StartMove();
-		EnemyDepthSort.AddFly(base.transform);
+		transform.position = new Vector3(PathClass.XToCellCenterX(13f), PathClass.YToCellBottomY(0f), -0.5f * UnityEngine.Random.value);
+		StartMove();
+		EnemyDepthSort.AddFly(transform);
 	}
 
 	public override void OnDestroy()
 	{
 		base.OnDestroy();
-		EnemyDepthSort.RemoveFly(base.transform);
+		EnemyDepthSort.RemoveFly(transform);
 	}
 
 	private void StartMove()
 	{
-		this._phase = BIRD_ENEMY_PHASE.MOVE;
-		this._time = 0f;
-		this.PlayAnim(0, this._time);
+		_phase = BIRD_ENEMY_PHASE.MOVE;
+		_time = 0f;
+		PlayAnim(0, _time);
 	}
 
 	protected override void StartAttack()
 	{
 		base.StartAttack();
-		this._phase = BIRD_ENEMY_PHASE.ATTACK_START;
-		this.PlayAnim((int)this._phase, this._time);
-		this._startAttackPosition = base.transform.position;
-		this.SetDefaultEffect();
-		this.UnsetPoisonEffect();
+		_phase = BIRD_ENEMY_PHASE.ATTACK_START;
+		PlayAnim((int)_phase, _time);
+		_startAttackPosition = transform.position;
+		SetDefaultEffect();
+		UnsetPoisonEffect();
 	}
 
 	protected override void StartDeath(bool burn)
 	{
 		base.StartDeath(false);
-		this._time = 0f;
-		this._phase = BIRD_ENEMY_PHASE.DEATH;
-		this.PlayAnim(7, this._time);
-		base.transform.rotation = Quaternion.Euler(Vector3.zero);
-		this.SetDefaultEffect();
-		this.UnsetPoisonEffect();
+		_time = 0f;
+		_phase = BIRD_ENEMY_PHASE.DEATH;
+		PlayAnim(7, _time);
+		transform.rotation = Quaternion.Euler(Vector3.zero);
+		SetDefaultEffect();
+		UnsetPoisonEffect();
 	}
 
 	protected override void PhaseUpdate()
 	{
-		if (this._retireStarted && this._phase == BIRD_ENEMY_PHASE.MOVE)
+		if (_retireStarted && _phase == BIRD_ENEMY_PHASE.MOVE)
 		{
-			this.StartRetire();
+			StartRetire();
 			return;
 		}
-		switch (this._phase)
+		switch (_phase)
 		{
 		case BIRD_ENEMY_PHASE.MOVE:
-			if (this._time >= this.animLength[(int)this._phase])
+			if (_time >= animLength[(int)_phase])
 			{
-				this._time -= this.animLength[(int)this._phase];
-				if (base.transform.position.x < PathClass.XToCellCenterX(4.5f))
+				_time -= animLength[(int)_phase];
+				if (transform.position.x < PathClass.XToCellCenterX(4.5f))
 				{
-					this.StartAttack();
+					StartAttack();
 					return;
 				}
 				bool special = false;
-				if (this.animLength[2] > 0f)
+				if (animLength[2] > 0f)
 				{
-					special = (this._number == this._specialNumber);
+					special = (_number == _specialNumber);
 				}
-				this._number++;
+				_number++;
 				if (!special)
 				{
-					int moveAnim = (this.animLength[1] > 0f && UnityEngine.Random.value <= 0.2f) ? 1 : 0;
-					this.PlayAnim(moveAnim, this._time);
+					int moveAnim = (animLength[1] > 0f && UnityEngine.Random.value <= 0.2f) ? 1 : 0;
+					PlayAnim(moveAnim, _time);
 				}
 				else
 				{
-					this._phase = BIRD_ENEMY_PHASE.SPECIAL_START;
-					this.PlayAnim((int)this._phase, this._time);
-					this.PlaySound(this.specSound);
+					_phase = BIRD_ENEMY_PHASE.SPECIAL_START;
+					PlayAnim((int)_phase, _time);
+					PlaySound(specSound);
 				}
 			}
-			base.transform.position -= this._speed * Time.deltaTime * CONST.CELL_SIZE.x * Vector3.right * this.GetCoef();
-			if (!this.wasView && base.transform.position.x < PathClass.XToCellCenterX(11f))
+			transform.position -= _speed * Time.deltaTime * CONST.CELL_SIZE.x * Vector3.right * GetCoef();
+			if (!wasView && transform.position.x < PathClass.XToCellCenterX(11f))
 			{
-				this.wasView = true;
-				if (GameLogic.ViewEnemy(base.GetType()))
+				wasView = true;
+				if (GameLogic.ViewEnemy(GetType()))
 				{
-					this._specialNumber = 7;
+					_specialNumber = 7;
 				}
 			}
 			return;
 		case BIRD_ENEMY_PHASE.MOVE_2:
 			return;
 		case BIRD_ENEMY_PHASE.SPECIAL_START:
-			if (this._time >= this.animLength[(int)this._phase])
+			if (_time >= animLength[(int)_phase])
 			{
-				this._time -= this.animLength[(int)this._phase];
-				this._phase = BIRD_ENEMY_PHASE.SPECIAL_LOOP;
-				this.PlayAnim((int)this._phase, this._time);
+				_time -= animLength[(int)_phase];
+				_phase = BIRD_ENEMY_PHASE.SPECIAL_LOOP;
+				PlayAnim((int)_phase, _time);
 			}
 			return;
 		case BIRD_ENEMY_PHASE.SPECIAL_LOOP:
-			if (this._time >= this.animLength[(int)this._phase])
+			if (_time >= animLength[(int)_phase])
 			{
-				this._time -= this.animLength[(int)this._phase];
-				if ((this._specialCount -= 1) <= 0)
+				_time -= animLength[(int)_phase];
+				if ((_specialCount -= 1) <= 0)
 				{
-					this._phase = BIRD_ENEMY_PHASE.SPECIAL_END;
+					_phase = BIRD_ENEMY_PHASE.SPECIAL_END;
 				}
-				this.PlayAnim((int)this._phase, this._time);
+				PlayAnim((int)_phase, _time);
 			}
 			return;
 		case BIRD_ENEMY_PHASE.SPECIAL_END:
-			if (this._time >= this.animLength[(int)this._phase])
+			if (_time >= animLength[(int)_phase])
 			{
-				this._time -= this.animLength[(int)this._phase];
-				this._phase = BIRD_ENEMY_PHASE.MOVE;
-				this.PlayAnim((int)this._phase, this._time);
+				_time -= animLength[(int)_phase];
+				_phase = BIRD_ENEMY_PHASE.MOVE;
+				PlayAnim((int)_phase, _time);
 			}
 			return;
 		case BIRD_ENEMY_PHASE.ATTACK_START:
-			if (this._time >= this.animLength[(int)this._phase])
+			if (_time >= animLength[(int)_phase])
 			{
-				this._phase = BIRD_ENEMY_PHASE.ATTACK_LOOP;
-				this.PlayAnim((int)this._phase, this._time - this.animLength[(int)BIRD_ENEMY_PHASE.ATTACK_START]);
+				_phase = BIRD_ENEMY_PHASE.ATTACK_LOOP;
+				PlayAnim((int)_phase, _time - animLength[(int)BIRD_ENEMY_PHASE.ATTACK_START]);
 			}
-			this.UpdateAttackFlight();
+			UpdateAttackFlight();
 			return;
 		case BIRD_ENEMY_PHASE.ATTACK_LOOP:
-			this.UpdateAttackFlight();
+			UpdateAttackFlight();
 			return;
 		case BIRD_ENEMY_PHASE.DEATH:
-			base.transform.position -= 0.5f * this._speed * Time.deltaTime * CONST.CELL_SIZE.y * Vector3.up;
-			if (this._time >= this.animLength[(int)this._phase])
+			transform.position -= 0.5f * _speed * Time.deltaTime * CONST.CELL_SIZE.y * Vector3.up;
+			if (_time >= animLength[(int)_phase])
 			{
-				UnityEngine.Object.Destroy(base.gameObject);
+				Destroy(gameObject);
 			}
 			return;
 		case BIRD_ENEMY_PHASE.PREPEAR_FALL:
-			if (this._time >= this.animLength[4])
+			if (_time >= animLength[4])
 			{
-				this._phase = BIRD_ENEMY_PHASE.START_FALL;
-				this._time = 0f;
-				this.PlayAnim(5, 0f);
-				this.PlaySound(ENEMY_SOUND.ATTACK);
+				_phase = BIRD_ENEMY_PHASE.START_FALL;
+				_time = 0f;
+				PlayAnim(5, 0f);
+				PlaySound(ENEMY_SOUND.ATTACK);
 			}
 			return;
 		case BIRD_ENEMY_PHASE.START_FALL:
-			if (this._time >= this.animLength[5])
+			if (_time >= animLength[5])
 			{
-				this._phase = BIRD_ENEMY_PHASE.FALL;
-				this.PlayAnim(6, 0f);
+				_phase = BIRD_ENEMY_PHASE.FALL;
+				PlayAnim(6, 0f);
 			}
-			this.UpdateFall();
+			UpdateFall();
 			return;
 		case BIRD_ENEMY_PHASE.FALL:
-			this.UpdateFall();
+			UpdateFall();
 			return;
 		default:
 			return;
@@ -196,39 +196,39 @@ public class BirdEnemy : BaseEnemy
 
 	private void UpdateAttackFlight()
 	{
-		float y = base.transform.position.y;
-		base.transform.position = this._startAttackPosition - 2f * (this._time * CONST.CELL_SIZE.x * Vector3.right + 2f * this._time * this._time * this._time * CONST.CELL_SIZE.y * Vector3.up);
-		Vector3 eulerAngles = base.transform.rotation.eulerAngles;
-		eulerAngles.z = 60f * this._time;
-		base.transform.rotation = Quaternion.Euler(eulerAngles);
-		if (y > PathClass.YToCellCenterY(4f) && base.transform.position.y <= PathClass.YToCellCenterY(4f))
+		float y = transform.position.y;
+		transform.position = _startAttackPosition - 2f * (_time * CONST.CELL_SIZE.x * Vector3.right + 2f * _time * _time * _time * CONST.CELL_SIZE.y * Vector3.up);
+		Vector3 eulerAngles = transform.rotation.eulerAngles;
+		eulerAngles.z = 60f * _time;
+		transform.rotation = Quaternion.Euler(eulerAngles);
+		if (y > PathClass.YToCellCenterY(4f) && transform.position.y <= PathClass.YToCellCenterY(4f))
 		{
 			if (Fertilizer.CanAttack(0))
 			{
-				this.Attack(0);
+				Attack(0);
 			}
 		}
-		else if (y > PathClass.YToCellCenterY(6f) && base.transform.position.y <= PathClass.YToCellCenterY(6f) && Fertilizer.CanAttack(1))
+		else if (y > PathClass.YToCellCenterY(6f) && transform.position.y <= PathClass.YToCellCenterY(6f) && Fertilizer.CanAttack(1))
 		{
-			this.Attack(1);
+			Attack(1);
 		}
-		if (base.transform.position.y <= PathClass.YToCellCenterY(9f))
+		if (transform.position.y <= PathClass.YToCellCenterY(9f))
 		{
-			UnityEngine.Object.Destroy(base.gameObject);
+			Destroy(gameObject);
 		}
 	}
 
 	private void UpdateFall()
 	{
-		base.transform.position = this._startAttackPosition - 2f * (this._time * CONST.CELL_SIZE.x * Vector3.right + 2f * this._time * this._time * this._time * CONST.CELL_SIZE.y * Vector3.up);
-		Vector3 eulerAngles = base.transform.rotation.eulerAngles;
-		eulerAngles.z = 60f * this._time;
-		base.transform.rotation = Quaternion.Euler(eulerAngles);
-		if (base.transform.position.y <= PathClass.YToCellCenterY(9f))
+		transform.position = _startAttackPosition - 2f * (_time * CONST.CELL_SIZE.x * Vector3.right + 2f * _time * _time * _time * CONST.CELL_SIZE.y * Vector3.up);
+		Vector3 eulerAngles = transform.rotation.eulerAngles;
+		eulerAngles.z = 60f * _time;
+		transform.rotation = Quaternion.Euler(eulerAngles);
+		if (transform.position.y <= PathClass.YToCellCenterY(9f))
 		{
-			UnityEngine.Object.Destroy(base.gameObject);
+			Destroy(gameObject);
 		}
-		this.CheckFallCollision();
+		CheckFallCollision();
 	}
 
 	private void Attack(int target)
@@ -237,35 +237,35 @@ public class BirdEnemy : BaseEnemy
 		{
 			return;
 		}
-		this._time = 0.26f;
-		this._phase = BIRD_ENEMY_PHASE.DEATH;
-		this.PlayAnim(7, this._time);
-		base.transform.rotation = Quaternion.Euler(Vector3.zero);
+		_time = 0.26f;
+		_phase = BIRD_ENEMY_PHASE.DEATH;
+		PlayAnim(7, _time);
+		transform.rotation = Quaternion.Euler(Vector3.zero);
 		Fertilizer.MakeDamage(target);
-		this.PlaySound(ENEMY_SOUND.DEATH);
+		PlaySound(ENEMY_SOUND.DEATH);
 	}
 
 	public override TorreNor.Box _GetCollider()
 	{
-		if (this._phase >= BIRD_ENEMY_PHASE.PREPEAR_FALL && this._phase <= BIRD_ENEMY_PHASE.FALL)
+		if (_phase >= BIRD_ENEMY_PHASE.PREPEAR_FALL && _phase <= BIRD_ENEMY_PHASE.FALL)
 		{
-			return new TorreNor.Box(new Vector2(base.transform.position.x - 0.4f * CONST.CELL_RADIUS, base.transform.position.y - 0.4f * CONST.CELL_RADIUS), new Vector2(base.transform.position.x + 0.3f * CONST.CELL_RADIUS, base.transform.position.y + 0.4f * CONST.CELL_RADIUS));
+			return new TorreNor.Box(new Vector2(transform.position.x - 0.4f * CONST.CELL_RADIUS, transform.position.y - 0.4f * CONST.CELL_RADIUS), new Vector2(transform.position.x + 0.3f * CONST.CELL_RADIUS, transform.position.y + 0.4f * CONST.CELL_RADIUS));
 		}
-		if (this._phase >= BIRD_ENEMY_PHASE.SPECIAL_START && this._phase < BIRD_ENEMY_PHASE.SPECIAL_END)
+		if (_phase >= BIRD_ENEMY_PHASE.SPECIAL_START && _phase < BIRD_ENEMY_PHASE.SPECIAL_END)
 		{
-			return new TorreNor.Box(new Vector2(base.transform.position.x - 0.8f * CONST.CELL_RADIUS, base.transform.position.y - 0.4f * CONST.CELL_RADIUS), new Vector2(base.transform.position.x + 0.8f * CONST.CELL_RADIUS, base.transform.position.y + 0.8f * CONST.CELL_RADIUS));
+			return new TorreNor.Box(new Vector2(transform.position.x - 0.8f * CONST.CELL_RADIUS, transform.position.y - 0.4f * CONST.CELL_RADIUS), new Vector2(transform.position.x + 0.8f * CONST.CELL_RADIUS, transform.position.y + 0.8f * CONST.CELL_RADIUS));
 		}
-		return new TorreNor.Box(new Vector2(base.transform.position.x - 0.5f * CONST.CELL_RADIUS, base.transform.position.y - 0.2f * CONST.CELL_RADIUS), new Vector2(base.transform.position.x + 0.5f * CONST.CELL_RADIUS, base.transform.position.y + 0.4f * CONST.CELL_RADIUS));
+		return new TorreNor.Box(new Vector2(transform.position.x - 0.5f * CONST.CELL_RADIUS, transform.position.y - 0.2f * CONST.CELL_RADIUS), new Vector2(transform.position.x + 0.5f * CONST.CELL_RADIUS, transform.position.y + 0.4f * CONST.CELL_RADIUS));
 	}
 
 	public override bool Slowdown(float time)
 	{
-		return this._phase < BIRD_ENEMY_PHASE.RETIRE_START && base.Slowdown(time);
+		return _phase < BIRD_ENEMY_PHASE.RETIRE_START && base.Slowdown(time);
 	}
 
 	public override void Poison(float time)
 	{
-		if (this._phase < BIRD_ENEMY_PHASE.ATTACK_START)
+		if (_phase < BIRD_ENEMY_PHASE.ATTACK_START)
 		{
 			Debug.Log("Poison");
 			base.Poison(time);
@@ -274,21 +274,21 @@ public class BirdEnemy : BaseEnemy
 
 	private void SaveDefaultValues()
 	{
-		if (this._animSpeed == null)
+		if (_animSpeed == null)
 		{
-			if (this.animLength[1] > 0f)
+			if (animLength[1] > 0f)
 			{
-				this._animSpeed = new float[]
+				_animSpeed = new float[]
 				{
-					this.anim[this.animName[0]].speed,
-					this.anim[this.animName[1]].speed
+					anim[animName[0]].speed,
+					anim[animName[1]].speed
 				};
 			}
 			else
 			{
-				this._animSpeed = new float[]
+				_animSpeed = new float[]
 				{
-					this.anim[this.animName[0]].speed
+					anim[animName[0]].speed
 				};
 			}
 		}
@@ -296,24 +296,24 @@ public class BirdEnemy : BaseEnemy
 
 	protected override void SetSlowdownEffect()
 	{
-		this.SaveDefaultValues();
+		SaveDefaultValues();
 		base.SetSlowdownEffect();
-		this.anim[this.animName[0]].speed = this._animSpeed[0] * 0.5f;
-		if (this.animLength[1] > 0f)
+		anim[animName[0]].speed = _animSpeed[0] * 0.5f;
+		if (animLength[1] > 0f)
 		{
-			this.anim[this.animName[1]].speed = this._animSpeed[1] * 0.5f;
+			anim[animName[1]].speed = _animSpeed[1] * 0.5f;
 		}
 	}
 
 	protected override void SetDefaultEffect()
 	{
 		base.SetDefaultEffect();
-		if (this._animSpeed != null)
+		if (_animSpeed != null)
 		{
-			this.anim[this.animName[0]].speed = this._animSpeed[0];
-			if (this.animLength[1] > 0f)
+			anim[animName[0]].speed = _animSpeed[0];
+			if (animLength[1] > 0f)
 			{
-				this.anim[this.animName[1]].speed = this._animSpeed[1];
+				anim[animName[1]].speed = _animSpeed[1];
 			}
 		}
 	}
@@ -321,7 +321,7 @@ public class BirdEnemy : BaseEnemy
 	protected override float GetCoef()
 	{
 		float coef = base.GetCoef();
-		if (this._slowdownTime > 0f && this._phase == BIRD_ENEMY_PHASE.MOVE)
+		if (_slowdownTime > 0f && _phase == BIRD_ENEMY_PHASE.MOVE)
 		{
 			coef = 0.5f;
 		}
@@ -330,16 +330,16 @@ public class BirdEnemy : BaseEnemy
 
 	public override bool CanCollide()
 	{
-		return base.CanCollide() && this._phase < BIRD_ENEMY_PHASE.DEATH;
+		return base.CanCollide() && _phase < BIRD_ENEMY_PHASE.DEATH;
 	}
 
 	public bool Click(Vector2 position)
 	{
-		if (this._phase == BIRD_ENEMY_PHASE.SPECIAL_LOOP && this.GetCollider().IsIn(position))
+		if (_phase == BIRD_ENEMY_PHASE.SPECIAL_LOOP && GetCollider().IsIn(position))
 		{
-			GameLogic.DeathEnemy(base.GetType(), this.pointsMul);
+			GameLogic.DeathEnemy(GetType(), pointsMul);
 			GameLogic.AddPoints(50, "BIRD CLICK");
-			this.StartFall();
+			StartFall();
 			return true;
 		}
 		return false;
@@ -347,24 +347,24 @@ public class BirdEnemy : BaseEnemy
 
 	private void StartFall()
 	{
-		this._phase = BIRD_ENEMY_PHASE.PREPEAR_FALL;
-		this._time = 0f;
-		this._startAttackPosition = base.transform.position;
-		this.PlayAnim(4, 0f);
-		this.SetDefaultEffect();
-		this.UnsetPoisonEffect();
+		_phase = BIRD_ENEMY_PHASE.PREPEAR_FALL;
+		_time = 0f;
+		_startAttackPosition = transform.position;
+		PlayAnim(4, 0f);
+		SetDefaultEffect();
+		UnsetPoisonEffect();
 	}
 
 	public override void StartRetire()
 	{
 		Debug.Log("StartRetire");
-		this._phase = BIRD_ENEMY_PHASE.START_FALL;
-		this._time = 0f;
-		this.PlayAnim(5, 0f);
-		this.PlaySound(ENEMY_SOUND.ATTACK);
-		this._startAttackPosition = base.transform.position;
-		this.SetDefaultEffect();
-		this.UnsetPoisonEffect();
+		_phase = BIRD_ENEMY_PHASE.START_FALL;
+		_time = 0f;
+		PlayAnim(5, 0f);
+		PlaySound(ENEMY_SOUND.ATTACK);
+		_startAttackPosition = transform.position;
+		SetDefaultEffect();
+		UnsetPoisonEffect();
 	}
 
 	private void CheckFallCollision()
@@ -374,14 +374,14 @@ public class BirdEnemy : BaseEnemy
 			while (enumerator.MoveNext())
 			{
 				JumpEnemy enemy = enumerator.Current;
-				if (!enemy.IsDescent() && TorreNor.CollisionClass.GetIntersect(this.GetCollider(), enemy.GetCollider()).isExist)
+				if (!enemy.IsDescent() && TorreNor.CollisionClass.GetIntersect(GetCollider(), enemy.GetCollider()).isExist)
 				{
-					this._time = 0.26f;
-					this._phase = BIRD_ENEMY_PHASE.DEATH;
-					this.PlayAnim(7, this._time);
-					base.transform.rotation = Quaternion.Euler(Vector3.zero);
-					this.PlaySound(ENEMY_SOUND.DEATH);
-					int hits = Boom.MakeDamage(base.transform.position, 1f * CONST.CELL_RADIUS, 5.1f, false);
+					_time = 0.26f;
+					_phase = BIRD_ENEMY_PHASE.DEATH;
+					PlayAnim(7, _time);
+					transform.rotation = Quaternion.Euler(Vector3.zero);
+					PlaySound(ENEMY_SOUND.DEATH);
+					int hits = Boom.MakeDamage(transform.position, 1f * CONST.CELL_RADIUS, 5.1f, false);
 					while (hits > 0)
 					{
 						APvDZ_Progress.IncParam(ACHIEVEMENT.PRIDE);
@@ -391,23 +391,23 @@ public class BirdEnemy : BaseEnemy
 				}
 			}
 		}
-		using (List<PlateEnemy>.Enumerator enumerator2 = PlateEnemy.all.GetEnumerator())
+		using (List<PlateEnemy>.Enumerator enumerator = PlateEnemy.all.GetEnumerator())
 		{
-			while (enumerator2.MoveNext())
+			while (enumerator.MoveNext())
 			{
-				PlateEnemy enemy2 = enumerator2.Current;
-				if (enemy2.CanCollide() && TorreNor.CollisionClass.GetIntersect(this.GetCollider(), enemy2.GetCollider()).isExist)
+				PlateEnemy enemy = enumerator.Current;
+				if (enemy.CanCollide() && TorreNor.CollisionClass.GetIntersect(GetCollider(), enemy.GetCollider()).isExist)
 				{
-					this._time = 0.26f;
-					this._phase = BIRD_ENEMY_PHASE.DEATH;
-					this.PlayAnim(7, this._time);
-					base.transform.rotation = Quaternion.Euler(Vector3.zero);
-					this.PlaySound(ENEMY_SOUND.DEATH);
-					int hits2 = Boom.MakeDamage(base.transform.position, 1f * CONST.CELL_RADIUS, 5.1f, false);
-					while (hits2 > 0)
+					_time = 0.26f;
+					_phase = BIRD_ENEMY_PHASE.DEATH;
+					PlayAnim(7, _time);
+					transform.rotation = Quaternion.Euler(Vector3.zero);
+					PlaySound(ENEMY_SOUND.DEATH);
+					int hits = Boom.MakeDamage(transform.position, 1f * CONST.CELL_RADIUS, 5.1f, false);
+					while (hits > 0)
 					{
 						APvDZ_Progress.IncParam(ACHIEVEMENT.PRIDE);
-						hits2--;
+						hits--;
 					}
 					break;
 				}
@@ -417,24 +417,24 @@ public class BirdEnemy : BaseEnemy
 
 	public override bool CanEat()
 	{
-		return base.CanEat() && this._phase < BIRD_ENEMY_PHASE.ATTACK_START;
+		return base.CanEat() && _phase < BIRD_ENEMY_PHASE.ATTACK_START;
 	}
 
 	public override void StartEat()
 	{
 		base.StartEat();
-		this.anim[this.animName[this._currentAnim]].speed = 0f;
+		anim[animName[_currentAnim]].speed = 0f;
 	}
 
 	public override void ApplyDamage(float value, bool burn)
 	{
-		if (this._health <= 0f || this._isEating || (GameLogic.isEnd && value < 10000f))
+		if (_health <= 0f || _isEating || (GameLogic.isEnd && value < 10000f))
 		{
 			return;
 		}
-		bool diving = this._health > 0f && !this._isEating && this._phase >= BIRD_ENEMY_PHASE.ATTACK_START && this._phase <= BIRD_ENEMY_PHASE.ATTACK_LOOP;
+		bool diving = _health > 0f && !_isEating && _phase >= BIRD_ENEMY_PHASE.ATTACK_START && _phase <= BIRD_ENEMY_PHASE.ATTACK_LOOP;
 		base.ApplyDamage(value, burn);
-		if (diving && this._health <= 0f)
+		if (diving && _health <= 0f)
 		{
 			APvDZ_Progress.IncParam(ACHIEVEMENT.NOSEDIVE);
 		}
