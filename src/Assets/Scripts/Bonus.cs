@@ -4,27 +4,27 @@ using UnityEngine;
 
 public class Bonus : InputElementBase
 {
-	public static void Add(Bonus enemy)
+	public static void Add(Bonus bonus)
 	{
-		Bonus.all.Add(enemy);
+		all.Add(bonus);
 	}
 
-	public static void Remove(Bonus enemy)
+	public static void Remove(Bonus bonus)
 	{
-		Bonus.all.Remove(enemy);
+		all.Remove(bonus);
 	}
 
 	public override void Awake()
 	{
 		base.Awake();
-		Bonus.Add(this);
+		Add(this);
 	}
 
 	public override void OnDestroy()
 	{
 		base.OnDestroy();
-		Bonus.Remove(this);
-		if (GameLogic.bonusChanses != null && GameLogic.bonusChanses.totalCount > 0 && Bonus.all.Count <= 0 && Bonuses.count >= GameLogic.bonusChanses.totalCount && AeroBase.all.Count == 0)
+		Remove(this);
+		if (GameLogic.bonusChanses != null && GameLogic.bonusChanses.totalCount > 0 && all.Count <= 0 && Bonuses.count >= GameLogic.bonusChanses.totalCount && AeroBase.all.Count == 0)
 		{
 			GameLogic.GameOver(true);
 		}
@@ -32,15 +32,15 @@ public class Bonus : InputElementBase
 
 	public void Start()
 	{
-		this._type = Bonuses.GetBonusType();
-		if (this._type == BONUS_TYPE.EARTHQUAKE)
+		_type = Bonuses.GetBonusType();
+		if (_type == BONUS_TYPE.EARTHQUAKE)
 		{
-			GameLogic.ViewEnemy(base.GetType());
+			GameLogic.ViewEnemy(GetType());
 		}
-		base.GetComponent<Renderer>().material.mainTextureOffset = Bonus._offset[(int)this._type];
-		this._startPosition = base.transform.position;
-		this._startPosition.z = -7.7f;
-		base.transform.localScale = Vector3.one * CONST.CHARACTER_SIZE_MULTIPLIER * 0.5f;
+		GetComponent<Renderer>().material.mainTextureOffset = _offset[(int)_type];
+		_startPosition = transform.position;
+		_startPosition.z = -7.7f;
+		transform.localScale = Vector3.one * CONST.CHARACTER_SIZE_MULTIPLIER * 0.5f;
 	}
 
 	private static float getFlastValue(float position)
@@ -62,48 +62,48 @@ public class Bonus : InputElementBase
 	{
 		if (GameLogic.isEnd)
 		{
-			UnityEngine.Object.Instantiate<Transform>(this.effect).position = base.transform.position - 0.5f * Vector3.forward;
-			UnityEngine.Object.Destroy(base.gameObject);
+			Instantiate(effect).position = transform.position - 0.5f * Vector3.forward;
+			Destroy(gameObject);
 			return;
 		}
 		if (GameLogic.isPause)
 		{
 			return;
 		}
-		this._time += Time.deltaTime;
-		if (this._fall)
+		_time += Time.deltaTime;
+		if (_fall)
 		{
-			Vector3 position = base.transform.position;
-			base.transform.position = this._startPosition + (this.startSpeed * Vector3.up + 0.25f * this._time * CONST.GRAVITY * CONST.CELL_SIZE.y) * this._time;
-			Vector3 position2 = base.transform.position;
-			TorreNor.Circle circle = new TorreNor.Circle(new Vector2(base.transform.position.x, base.transform.position.y), CONST.CHARACTER_SIZE_MULTIPLIER * 0.5f * 0.5f);
-			if (position2.y <= position.y)
+			Vector3 lastPosition = transform.position;
+			transform.position = _startPosition + (startSpeed * Vector3.up + 0.25f * _time * CONST.GRAVITY * CONST.CELL_SIZE.y) * _time;
+			Vector3 newPosition = transform.position;
+			TorreNor.Circle circle = new TorreNor.Circle(new Vector2(transform.position.x, transform.position.y), CONST.CHARACTER_SIZE_MULTIPLIER * 0.5f * 0.5f);
+			if (newPosition.y <= lastPosition.y)
 			{
 				foreach (Shelf shelf in Shelf.all)
 				{
 					TorreNor.IntersectResult intersectResult = shelf.IsCollision(circle);
 					if (intersectResult.isExist)
 					{
-						base.transform.position = (Vector3)intersectResult.position + Vector3.up * CONST.CHARACTER_SIZE_MULTIPLIER * 0.5f * 0.5f - 7.7f * Vector3.forward;
-						this._fall = false;
+						transform.position = (Vector3)intersectResult.position + Vector3.up * CONST.CHARACTER_SIZE_MULTIPLIER * 0.5f * 0.5f - 7.7f * Vector3.forward;
+						_fall = false;
 						break;
 					}
 				}
 			}
 		}
-		float progress = this._time / 7f;
-		if (progress > 1f || base.transform.position.y < PathClass.YToCellCenterY(9f))
+		float progress = _time / 7f;
+		if (progress > 1f || transform.position.y < PathClass.YToCellCenterY(9f))
 		{
-			UnityEngine.Object.Destroy(base.gameObject);
+			Destroy(gameObject);
 		}
-		Color color = base.GetComponent<Renderer>().material.color;
-		color.a = Bonus.getFlastValue(progress);
-		base.GetComponent<Renderer>().material.color = color;
+		Color color = GetComponent<Renderer>().material.color;
+		color.a = getFlastValue(progress);
+		GetComponent<Renderer>().material.color = color;
 	}
 
 	private bool HitTest(Vector2 position)
 	{
-		return (new Vector2(base.transform.position.x, base.transform.position.y) - position).sqrMagnitude <= CONST.CHARACTER_SIZE_MULTIPLIER * 0.5f * CONST.CHARACTER_SIZE_MULTIPLIER * 0.5f;
+		return (new Vector2(transform.position.x, transform.position.y) - position).sqrMagnitude <= CONST.CHARACTER_SIZE_MULTIPLIER * 0.5f * CONST.CHARACTER_SIZE_MULTIPLIER * 0.5f;
 	}
 
 	public override PRIORITY priority
@@ -120,10 +120,10 @@ public class Bonus : InputElementBase
 		{
 			return null;
 		}
-		if (this.HitTest(position))
+		if (HitTest(position))
 		{
 			COMICS_TEXT text = COMICS_TEXT.UNKNOWN;
-			switch (this._type)
+			switch (_type)
 			{
 			case BONUS_TYPE.HEALTH:
 				text = COMICS_TEXT.SEEDS;
@@ -149,11 +149,11 @@ public class Bonus : InputElementBase
 			}
 			if (text != COMICS_TEXT.UNKNOWN)
 			{
-				ComicsText.Appearance(base.transform.position, text);
+				ComicsText.Appearance(transform.position, text);
 			}
-			GameLogic.TakeBonus(this._type);
-			UnityEngine.Object.Instantiate<Transform>(this.effect).position = base.transform.position - 0.5f * Vector3.forward;
-			UnityEngine.Object.Destroy(base.gameObject);
+			GameLogic.TakeBonus(_type);
+			Instantiate(effect).position = transform.position - 0.5f * Vector3.forward;
+			Destroy(gameObject);
 			return this;
 		}
 		return null;

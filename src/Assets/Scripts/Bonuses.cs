@@ -5,32 +5,31 @@ public class Bonuses : MonoBehaviour
 {
 	public void Awake()
 	{
-		Bonuses._this = this;
+		_this = this;
 	}
 
 	public void OnDestroy()
 	{
-		Bonuses._this = null;
+		_this = null;
 	}
 
 	public static void StartLevel()
 	{
-		if (Bonuses._this == null)
+		if (_this == null)
 		{
 			Debug.LogError("Bonuses NULL!");
 			return;
 		}
-		foreach (object obj in Bonuses._this.transform)
+		foreach (Transform child in _this.transform)
 		{
-			Transform transform = (Transform)obj;
-			UnityEngine.Object.Destroy(transform.gameObject);
+			Destroy(child.gameObject);
 		}
-		Bonuses._this._aeroBonusTime = GameLogic.bonusChanses.maxTime;
-		Bonuses.count = 0;
-		Bonuses.goldCount = 0;
-		Bonuses.silverCount = 0;
-		Bonuses.canShake = false;
-		Bonuses._this._reloatTime = 0f;
+		_this._aeroBonusTime = GameLogic.bonusChanses.maxTime;
+		count = 0;
+		goldCount = 0;
+		silverCount = 0;
+		canShake = false;
+		_this._reloatTime = 0f;
 	}
 
 	public void Update()
@@ -39,31 +38,30 @@ public class Bonuses : MonoBehaviour
 		{
 			return;
 		}
-		if (this._aeroBonusTime > 0f && (GameLogic.bonusChanses.totalCount <= 0 || Bonuses.count < GameLogic.bonusChanses.totalCount))
+		if (_aeroBonusTime > 0f && (GameLogic.bonusChanses.totalCount <= 0 || count < GameLogic.bonusChanses.totalCount))
 		{
-			this._aeroBonusTime -= Time.deltaTime;
-			if (this._aeroBonusTime <= 0f)
+			_aeroBonusTime -= Time.deltaTime;
+			if (_aeroBonusTime <= 0f)
 			{
-				BonusChanses chanses = Bonuses.GetChanses();
+				BonusChanses chanses = GetChanses();
 				if (chanses.total > 0f)
 				{
-					Parachute[] aeroPrafab = Prefabs.aeroPrafab;
 					int prefabIndex = (UnityEngine.Random.value >= chanses.aerobomb) ? 1 : 0;
-					Parachute parachute = UnityEngine.Object.Instantiate<Parachute>(aeroPrafab[prefabIndex]);
+					Parachute parachute = Instantiate(Prefabs.aeroPrafab[prefabIndex]);
 					parachute.transform.position = new Vector3(50f, 0f, 0f);
-					parachute.transform.parent = base.transform;
-					Bonuses.count++;
+					parachute.transform.parent = transform;
+					count++;
 				}
 				else
 				{
 					Debug.Log("no need bonus");
 				}
-				this._aeroBonusTime = chanses.minTime + (chanses.maxTime - chanses.minTime) * UnityEngine.Random.value;
+				_aeroBonusTime = chanses.minTime + (chanses.maxTime - chanses.minTime) * UnityEngine.Random.value;
 			}
 		}
-		if (this._reloatTime > 0f)
+		if (_reloatTime > 0f)
 		{
-			this._reloatTime -= Time.deltaTime;
+			_reloatTime -= Time.deltaTime;
 		}
 	}
 
@@ -78,15 +76,15 @@ public class Bonuses : MonoBehaviour
 		{
 			bonusChanses[1] = bonusChanses[1] * CONST.FERTILIZER_EXTRA_MUL;
 		}
-		if (bonusChanses.coinSilverCount > 0 && Bonuses.silverCount >= bonusChanses.coinSilverCount)
+		if (bonusChanses.coinSilverCount > 0 && silverCount >= bonusChanses.coinSilverCount)
 		{
 			bonusChanses[4] = 0f;
 		}
-		if (bonusChanses.coinGoldCount > 0 && Bonuses.goldCount >= bonusChanses.coinGoldCount)
+		if (bonusChanses.coinGoldCount > 0 && goldCount >= bonusChanses.coinGoldCount)
 		{
 			bonusChanses[5] = 0f;
 		}
-		if (Bonuses.canShake)
+		if (canShake)
 		{
 			bonusChanses[7] = 0f;
 		}
@@ -98,7 +96,7 @@ public class Bonuses : MonoBehaviour
 	{
 		float roll = UnityEngine.Random.value;
 		float sum = 0f;
-		BonusChanses chanses = Bonuses.GetChanses();
+		BonusChanses chanses = GetChanses();
 		for (int i = 0; i < 8; i++)
 		{
 			sum += chanses[i];
@@ -106,11 +104,11 @@ public class Bonuses : MonoBehaviour
 			{
 				if (i == 4)
 				{
-					Bonuses.silverCount++;
+					silverCount++;
 				}
 				else if (i == 5)
 				{
-					Bonuses.goldCount++;
+					goldCount++;
 				}
 				return (BONUS_TYPE)i;
 			}
@@ -121,14 +119,14 @@ public class Bonuses : MonoBehaviour
 
 	public static void Reload()
 	{
-		Bonuses._this._reloatTime = 10f;
+		_this._reloatTime = 10f;
 	}
 
 	public static bool isReload
 	{
 		get
 		{
-			return Bonuses._this._reloatTime > 0f;
+			return _this._reloatTime > 0f;
 		}
 	}
 
