@@ -32,114 +32,114 @@ public class BonusChanses
 
 	public BonusChanses(string data)
 	{
-		string[] array = data.Split("//".ToCharArray())[0].Split(" ".ToCharArray(), StringSplitOptions.RemoveEmptyEntries);
-		if (array.Length > 0)
+		string[] parameters = data.Split("//".ToCharArray())[0].Split(" ".ToCharArray(), StringSplitOptions.RemoveEmptyEntries);
+		if (parameters.Length > 0)
 		{
-			this.aerobomb = float.Parse(array[0], CultureInfo.InvariantCulture);
+			this.aerobomb = float.Parse(parameters[0], CultureInfo.InvariantCulture);
 		}
 		else
 		{
 			this.aerobomb = 0f;
 		}
-		if (array.Length > 1)
+		if (parameters.Length > 1)
 		{
-			this.reload = float.Parse(array[1], CultureInfo.InvariantCulture);
+			this.reload = float.Parse(parameters[1], CultureInfo.InvariantCulture);
 		}
 		else
 		{
 			this.reload = 0f;
 		}
-		if (array.Length > 2)
+		if (parameters.Length > 2)
 		{
-			this.health = float.Parse(array[2], CultureInfo.InvariantCulture);
+			this.health = float.Parse(parameters[2], CultureInfo.InvariantCulture);
 		}
 		else
 		{
 			this.health = 0f;
 		}
-		if (array.Length > 3)
+		if (parameters.Length > 3)
 		{
-			this.froze = float.Parse(array[3], CultureInfo.InvariantCulture);
+			this.froze = float.Parse(parameters[3], CultureInfo.InvariantCulture);
 		}
 		else
 		{
 			this.froze = 0f;
 		}
-		if (array.Length > 4)
+		if (parameters.Length > 4)
 		{
-			this.slow = float.Parse(array[4], CultureInfo.InvariantCulture);
+			this.slow = float.Parse(parameters[4], CultureInfo.InvariantCulture);
 		}
 		else
 		{
 			this.slow = 0f;
 		}
-		if (array.Length > 5)
+		if (parameters.Length > 5)
 		{
-			this.coinSilver = float.Parse(array[5], CultureInfo.InvariantCulture);
+			this.coinSilver = float.Parse(parameters[5], CultureInfo.InvariantCulture);
 		}
 		else
 		{
 			this.coinSilver = 0f;
 		}
-		if (array.Length > 6)
+		if (parameters.Length > 6)
 		{
-			this.coinGold = float.Parse(array[6], CultureInfo.InvariantCulture);
+			this.coinGold = float.Parse(parameters[6], CultureInfo.InvariantCulture);
 		}
 		else
 		{
 			this.coinGold = 0f;
 		}
-		if (array.Length > 7)
+		if (parameters.Length > 7)
 		{
-			this.minTime = float.Parse(array[7], CultureInfo.InvariantCulture);
+			this.minTime = float.Parse(parameters[7], CultureInfo.InvariantCulture);
 		}
 		else
 		{
 			this.minTime = 0f;
 		}
-		if (array.Length > 8)
+		if (parameters.Length > 8)
 		{
-			this.maxTime = float.Parse(array[8], CultureInfo.InvariantCulture);
+			this.maxTime = float.Parse(parameters[8], CultureInfo.InvariantCulture);
 		}
 		else
 		{
 			this.maxTime = 0f;
 		}
-		if (array.Length > 9)
+		if (parameters.Length > 9)
 		{
-			this.totalCount = int.Parse(array[9]);
+			this.totalCount = int.Parse(parameters[9]);
 		}
 		else
 		{
 			this.totalCount = 0;
 		}
-		if (array.Length > 10)
+		if (parameters.Length > 10)
 		{
-			this.coinSilverCount = int.Parse(array[10]);
+			this.coinSilverCount = int.Parse(parameters[10]);
 		}
 		else
 		{
 			this.coinSilverCount = 0;
 		}
-		if (array.Length > 11)
+		if (parameters.Length > 11)
 		{
-			this.coinGoldCount = int.Parse(array[11]);
+			this.coinGoldCount = int.Parse(parameters[11]);
 		}
 		else
 		{
 			this.coinGoldCount = 0;
 		}
-		if (array.Length > 12)
+		if (parameters.Length > 12)
 		{
-			this.poision = float.Parse(array[12], CultureInfo.InvariantCulture);
+			this.poision = float.Parse(parameters[12], CultureInfo.InvariantCulture);
 		}
 		else
 		{
 			this.poision = 0f;
 		}
-		if (array.Length > 13)
+		if (parameters.Length > 13)
 		{
-			this.earthquake = float.Parse(array[13], CultureInfo.InvariantCulture);
+			this.earthquake = float.Parse(parameters[13], CultureInfo.InvariantCulture);
 			return;
 		}
 		this.earthquake = 0f;
@@ -147,21 +147,21 @@ public class BonusChanses
 
 	public override string ToString()
 	{
-		string text = string.Empty;
-		text = text + this.aerobomb.ToString() + " ";
-		text = text + this.reload.ToString() + " ";
-		text = text + this.health.ToString() + " ";
-		text = text + this.froze.ToString() + " ";
-		text = text + this.slow.ToString() + " ";
-		text = text + this.coinSilver.ToString() + " ";
-		text = text + this.coinGold.ToString() + " ";
-		text = text + this.minTime.ToString() + " ";
-		text = text + this.maxTime.ToString() + " ";
-		text = text + this.totalCount.ToString() + " ";
-		text = text + this.coinSilverCount.ToString() + " ";
-		text = text + this.coinGoldCount.ToString() + " ";
-		text = text + this.poision.ToString() + " ";
-		return text + this.earthquake.ToString();
+		string data = string.Empty;
+		data = data + this.aerobomb.ToString() + " ";
+		data = data + this.reload.ToString() + " ";
+		data = data + this.health.ToString() + " ";
+		data = data + this.froze.ToString() + " ";
+		data = data + this.slow.ToString() + " ";
+		data = data + this.coinSilver.ToString() + " ";
+		data = data + this.coinGold.ToString() + " ";
+		data = data + this.minTime.ToString() + " ";
+		data = data + this.maxTime.ToString() + " ";
+		data = data + this.totalCount.ToString() + " ";
+		data = data + this.coinSilverCount.ToString() + " ";
+		data = data + this.coinGoldCount.ToString() + " ";
+		data = data + this.poision.ToString() + " ";
+		return data + this.earthquake.ToString();
 	}
 
 	public void Normalize()
