@@ -2,7 +2,7 @@ using UnityEngine;
 using System;
 using System.Globalization;
 
-[System.Serializable]
+[Serializable]
 public class	DescentParameter
 {
     public int		countPilot;

@@ -17,7 +17,7 @@ public class FPS : MonoBehaviour
 
     public FPS()
     {
-        this.updateInterval = 0.5f;
+        updateInterval = 0.5f;
     }
 
     public virtual void OnGUI()
@@ -27,7 +27,7 @@ public class FPS : MonoBehaviour
 
     public virtual void Start()
     {
-        timeleft = this.updateInterval;
+        timeleft = updateInterval;
     }
 
     public virtual void Update()
@@ -35,10 +35,10 @@ public class FPS : MonoBehaviour
         timeleft -= Time.deltaTime;
         accum += Time.timeScale / Time.deltaTime;
         frames++;
-        if ((double)timeleft <= 0.0)
+        if (timeleft <= 0f)
         {
-            FPSValue = accum / (float)frames;
-            timeleft = this.updateInterval;
+            FPSValue = accum / frames;
+            timeleft = updateInterval;
             accum = 0.0f;
             frames = 0;
         }

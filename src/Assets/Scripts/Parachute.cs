@@ -16,8 +16,8 @@ public class Parachute : MonoBehaviour
 
 	public void Start()
 	{
-		_startPosition = new Vector3(PathClass.XToCellCenterX(12.5f), PathClass.YToCellCenterY(2f * UnityEngine.Random.value - 0.5f), -7.5f);
-		base.transform.position = _startPosition;
+		_startPosition = new Vector3(PathClass.XToCellCenterX(12.5f), PathClass.YToCellCenterY(2f * Random.value - 0.5f), -7.5f);
+		transform.position = _startPosition;
 	}
 
 	public void Update()
@@ -27,15 +27,15 @@ public class Parachute : MonoBehaviour
 			return;
 		}
 		_time += Time.deltaTime;
-		base.transform.position = _startPosition + _time * new Vector3(-speed * CONST.CELL_SIZE.x, -fallSpeed * CONST.CELL_SIZE.y, 0f);
-		if (!_wasView && base.transform.position.x < PathClass.XToCellCenterX(11f))
+		transform.position = _startPosition + _time * new Vector3(-speed * CONST.CELL_SIZE.x, -fallSpeed * CONST.CELL_SIZE.y, 0f);
+		if (!_wasView && transform.position.x < PathClass.XToCellCenterX(11f))
 		{
 			_wasView = true;
 			GameLogic.ViewEnemy(GetType());
 		}
-		if (base.transform.position.x < PathClass.XToCellCenterX(-1.5f) || base.transform.position.y < PathClass.YToCellCenterY(9f))
+		if (transform.position.x < PathClass.XToCellCenterX(-1.5f) || transform.position.y < PathClass.YToCellCenterY(9f))
 		{
-			UnityEngine.Object.Destroy(base.gameObject);
+			Destroy(gameObject);
 		}
 	}
 }
