@@ -20,30 +20,30 @@ public class BossPlant : DefaultBoss
         switch (GameLogic.bossType)
         {
             case BOSS_TYPE.TOMATO:
-                _plant = (BasePlant)Instantiate(Prefabs.plantPrefabs[3]);
+                _plant = Instantiate(Prefabs.plantPrefabs[3]);
                 _percent[0] = 0.99f;
                 _percent[1] = 0.5f;
                 break;
             case BOSS_TYPE.CORN:
-                _plant = (BasePlant)Instantiate(Prefabs.plantPrefabs[6]);
+                _plant = Instantiate(Prefabs.plantPrefabs[6]);
                 break;
             case BOSS_TYPE.EGGPLANT:
-                _plant = (BasePlant)Instantiate(Prefabs.plantPrefabs[9]);
+                _plant = Instantiate(Prefabs.plantPrefabs[9]);
                 break;
             case BOSS_TYPE.PUMPKIN:
-                _plant = (BasePlant)Instantiate(Prefabs.plantPrefabs[2]);
+                _plant = Instantiate(Prefabs.plantPrefabs[2]);
                 break;
             case BOSS_TYPE.CUCUMBER:
-                _plant = (BasePlant)Instantiate(Prefabs.plantPrefabs[4]);
+                _plant = Instantiate(Prefabs.plantPrefabs[4]);
                 break;
             case BOSS_TYPE.PEPPER:
-                _plant = (BasePlant)Instantiate(Prefabs.plantPrefabs[5]);
+                _plant = Instantiate(Prefabs.plantPrefabs[5]);
                 break;
             case BOSS_TYPE.PEAS:
-                _plant = (BasePlant)Instantiate(Prefabs.plantPrefabs[1]);
+                _plant = Instantiate(Prefabs.plantPrefabs[1]);
                 break;
             case BOSS_TYPE.FROGGY:
-                _plant = (Frog)Instantiate(Prefabs.frog);
+                _plant = Instantiate(Prefabs.frog);
                 _plant.enabled = false;
                 break;
         }
@@ -89,7 +89,7 @@ public class BossPlant : DefaultBoss
         {
             _dmg++;
             cageMat.mainTextureOffset = Vector2.one * (_dmg == 1 ? 0.5f : 0.0f);
-            Transform go = Instantiate(effect) as Transform;
+            Transform go = Instantiate(effect);
             go.parent = transform;
             go.localPosition = new Vector3(0.0f, 0.62f, 0.0f);
             go.position -= Vector3.forward * 8.6f;
@@ -103,7 +103,7 @@ public class BossPlant : DefaultBoss
             _dmgEffect++;
             if (effectFound)
             {
-                Transform go = Instantiate(effect) as Transform;
+                Transform go = Instantiate(effect);
                 go.parent = transform;
                 go.localPosition = new Vector3(0.0f, 0.62f, 0.0f);
                 go.position -= Vector3.forward * 8.6f;

@@ -16,7 +16,7 @@ public class PathClass : MonoBehaviour
     GameObject AddAndSetupShelf (int x, int y, int width)
     {
         Shelf.Add (new Shelf (x, y, width));
-        GameObject shelf = Instantiate (shelfPrefab) as GameObject;
+        GameObject shelf = Instantiate (shelfPrefab);
         shelf.transform.position = XYToCellBottom (x + 0.5f * width - 0.5f, y) + new Vector3 (0, -0.615f * CONST.CELL_SIZE.y, 0.9f - 0.001f * (y));
         shelf.transform.localScale = new Vector3 (CONST.CELL_SIZE.x * width, CONST.CELL_SIZE.y * 0.8f, 1);
         shelf.transform.parent = _container.transform;
@@ -132,17 +132,17 @@ public class PathClass : MonoBehaviour
         Shelf.Clear ();
         Node.Clear ();
 
-        foreach (ShelfPosition value in GameLogic.shelfPositions) {
-            _this.AddAndSetupShelf (value.x, value.y, value.width);
+        foreach (ShelfPosition position in GameLogic.shelfPositions) {
+            _this.AddAndSetupShelf (position.x, position.y, position.width);
         }
 
         foreach (ShelfStuff sh in GameLogic.shelfStuffs) {
-            foreach (GameObject obj in _this.shelfStuff) {
-                if (obj.name == sh.name) {
-                    GameObject value = Instantiate (obj) as GameObject;
-                    value.transform.position = XYToCellBottom (sh.x, sh.y) + new Vector3 (0, 0, 0.9f - 0.001f * (sh.y + 0.5f));
-                    value.transform.localScale = Vector3.Scale (value.transform.localScale, new Vector3 (3.2f * CONST.CELL_RADIUS * sh.scale * (sh.flip ? -1f : 1f), 3.2f * CONST.CELL_RADIUS * sh.scale, 1));
-                    value.transform.parent = _container.transform;
+            foreach (GameObject prefab in _this.shelfStuff) {
+                if (prefab.name == sh.name) {
+                    GameObject stuff = Instantiate (prefab);
+                    stuff.transform.position = XYToCellBottom (sh.x, sh.y) + new Vector3 (0, 0, 0.9f - 0.001f * (sh.y + 0.5f));
+                    stuff.transform.localScale = Vector3.Scale (stuff.transform.localScale, new Vector3 (3.2f * CONST.CELL_RADIUS * sh.scale * (sh.flip ? -1f : 1f), 3.2f * CONST.CELL_RADIUS * sh.scale, 1));
+                    stuff.transform.parent = _container.transform;
                 }
             }
         }

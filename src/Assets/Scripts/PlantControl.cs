@@ -58,7 +58,7 @@ public class PlantControl : MonoBehaviour {
 			int index = (int)type;
 			if (index > 0 && index < 10 && Prefabs.plantPrefabs[index])
 			{
-				BasePlant plant = (BasePlant)Instantiate(Prefabs.plantPrefabs[index]);
+				BasePlant plant = Instantiate(Prefabs.plantPrefabs[index]);
 				if (Upgrade.GetValue(plant.upgradeEntity) < 0) Upgrade.SetValue(plant.upgradeEntity, 0);
 				_plants[i] = plant;
 				
@@ -80,7 +80,7 @@ public class PlantControl : MonoBehaviour {
 			arrow.gameObject.SetActive(false);
 		for (i = 0; i < 2; ++i)
 		{
-			Fertilizer fertilizer = (Fertilizer)Instantiate(Prefabs.fertilizerPrefab);
+			Fertilizer fertilizer = Instantiate(Prefabs.fertilizerPrefab);
 			fertilizer.transform.parent = transform;
 			fertilizer.transform.position = PathClass.XYToCellCenter(1.9f, 2 * i + 4.3f) + Vector3.forward * (CONST.CHARACTER_Z_OFFSET + 0.5f + 0.3f);
 		}
@@ -117,7 +117,7 @@ public class PlantControl : MonoBehaviour {
 				if (_newActivePlant < 3 && _plants[_newActivePlant] != null)
 				{
 					_plants[_newActivePlant].transform.position = PathClass.XYToCellCenter(0.5f, 2 * _newActivePlant + 2) + Vector3.forward * (CONST.CHARACTER_Z_OFFSET + 0.5f + 0.3f);
-					GameObject effectFertilizer = (GameObject)Instantiate(Prefabs.fertelizerEffect[2]);
+					GameObject effectFertilizer = Instantiate(Prefabs.fertelizerEffect[2]);
 					effectFertilizer.transform.parent = transform;
 					effectFertilizer.transform.position = PathClass.XYToCellCenter(0.5f, 2 * _newActivePlant + 2.5f);
 					_plants[_newActivePlant].SetInfo();
@@ -189,7 +189,7 @@ public class PlantControl : MonoBehaviour {
 						_earthquakeTime = 0.2f;
 						--_earthquakeCount;
 						
-						BaseAmmo rock = (BaseAmmo)Instantiate(rockAmmo);
+						BaseAmmo rock = Instantiate(rockAmmo);
 						rock.transform.position = PathClass.XYToCellCenter(Random.value * 7 + 3, -1);
 						rock.transform.parent = transform;
 						rock.Throw(-8 * (1 + (Random.value * 2 - 1) * 0.2f) * Vector3.up);
@@ -280,7 +280,7 @@ public class PlantControl : MonoBehaviour {
 			_annihilationTime -= deltaTime;
 			if (_annihilationTime <= 0)
 			{
-				BaseAmmo rock = (BaseAmmo)Instantiate(bombAmmo);
+				BaseAmmo rock = Instantiate(bombAmmo);
 				rock.transform.position = PathClass.XYToCellCenter(10 - _annihilationCount, -1);
 				rock.transform.parent = transform;
 				rock.Throw(Vector3.zero);
