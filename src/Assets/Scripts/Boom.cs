@@ -38,8 +38,8 @@ public class Boom : MonoBehaviour {
 
     public static int MakeDamage(Vector3 pos, float radius, float damage, bool burn)
     {
-        int killCount = 0;
-        return MakeDamage(pos, radius, damage, burn, out killCount);
+        int hitCount = 0;
+        return MakeDamage(pos, radius, damage, burn, out hitCount);
     }
 
     public static int MakeDamage(Vector3 pos, float radius, float damage, bool burn, out int hitCount)
@@ -67,8 +67,8 @@ public class Boom : MonoBehaviour {
 
     public static int Show(Vector3 pos, float radius, float damage, bool is_damage = true, int boomId = 0, bool burn = true)
     {
-        int killCount = 0;
-        return Show(pos, radius, damage, is_damage, boomId, burn, out killCount);
+        int hitCount = 0;
+        return Show(pos, radius, damage, is_damage, boomId, burn, out hitCount);
     }
 
     public static int Show(Vector3 pos, float radius, float damage, bool splashDamage, int boomId, bool burn, out int hitCount)
