@@ -252,7 +252,7 @@ public class PilotBase : BaseEnemy {
 	protected override float GetCoef()
 	{
 		float coef = base.GetCoef();
-		if(_slowdownTime > 0 && ((int)_phase == 0 || _phase == PILOT_PHASE.DESCENT))
+		if(_slowdownTime > 0 && (_phase == PILOT_PHASE.MOVE || _phase == PILOT_PHASE.DESCENT))
 			coef = 0.5f;
 		return coef;
 	}
