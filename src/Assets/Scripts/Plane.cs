@@ -1,5 +1,4 @@
 using UnityEngine;
-using OurClasses;
 
 [ExecuteInEditMode()]
 public class Plane : MonoBehaviour {

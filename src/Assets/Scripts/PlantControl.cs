@@ -2,7 +2,6 @@ using UnityEngine;
 using UnityEngine.UI;
 using UnityEngine.EventSystems;
 using System;
-using OurClasses;
 using Random = UnityEngine.Random;
 
 public class PlantControl : MonoBehaviour {

@@ -3,8 +3,6 @@ using UnityEngine.UI;
 using System;
 using System.Collections;
 
-using _ADEAZGA_;
-
 public class LevelSelectMenu : CurrencyMenu
 {
 	public ShopMenu shopMenu;

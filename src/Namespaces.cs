@@ -1,2 +1,0 @@
-namespace OurClasses { }
-namespace _ADEAZGA_ { }
