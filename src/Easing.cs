@@ -25,10 +25,8 @@ public static class Easing
 			return 0.5f * t * t;
 		}
 
-		float num = -0.5f;
-		float num2 = t - 1f;
-		t = num2;
-		return num * (num2 * (t - 2f) - 1f);
+		t -= 1f;
+		return -0.5f * (t * (t - 2f) - 1f);
 	}
 
 	public static float EaseInCubic(float t)
@@ -38,9 +36,8 @@ public static class Easing
 
 	public static float EaseOutCubic(float t)
 	{
-		float num = t - 1f;
-		t = num;
-		return num * t * t + 1f;
+		t -= 1f;
+		return t * t * t + 1f;
 	}
 
 	public static float EaseInOutCubic(float t)
@@ -50,10 +47,8 @@ public static class Easing
 			return 0.5f * t * t * t;
 		}
 
-		float num = 0.5f;
-		float num2 = t - 2f;
-		t = num2;
-		return num * (num2 * t * t + 2f);
+		t -= 2f;
+		return 0.5f * (t * t * t + 2f);
 	}
 
 	public static float EaseInQuart(float t)
@@ -63,9 +58,8 @@ public static class Easing
 
 	public static float EaseOutQuart(float t)
 	{
-		float num = t - 1f;
-		t = num;
-		return -(num * t * t * t - 1f);
+		t -= 1f;
+		return -(t * t * t * t - 1f);
 	}
 
 	public static float EaseInOutQuart(float t)
@@ -75,10 +69,8 @@ public static class Easing
 			return 0.5f * t * t * t * t;
 		}
 
-		float num = -0.5f;
-		float num2 = t - 2f;
-		t = num2;
-		return num * (num2 * t * t * t - 2f);
+		t -= 2f;
+		return -0.5f * (t * t * t * t - 2f);
 	}
 
 	public static float EaseInQuint(float t)
@@ -88,9 +80,8 @@ public static class Easing
 
 	public static float EaseOutQuint(float t)
 	{
-		float num = t - 1f;
-		t = num;
-		return num * t * t * t * t + 1f;
+		t -= 1f;
+		return t * t * t * t * t + 1f;
 	}
 
 	public static float EaseInOutQuint(float t)
@@ -100,64 +91,59 @@ public static class Easing
 			return 0.5f * t * t * t * t * t;
 		}
 
-		float num = 0.5f;
-		float num2 = t - 2f;
-		t = num2;
-		return num * (num2 * t * t * t * t + 2f);
+		t -= 2f;
+		return 0.5f * (t * t * t * t * t + 2f);
 	}
 
 	public static float EaseInSine(float t)
 	{
-		return 0f - UnityEngine.Mathf.Cos(t * ((float)Math.PI / 2f)) + 1f;
+		return 0f - Mathf.Cos(t * ((float)Math.PI / 2f)) + 1f;
 	}
 
 	public static float EaseOutSine(float t)
 	{
-		return UnityEngine.Mathf.Sin(t * ((float)Math.PI / 2f));
+		return Mathf.Sin(t * ((float)Math.PI / 2f));
 	}
 
 	public static float EaseInOutSine(float t)
 	{
-		return -0.5f * (UnityEngine.Mathf.Cos((float)Math.PI * t) - 1f);
+		return -0.5f * (Mathf.Cos((float)Math.PI * t) - 1f);
 	}
 
 	public static float EaseInExpo(float t)
 	{
-		return (!(t == 0f)) ? UnityEngine.Mathf.Pow(2f, 10f * (t - 1f)) : 0f;
+		return (!(t == 0f)) ? Mathf.Pow(2f, 10f * (t - 1f)) : 0f;
 	}
 
 	public static float EaseOutExpo(float t)
 	{
-		return (t != 1f) ? (0f - UnityEngine.Mathf.Pow(2f, -10f * t) + 1f) : 1f;
+		return (t != 1f) ? (0f - Mathf.Pow(2f, -10f * t) + 1f) : 1f;
 	}
 
 	public static float EaseInOutExpo(float t)
 	{
-		return (t == 0f) ? 0f : ((t == 1f) ? 1f : (((t *= 2f) < 1f) ? (0.5f * UnityEngine.Mathf.Pow(2f, 10f * (t - 1f))) : (0.5f * (0f - UnityEngine.Mathf.Pow(2f, -10f * (t -= 1f)) + 2f))));
+		return (t == 0f) ? 0f : ((t == 1f) ? 1f : (((t *= 2f) < 1f) ? (0.5f * Mathf.Pow(2f, 10f * (t - 1f))) : (0.5f * (0f - Mathf.Pow(2f, -10f * (t -= 1f)) + 2f))));
 	}
 
 	public static float EaseInCirc(float t)
 	{
-		return 0f - (UnityEngine.Mathf.Sqrt(1f - t * t) - 1f);
+		return 0f - (Mathf.Sqrt(1f - t * t) - 1f);
 	}
 
 	public static float EaseOutCirc(float t)
 	{
-		return UnityEngine.Mathf.Sqrt(1f - (t -= 1f) * t);
+		return Mathf.Sqrt(1f - (t -= 1f) * t);
 	}
 
 	public static float EaseInOutCirc(float t)
 	{
 		if ((t *= 2f) < 1f)
 		{
-			return -0.5f * (UnityEngine.Mathf.Sqrt(1f - t * t) - 1f);
+			return -0.5f * (Mathf.Sqrt(1f - t * t) - 1f);
 		}
 
-		float num = 0.5f;
-		float num2 = 1f;
-		float num3 = t - 2f;
-		t = num3;
-		return num * (UnityEngine.Mathf.Sqrt(num2 - num3 * t) + 1f);
+		t -= 2f;
+		return 0.5f * (Mathf.Sqrt(1f - t * t) + 1f);
 	}
 
 	public static float EaseInElastic(float t)
@@ -172,16 +158,13 @@ public static class Easing
 			return 1f;
 		}
 
-		float num = 2f;
-		float num2 = 10f;
-		float num3 = t - 1f;
-		t = num3;
-		return 0f - (UnityEngine.Mathf.Pow(num, num2 * num3) * UnityEngine.Mathf.Sin(((t / 0.3f) - 0.25f) * ((float)Math.PI * 2f)));
+		t -= 1f;
+		return 0f - (Mathf.Pow(2f, 10f * t) * Mathf.Sin(((t / 0.3f) - 0.25f) * ((float)Math.PI * 2f)));
 	}
 
 	public static float EaseOutElastic(float t)
 	{
-		return (t == 0f) ? 0f : ((t == 1f) ? 1f : (UnityEngine.Mathf.Pow(2f, -10f * t) * UnityEngine.Mathf.Sin(((t / 0.3f) - 0.25f) * ((float)Math.PI * 2f)) + 1f));
+		return (t == 0f) ? 0f : ((t == 1f) ? 1f : (Mathf.Pow(2f, -10f * t) * Mathf.Sin(((t / 0.3f) - 0.25f) * ((float)Math.PI * 2f)) + 1f));
 	}
 
 	public static float EaseInOutElastic(float t)
@@ -198,48 +181,37 @@ public static class Easing
 
 		if (t < 1f)
 		{
-			float num = 0.45000002f;
-			float num3 = -0.5f;
-			float num4 = 2f;
-			float num5 = 10f;
-			t = (t -= 1f);
-			return num3 * (UnityEngine.Mathf.Pow(num4, num5 * t) * UnityEngine.Mathf.Sin((t / num - 0.25f) * ((float)Math.PI * 2f)));
+			t -= 1f;
+			return -0.5f * (Mathf.Pow(2f, 10f * t) * Mathf.Sin((t / 0.45000002f - 0.25f) * ((float)Math.PI * 2f)));
 		}
 
-		float num6 = 0.45000002f;
-		float num8 = 2f;
-		float num9 = -10f;
-		float num10 = t - 1f;
-		t = num10;
-		return UnityEngine.Mathf.Pow(num8, num9 * num10) * UnityEngine.Mathf.Sin((t / num6 - 0.25f) * ((float)Math.PI * 2f)) * 0.5f + 1f;
+		t -= 1f;
+		return Mathf.Pow(2f, -10f * t) * Mathf.Sin((t / 0.45000002f - 0.25f) * ((float)Math.PI * 2f)) * 0.5f + 1f;
 	}
 
 	public static float EaseInBack(float t)
 	{
-		float num = 1.70158f;
-		return t * t * ((num + 1f) * t - num);
+		float overshoot = 1.70158f;
+		return t * t * ((overshoot + 1f) * t - overshoot);
 	}
 
 	public static float EaseOutBack(float t)
 	{
-		float num = 1.70158f;
-		return (t = t - 1f) * t * ((num + 1f) * t + num) + 1f;
+		float overshoot = 1.70158f;
+		return (t = t - 1f) * t * ((overshoot + 1f) * t + overshoot) + 1f;
 	}
 
 	public static float EaseInOutBack(float t)
 	{
-		float num = 1.70158f;
+		float overshoot = 1.70158f;
 		if ((t *= 2f) < 1f)
 		{
-			return 0.5f * (t * t * (((num *= 1.525f) + 1f) * t - num));
+			return 0.5f * (t * t * (((overshoot *= 1.525f) + 1f) * t - overshoot));
 		}
 
-		float num2 = 0.5f;
-		float num3 = t - 2f;
-		t = num3;
-		float num4 = num3 * t;
-		float num5 = (num *= 1.525f);
-		return num2 * (num4 * (((num = num5) + 1f) * t + num5) + 2f);
+		t -= 2f;
+		overshoot *= 1.525f;
+		return 0.5f * (t * t * ((overshoot + 1f) * t + overshoot) + 2f);
 	}
 
 	public static float EaseInBounce(float t)
@@ -256,24 +228,18 @@ public static class Easing
 
 		if (t < 0.72727275f)
 		{
-			float num = 121f / 16f;
-			float num2 = t - 6f / 11f;
-			t = num2;
-			return num * num2 * t + 0.75f;
+			t -= 6f / 11f;
+			return 121f / 16f * t * t + 0.75f;
 		}
 
 		if (t < 0.90909094f)
 		{
-			float num3 = 121f / 16f;
-			float num4 = t - 9f / 11f;
-			t = num4;
-			return num3 * num4 * t + 0.9375f;
+			t -= 9f / 11f;
+			return 121f / 16f * t * t + 0.9375f;
 		}
 
-		float num5 = 121f / 16f;
-		float num6 = t - 21f / 22f;
-		t = num6;
-		return num5 * num6 * t + 63f / 64f;
+		t -= 21f / 22f;
+		return 121f / 16f * t * t + 63f / 64f;
 	}
 
 	public static float EaseInOutBounce(float t)
