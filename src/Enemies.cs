@@ -62,10 +62,6 @@ public class Enemies : MonoBehaviour
 
 	public static float pointsMul;
 
-	public Enemies()
-	{
-	}
-
 	public void Awake()
 	{
 		_this = this;
@@ -93,18 +89,18 @@ public class Enemies : MonoBehaviour
 	{
 		if (!GameLogic.isPause && !GameLogic.isEnd)
 		{
-			_time += UnityEngine.Time.deltaTime;
-			_timePilot -= UnityEngine.Time.deltaTime;
-			_timeBaron -= UnityEngine.Time.deltaTime;
-			_soundTime -= UnityEngine.Time.deltaTime;
-			_timeFrog -= UnityEngine.Time.deltaTime;
+			_time += Time.deltaTime;
+			_timePilot -= Time.deltaTime;
+			_timeBaron -= Time.deltaTime;
+			_soundTime -= Time.deltaTime;
+			_timeFrog -= Time.deltaTime;
 			UpdateDefault();
 		}
 	}
 
 	public static void ApplyDamageBoss(float value)
 	{
-		if (GameLogic.bossType != 0 && GameLogic.bossType != BOSS_TYPE.DYSON)
+		if (GameLogic.bossType != BOSS_TYPE.NONE && GameLogic.bossType != BOSS_TYPE.DYSON)
 		{
 			((DefaultBoss)_this._boss).ApplyDamageBoss(value);
 		}
@@ -112,7 +108,7 @@ public class Enemies : MonoBehaviour
 
 	public static void StartLevel()
 	{
-		if (!(_this == null))
+		if (_this != null)
 		{
 			pointsMul = 1f;
 			foreach (Transform item in _this.transform)
@@ -133,44 +129,44 @@ public class Enemies : MonoBehaviour
 			_this._currentAppearanceEnemy = 0;
 			_this._currentAppearanceLoopEnemy = 0;
 			_this._carrotKillCount = GameLogic.carrotKillCount;
-			BOSS_TYPE bOSS_TYPE = GameLogic.bossType;
-			if (bOSS_TYPE == BOSS_TYPE.DYSON)
+			BOSS_TYPE bossType = GameLogic.bossType;
+			if (bossType == BOSS_TYPE.DYSON)
 			{
-				int num = 0;
+				int i = 0;
 				if (GameLogic.enemyAppearances != null)
 				{
-					num = 0;
-					while (num < GameLogic.enemyAppearances.Length)
+					i = 0;
+					while (i < GameLogic.enemyAppearances.Length)
 					{
-						if (GameLogic.enemyAppearances[num].enemyType != ENEMY_TYPE.CARROT_BOMBER_GADGET && GameLogic.enemyAppearances[num].enemyType != ENEMY_TYPE.CARROT_BOMBER_COIN)
+						if (GameLogic.enemyAppearances[i].enemyType != ENEMY_TYPE.CARROT_BOMBER_GADGET && GameLogic.enemyAppearances[i].enemyType != ENEMY_TYPE.CARROT_BOMBER_COIN)
 						{
-							num++;
+							i++;
 							continue;
 						}
 
-						bOSS_TYPE = BOSS_TYPE.SECRET;
+						bossType = BOSS_TYPE.SECRET;
 						break;
 					}
 				}
 
-				if (bOSS_TYPE == BOSS_TYPE.DYSON && GameLogic.enemyLoopAppearances != null)
+				if (bossType == BOSS_TYPE.DYSON && GameLogic.enemyLoopAppearances != null)
 				{
-					num = 0;
-					while (num < GameLogic.enemyLoopAppearances.Length)
+					i = 0;
+					while (i < GameLogic.enemyLoopAppearances.Length)
 					{
-						if (GameLogic.enemyLoopAppearances[num].enemyType != ENEMY_TYPE.CARROT_BOMBER_GADGET && GameLogic.enemyLoopAppearances[num].enemyType != ENEMY_TYPE.CARROT_BOMBER_COIN)
+						if (GameLogic.enemyLoopAppearances[i].enemyType != ENEMY_TYPE.CARROT_BOMBER_GADGET && GameLogic.enemyLoopAppearances[i].enemyType != ENEMY_TYPE.CARROT_BOMBER_COIN)
 						{
-							num++;
+							i++;
 							continue;
 						}
 
-						bOSS_TYPE = BOSS_TYPE.SECRET;
+						bossType = BOSS_TYPE.SECRET;
 						break;
 					}
 				}
 			}
 
-			switch (bOSS_TYPE)
+			switch (bossType)
 			{
 				case BOSS_TYPE.NONE:
 					_this._boss = null;
@@ -179,17 +175,17 @@ public class Enemies : MonoBehaviour
 					_this._boss = UnityEngine.Object.Instantiate(Prefabs.bossPrefabs[1]);
 					break;
 				default:
-					switch (bOSS_TYPE)
+					switch (bossType)
 					{
 						case BOSS_TYPE.DRACULA:
 							_this._boss = UnityEngine.Object.Instantiate(Prefabs.bossPrefabs[5]);
 							break;
 						case BOSS_TYPE.SECRET:
 							{
-								Transform transform = UnityEngine.Object.Instantiate(_this.secretBoxes);
-								transform.parent = _this.transform;
-								transform.localScale *= CONST.CHARACTER_SIZE_MULTIPLIER;
-								transform.position = new Vector3(PathClass.XToCellCenterX(10.75f), PathClass.YToCellBottomY(4f), 0.6f);
+								Transform boxes = UnityEngine.Object.Instantiate(_this.secretBoxes);
+								boxes.parent = _this.transform;
+								boxes.localScale *= CONST.CHARACTER_SIZE_MULTIPLIER;
+								boxes.position = new Vector3(PathClass.XToCellCenterX(10.75f), PathClass.YToCellBottomY(4f), 0.6f);
 								break;
 							}
 						default:
@@ -209,33 +205,31 @@ public class Enemies : MonoBehaviour
 					break;
 			}
 
-			if (GameLogic.bossType != 0 && GameLogic.bossType != BOSS_TYPE.DYSON && GameLogic.bossType != BOSS_TYPE.SECRET)
+			if (GameLogic.bossType != BOSS_TYPE.NONE && GameLogic.bossType != BOSS_TYPE.DYSON && GameLogic.bossType != BOSS_TYPE.SECRET)
 			{
 				_this._boss.transform.parent = _this.transform;
 			}
 
 			_this.levelTime = 0f;
-			List<float> list = new List<float>();
-			EnemyAppearance[] enemyAppearances = GameLogic.enemyAppearances;
-			foreach (EnemyAppearance enemyAppearance in enemyAppearances)
+			List<float> waveTimes = new List<float>();
+			foreach (EnemyAppearance enemyAppearance in GameLogic.enemyAppearances)
 			{
 				_this.levelTime += enemyAppearance.deltaTime;
 				if (enemyAppearance.enemyType == ENEMY_TYPE.WAVE)
 				{
-					list.Add(_this.levelTime);
+					waveTimes.Add(_this.levelTime);
 				}
 			}
 
-			list.Add(_this.levelTime);
-			GameLogic.InitWaves(list.ToArray());
+			waveTimes.Add(_this.levelTime);
+			GameLogic.InitWaves(waveTimes.ToArray());
 			_this.enabled = true;
 			_this._carrotCount = 0;
 			if (GameLogic.carrotKillCount > 0)
 			{
-				enemyAppearances = GameLogic.enemyAppearances;
-				foreach (EnemyAppearance enemyAppearance2 in enemyAppearances)
+				foreach (EnemyAppearance enemyAppearance in GameLogic.enemyAppearances)
 				{
-					if (enemyAppearance2.enemyType == ENEMY_TYPE.CARROT)
+					if (enemyAppearance.enemyType == ENEMY_TYPE.CARROT)
 					{
 						_this._carrotCount++;
 					}
@@ -277,7 +271,7 @@ public class Enemies : MonoBehaviour
 			baseEnemy = UnityEngine.Object.Instantiate(Prefabs.enemyPrefabs[(int)type]);
 		}
 
-		baseEnemy.transform.parent = base.transform;
+		baseEnemy.transform.parent = transform;
 		baseEnemy.pointsMul = pointsMul;
 		baseEnemy.speedScale = speedScale;
 		if (notDescent)
@@ -343,7 +337,7 @@ public class Enemies : MonoBehaviour
 
 	public static void Untouchable()
 	{
-		if (!(_this == null))
+		if (_this != null)
 		{
 			_this.GetComponent<AudioSource>().clip = _this.sounds[7];
 			_this.GetComponent<AudioSource>().Play();
@@ -368,8 +362,8 @@ public class Enemies : MonoBehaviour
 		{
 			_soundTime = UnityEngine.Random.value * 5f + 10f;
 			GetComponent<AudioSource>().clip = sounds[UnityEngine.Random.Range(0, 7)];
-			int num = GameLogic.levelLocationNumber + 1;
-			if (num != 13 && num != 29 && num != 34 && num != 42)
+			int level = GameLogic.levelLocationNumber + 1;
+			if (level != 13 && level != 29 && level != 34 && level != 42)
 			{
 				GetComponent<AudioSource>().Play();
 			}
@@ -419,7 +413,7 @@ public class Enemies : MonoBehaviour
 
 						if (enemyAppearance.enemyType == ENEMY_TYPE.PILOT || enemyAppearance.enemyType == ENEMY_TYPE.RED_BARON)
 						{
-							if (GameLogic.bossType != 0)
+							if (GameLogic.bossType != BOSS_TYPE.NONE)
 							{
 								Captain.AirHelp();
 							}
@@ -435,16 +429,16 @@ public class Enemies : MonoBehaviour
 		}
 		else
 		{
-			if (GameLogic.bossType != 0 && _currentEnemyAppearance != null && _currentEnemyAppearance.bossHealth > 0f && (_boss == null || _boss.health / _boss.healthMax < _currentEnemyAppearance.bossHealth))
+			if (GameLogic.bossType != BOSS_TYPE.NONE && _currentEnemyAppearance != null && _currentEnemyAppearance.bossHealth > 0f && (_boss == null || _boss.health / _boss.healthMax < _currentEnemyAppearance.bossHealth))
 			{
 				_time = _appearanceTime;
 			}
 
 			if (_currentEnemyAppearance != null && _currentEnemyAppearance.waitForDeath)
 			{
-				int num2 = BaseEnemy.all.Count - PlateEnemy.all.Count;
-				int num3 = ((GameLogic.bossType == 0) ? 1 : 0);
-				if (num2 <= num3)
+				int enemyCount = BaseEnemy.all.Count - PlateEnemy.all.Count;
+				int allowedCount = (GameLogic.bossType == BOSS_TYPE.NONE) ? 1 : 0;
+				if (enemyCount <= allowedCount)
 				{
 					_time = _appearanceTime;
 				}
@@ -456,22 +450,22 @@ public class Enemies : MonoBehaviour
 
 			while (_time >= _appearanceTime && _currentAppearanceEnemy < GameLogic.enemyAppearances.Length)
 			{
-				if (_currentEnemyAppearance != null && _currentEnemyAppearance.bossHealth > 0f && GameLogic.bossType != 0 && GameLogic.bossType != BOSS_TYPE.DYSON)
+				if (_currentEnemyAppearance != null && _currentEnemyAppearance.bossHealth > 0f && GameLogic.bossType != BOSS_TYPE.NONE && GameLogic.bossType != BOSS_TYPE.DYSON)
 				{
 					((DefaultBoss)_this._boss).HaveProblem();
 				}
 
 				_currentEnemyAppearance = GameLogic.enemyAppearances[_currentAppearanceEnemy++];
 				_appearanceTime += _currentEnemyAppearance.deltaTime;
-				BaseEnemy baseEnemy2 = NewEnemy(_currentEnemyAppearance.enemyType, _currentEnemyAppearance.speedScale);
-				if (baseEnemy2 != null)
+				BaseEnemy baseEnemy = NewEnemy(_currentEnemyAppearance.enemyType, _currentEnemyAppearance.speedScale);
+				if (baseEnemy != null)
 				{
-					baseEnemy2.Appearance();
+					baseEnemy.Appearance();
 				}
 
 				if (_currentEnemyAppearance.enemyType == ENEMY_TYPE.PILOT || _currentEnemyAppearance.enemyType == ENEMY_TYPE.RED_BARON)
 				{
-					if (GameLogic.bossType != 0)
+					if (GameLogic.bossType != BOSS_TYPE.NONE)
 					{
 						Captain.AirHelp();
 					}
@@ -488,7 +482,7 @@ public class Enemies : MonoBehaviour
 		{
 			_timePilot = UnityEngine.Random.value * (GameLogic.goodPilotParameter.pilotMaxTime - GameLogic.goodPilotParameter.pilotMinTime) + GameLogic.goodPilotParameter.pilotMinTime;
 			GoodPilotBase goodPilotBase = UnityEngine.Object.Instantiate(Prefabs.goodPilotBase[0]);
-			goodPilotBase.transform.parent = base.transform;
+			goodPilotBase.transform.parent = transform;
 			goodPilotBase.Appearance(_wasntFirstGoodPilot);
 			_wasntFirstGoodPilot = false;
 		}
@@ -496,9 +490,9 @@ public class Enemies : MonoBehaviour
 		if (_isGoodBaron && _timeBaron < 0f)
 		{
 			_timeBaron = UnityEngine.Random.value * (GameLogic.goodPilotParameter.baronMaxTime - GameLogic.goodPilotParameter.baronMinTime) + GameLogic.goodPilotParameter.baronMinTime;
-			GoodPilotBase goodPilotBase2 = UnityEngine.Object.Instantiate(Prefabs.goodPilotBase[1]);
-			goodPilotBase2.transform.parent = base.transform;
-			goodPilotBase2.Appearance(_wasntFirstGoodPilot);
+			GoodPilotBase goodPilotBase = UnityEngine.Object.Instantiate(Prefabs.goodPilotBase[1]);
+			goodPilotBase.transform.parent = transform;
+			goodPilotBase.Appearance(_wasntFirstGoodPilot);
 			_wasntFirstGoodPilot = false;
 		}
 
@@ -508,41 +502,41 @@ public class Enemies : MonoBehaviour
 			if (Frog.Count < GameLogic.frogParameter.frogCount)
 			{
 				Frog frog = UnityEngine.Object.Instantiate(frogPrefab);
-				frog.transform.parent = base.transform;
+				frog.transform.parent = transform;
 				frog.Appearance();
 			}
 		}
 
-		float num4;
+		float progress;
 		if (GameLogic.boxPoints > 0f)
 		{
-			num4 = GameLogic.currentBoxPoints / GameLogic.boxPoints;
+			progress = GameLogic.currentBoxPoints / GameLogic.boxPoints;
 		}
-		else if (GameLogic.bossType != 0 && GameLogic.bossType != BOSS_TYPE.SECRET)
+		else if (GameLogic.bossType != BOSS_TYPE.NONE && GameLogic.bossType != BOSS_TYPE.SECRET)
 		{
 			if (_boss != null)
 			{
-				num4 = ((_boss.healthMax > 0f) ? ((_boss.healthMax - _boss.health) / _boss.healthMax) : 0f);
+				progress = ((_boss.healthMax > 0f) ? ((_boss.healthMax - _boss.health) / _boss.healthMax) : 0f);
 				if (CONST.MUST_BOSS_RETIRE(BOSS_TYPE.NONE, GameLogic.locationNumber, GameLogic.levelNumber))
 				{
-					num4 *= 0.65f;
+					progress *= 0.65f;
 				}
 			}
 			else
 			{
-				num4 = 0f;
+				progress = 0f;
 			}
 		}
 		else if (GameLogic.bonusChanses.totalCount > 0)
 		{
-			num4 = 1f * (float)Bonuses.count / (float)(GameLogic.bonusChanses.totalCount + AeroBase.all.Count);
+			progress = 1f * (float)Bonuses.count / (float)(GameLogic.bonusChanses.totalCount + AeroBase.all.Count);
 		}
 		else
 		{
-			num4 = ((levelTime <= 0f) ? 0f : (_time / levelTime));
+			progress = ((levelTime <= 0f) ? 0f : (_time / levelTime));
 		}
 
-		GameLogic.SetProgress(num4);
+		GameLogic.SetProgress(progress);
 	}
 
 	public static BaseEnemy DescentEnemy(ENEMY_TYPE type)
@@ -577,8 +571,7 @@ public class Enemies : MonoBehaviour
 	public static void ReachCarrot()
 	{
 		GameLogic.SetCarrotKillCount(isMinus: false);
-		Enemies enemies = _this;
-		if (--enemies._carrotCount <= 0)
+		if (--_this._carrotCount <= 0)
 		{
 			StartWin();
 			GameLogic.GameOver(win: true);
@@ -599,7 +592,7 @@ public class Enemies : MonoBehaviour
 
 	public static void CheckBossWin()
 	{
-		if (((GameLogic.bossType != 0 && GameLogic.bossType != BOSS_TYPE.SECRET && (_this._boss == null || _this._boss.health <= 0f)) || (GameLogic.carrotKillCount > 0 && _this._carrotCount <= 0)) ? true : false)
+		if ((GameLogic.bossType != BOSS_TYPE.NONE && GameLogic.bossType != BOSS_TYPE.SECRET && (_this._boss == null || _this._boss.health <= 0f)) || (GameLogic.carrotKillCount > 0 && _this._carrotCount <= 0))
 		{
 			GameLogic.GameOver(win: true);
 		}
@@ -612,7 +605,7 @@ public class Enemies : MonoBehaviour
 			item.StartRetire();
 		}
 
-		UnityEngine.Debug.Log(GameLogic.bossType);
+		Debug.Log(GameLogic.bossType);
 		if (GameLogic.bossType != BOSS_TYPE.DYSON)
 		{
 			while (_this._currentAppearanceEnemy < GameLogic.enemyAppearances.Length)
