@@ -49,7 +49,7 @@ public class Dracula : DefaultBoss
 		}
 
 		// Start Animation
-		_idleLoopCount = 6 + (int)(UnityEngine.Random.value * 6);
+		_idleLoopCount = 6 + (int)(Random.value * 6);
 		NextPhase ();
 	}
 
@@ -71,7 +71,7 @@ public class Dracula : DefaultBoss
 			_phase = DRACULA_PHASE.IDLE;
 			break;
 		case DRACULA_PHASE.IDLE_1 :
-			float r = UnityEngine.Random.value;
+			float r = Random.value;
 			if ((--_idleLoopCount) <= 0) {
 				_idleLoopCount = 6 + (int)(Random.value * 6);
 				_phase = r < 0.33f ? DRACULA_PHASE.IDLE_1 :

@@ -67,7 +67,7 @@ public class Dyson : JumpEnemy
 			_idleCount = 6;
 			return true;
 		}
-		if (_phase == JUMP_ENEMY_PHASE.MOVE_TO_CELL && UnityEngine.Random.value <= 0.008f * 650f) {
+		if (_phase == JUMP_ENEMY_PHASE.MOVE_TO_CELL && Random.value <= 0.008f * 650f) {
 			_phase = JUMP_ENEMY_PHASE.SPECIAL_START;
 			PlayAnim (10, _time);
 			PlaySound (sounds [1]);

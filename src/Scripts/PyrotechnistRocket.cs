@@ -42,7 +42,7 @@ public class PyrotechnistRocket : BaseEnemy
 	public override void Init()
 	{
 		base.Init();
-		_healthMax = (_health = 3f);
+		_healthMax = _health = 3f;
 	}
 
 	public override int GetY()
@@ -54,7 +54,7 @@ public class PyrotechnistRocket : BaseEnemy
 	{
 		_time = 0f;
 		_phase = ROCKET_PHASE.STAY;
-		_startScale = base.transform.localScale;
+		_startScale = transform.localScale;
 		_y = y;
 		EnemyDepthSort.AddItem(this);
 		stars.Play();
@@ -66,8 +66,8 @@ public class PyrotechnistRocket : BaseEnemy
 		{
 			if (_retireStarted)
 			{
-				Object.Destroy(base.gameObject);
-				Boom.Show(base.transform.position, 1.3f * CONST.CELL_RADIUS, 5.1f, is_damage: true);
+				Destroy(gameObject);
+				Boom.Show(transform.position, 1.3f * CONST.CELL_RADIUS, 5.1f, is_damage: true);
 			}
 			else if (_time >= 6f)
 			{
@@ -77,14 +77,14 @@ public class PyrotechnistRocket : BaseEnemy
 			{
 				Vector3 startScale = _startScale;
 				startScale.x *= 1.2f - 0.2f * Mathf.Cos(_time / 6f * Mathf.PI * 9f);
-				base.transform.localScale = startScale;
+				transform.localScale = startScale;
 			}
 		}
 		else if (_phase == ROCKET_PHASE.FLY)
 		{
 			if (_time >= 2f)
 			{
-				Object.Destroy(base.gameObject);
+				Destroy(gameObject);
 				if (_target < 2)
 				{
 					Boom.Show(PathClass.XYToCellCenter(2f, 4 + 2 * _target), 2f * CONST.CELL_RADIUS, 4.1f, is_damage: false);
@@ -93,14 +93,14 @@ public class PyrotechnistRocket : BaseEnemy
 			}
 			else
 			{
-				float num = Mathf.Clamp(_time / 2f, 0f, 1f);
-				num *= num * num;
-				Vector3 vector = num * _endFlyPosition + (1f - num) * _startFlyPosition;
-				vector += (1f - num) * num * Vector3.up * CONST.CELL_SIZE.y * 15f;
-				vector.z = base.transform.position.z;
-				base.transform.position = vector;
-				Vector3 euler = new Vector3(num * 180f + (1f - num) * 350f, 90f, 270f);
-				base.transform.localRotation = Quaternion.Euler(euler);
+				float k = Mathf.Clamp(_time / 2f, 0f, 1f);
+				k *= k * k;
+				Vector3 position = k * _endFlyPosition + (1f - k) * _startFlyPosition;
+				position += (1f - k) * k * Vector3.up * CONST.CELL_SIZE.y * 15f;
+				position.z = transform.position.z;
+				transform.position = position;
+				Vector3 euler = new Vector3(k * 180f + (1f - k) * 350f, 90f, 270f);
+				transform.localRotation = Quaternion.Euler(euler);
 			}
 		}
 	}
@@ -109,8 +109,8 @@ public class PyrotechnistRocket : BaseEnemy
 	{
 		_time = 0f;
 		_phase = ROCKET_PHASE.FLY;
-		_startFlyPosition = base.transform.position;
-		if (Fertilizer.CanAttack(0) && (UnityEngine.Random.value > 0.5f || !Fertilizer.CanAttack(1)))
+		_startFlyPosition = transform.position;
+		if (Fertilizer.CanAttack(0) && (Random.value > 0.5f || !Fertilizer.CanAttack(1)))
 		{
 			_target = 0;
 			_endFlyPosition = PathClass.XYToCellCenter(2f, 3f);
@@ -143,19 +143,19 @@ public class PyrotechnistRocket : BaseEnemy
 	{
 		if (_phase == ROCKET_PHASE.STAY)
 		{
-			return new TorreNor.Box(new Vector2(base.transform.position.x - 0.25f * CONST.CELL_RADIUS, base.transform.position.y), new Vector2(base.transform.position.x + 0.25f * CONST.CELL_RADIUS, base.transform.position.y + 1.25f * CONST.CELL_RADIUS));
+			return new TorreNor.Box(new Vector2(transform.position.x - 0.25f * CONST.CELL_RADIUS, transform.position.y), new Vector2(transform.position.x + 0.25f * CONST.CELL_RADIUS, transform.position.y + 1.25f * CONST.CELL_RADIUS));
 		}
-		return new TorreNor.Box(new Vector2(base.transform.position.x, base.transform.position.y), new Vector2(base.transform.position.x, base.transform.position.y));
+		return new TorreNor.Box(new Vector2(transform.position.x, transform.position.y), new Vector2(transform.position.x, transform.position.y));
 	}
 
 	protected override void StartDeath(bool burn)
 	{
-		Object.Destroy(base.gameObject);
-		int num = Boom.Show(base.transform.position, 1.3f * CONST.CELL_RADIUS, 5.1f, is_damage: true);
-		while (num > 0)
+		Destroy(gameObject);
+		int hitCount = Boom.Show(transform.position, 1.3f * CONST.CELL_RADIUS, 5.1f, is_damage: true);
+		while (hitCount > 0)
 		{
 			APvDZ_Progress.IncParam(ACHIEVEMENT.WICK);
-			num--;
+			hitCount--;
 		}
 		GameLogic.DeathEnemy(GetType(), pointsMul);
 	}

@@ -12,7 +12,7 @@ public class PyrotechnistWick : InputElementBase
 		{
 			return false;
 		}
-		return (new Vector2(base.transform.position.x, base.transform.position.y) - position).sqrMagnitude <= 0.4f * CONST.CELL_RADIUS * 0.4f * CONST.CELL_RADIUS;
+		return (new Vector2(transform.position.x, transform.position.y) - position).sqrMagnitude <= 0.4f * CONST.CELL_RADIUS * 0.4f * CONST.CELL_RADIUS;
 	}
 
 	public override InputElementBase Press(Vector2 position)

@@ -25,8 +25,8 @@ public class RockAmmo : BaseAmmo
 		base.Impact(enemy);
 		MakeSplashDamage(3);
 		MakeSplashSlowdown();
-		UnityEngine.Object.Destroy(base.gameObject);
-		ComicsText.Appearance(base.transform.position, COMICS_TEXT.POW);
+		Destroy(gameObject);
+		ComicsText.Appearance(transform.position, COMICS_TEXT.POW);
 	}
 
 	protected override void SetRotation(Vector3 velocity)
@@ -35,10 +35,10 @@ public class RockAmmo : BaseAmmo
 
 	public override void Throw(Vector2 velocity)
 	{
-		float num = (0f - velocity.y) / 8f;
-		base.transform.localScale *= num * 0.415f / 0.3f;
-		_radius *= num;
+		float scale = (0f - velocity.y) / 8f;
+		transform.localScale *= scale * 0.415f / 0.3f;
+		_radius *= scale;
 		base.Throw(velocity);
-		_transform.eulerAngles = new Vector3(240f + 60f * UnityEngine.Random.value, 90f, 270f);
+		_transform.eulerAngles = new Vector3(240f + 60f * Random.value, 90f, 270f);
 	}
 }

@@ -17,7 +17,7 @@ public class Rotate : MonoBehaviour
 			{
 				phase += 12;
 			}
-			base.transform.eulerAngles = new Vector3(0f, 0f, 30 * phase);
+			transform.eulerAngles = new Vector3(0f, 0f, 30 * phase);
 			_time -= 1f;
 		}
 	}

@@ -7,7 +7,7 @@ public class SeniorGravedigger : JumpEnemy
 	public override void Init()
 	{
 		base.Init();
-		_healthMax = (_health = 7.5f);
+		_healthMax = _health = 7.5f;
 		animLength[2] = (1f + (UnityEngine.Random.value * 2f - 1f) * 0.15f) / 0.5f / CONST.JUMP_SPEED_MUL[APvDZ_Progress.complexity + 2];
 		anim[_animName[2]].speed = anim[_animName[2]].length / animLength[2];
 		animLength[6] = (1f + (UnityEngine.Random.value * 2f - 1f) * 0.15f) / 0.5f / CONST.JUMP_SPEED_MUL[APvDZ_Progress.complexity + 2];
@@ -18,13 +18,13 @@ public class SeniorGravedigger : JumpEnemy
 	{
 		if (_isItem)
 		{
-			return new TorreNor.Box(new UnityEngine.Vector2(base.transform.position.x - 0.6f * CONST.CELL_RADIUS, base.transform.position.y), new UnityEngine.Vector2(base.transform.position.x + 0.4f * CONST.CELL_RADIUS, base.transform.position.y + 1.6f * CONST.CELL_RADIUS));
+			return new TorreNor.Box(new UnityEngine.Vector2(transform.position.x - 0.6f * CONST.CELL_RADIUS, transform.position.y), new UnityEngine.Vector2(transform.position.x + 0.4f * CONST.CELL_RADIUS, transform.position.y + 1.6f * CONST.CELL_RADIUS));
 		}
 		if (!_isItem && _phase == JUMP_ENEMY_PHASE.JUMP)
 		{
-			return new TorreNor.Box(new UnityEngine.Vector2(base.transform.position.x - 0.5f * CONST.CELL_RADIUS, base.transform.position.y + 0.3f * CONST.CELL_RADIUS), new UnityEngine.Vector2(base.transform.position.x + 0.4f * CONST.CELL_RADIUS, base.transform.position.y + 1.6f * CONST.CELL_RADIUS));
+			return new TorreNor.Box(new UnityEngine.Vector2(transform.position.x - 0.5f * CONST.CELL_RADIUS, transform.position.y + 0.3f * CONST.CELL_RADIUS), new UnityEngine.Vector2(transform.position.x + 0.4f * CONST.CELL_RADIUS, transform.position.y + 1.6f * CONST.CELL_RADIUS));
 		}
-		return new TorreNor.Box(new UnityEngine.Vector2(base.transform.position.x - 0.5f * CONST.CELL_RADIUS, base.transform.position.y), new UnityEngine.Vector2(base.transform.position.x + 0.4f * CONST.CELL_RADIUS, base.transform.position.y + 1.3f * CONST.CELL_RADIUS));
+		return new TorreNor.Box(new UnityEngine.Vector2(transform.position.x - 0.5f * CONST.CELL_RADIUS, transform.position.y), new UnityEngine.Vector2(transform.position.x + 0.4f * CONST.CELL_RADIUS, transform.position.y + 1.3f * CONST.CELL_RADIUS));
 	}
 
 	protected override float PlayAnim(int anim, float time, bool blend = false)
@@ -68,7 +68,7 @@ public class SeniorGravedigger : JumpEnemy
 	protected override void StartSpecialEnd()
 	{
 		base.StartSpecialEnd();
-		plate.transform.parent = base.transform.parent;
+		plate.transform.parent = transform.parent;
 		plate.GetComponent<UnityEngine.Renderer>().enabled = true;
 		plate.Throw(_nextNode.y);
 	}
@@ -80,9 +80,9 @@ public class SeniorGravedigger : JumpEnemy
 			base.ApplyDamage(value, burn);
 			return;
 		}
-		float num = plate.health / plate.healthMax;
+		float plateHealthBefore = plate.health / plate.healthMax;
 		plate.ApplyDamage(value, burn);
-		if (num >= 0.5f && plate.health / plate.healthMax < 0.5f)
+		if (plateHealthBefore >= 0.5f && plate.health / plate.healthMax < 0.5f)
 		{
 			UnityEngine.Mesh mesh = UnityEngine.Object.Instantiate(smrAdd[1].sharedMesh);
 			UnityEngine.Vector2[] uv = mesh.uv;
@@ -97,7 +97,7 @@ public class SeniorGravedigger : JumpEnemy
 		{
 			GameLogic.DeathEnemy(typeof(PlateEnemy), pointsMul);
 			_isItem = false;
-			float num2 = _time / animLength[_currentAnim];
+			float animPart = _time / animLength[_currentAnim];
 			if (_currentAnim >= 6 && _currentAnim <= 9)
 			{
 				_currentAnim -= 4;
@@ -110,11 +110,11 @@ public class SeniorGravedigger : JumpEnemy
 			{
 				_currentAnim -= 2;
 			}
-			_time = num2 * animLength[_currentAnim];
+			_time = animPart * animLength[_currentAnim];
 			PlayAnim(_currentAnim, _time);
-			UnityEngine.GameObject obj = UnityEngine.Object.Instantiate(Prefabs.fertelizerEffect[5]);
-			obj.transform.parent = base.transform.parent;
-			obj.transform.position = base.transform.position + new UnityEngine.Vector3((0f - 0.3f) * CONST.CELL_RADIUS, CONST.CELL_RADIUS, -1f);
+			UnityEngine.GameObject effect = UnityEngine.Object.Instantiate(Prefabs.fertelizerEffect[5]);
+			effect.transform.parent = transform.parent;
+			effect.transform.position = transform.position + new UnityEngine.Vector3(-0.3f * CONST.CELL_RADIUS, CONST.CELL_RADIUS, -1f);
 		}
 	}
 
