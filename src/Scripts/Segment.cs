@@ -25,11 +25,11 @@ namespace TorreNor
 
 		public Vector2 GetDistanceK(Vector2 point)
 		{
-			Vector2 vector = end - start;
-			float num = vector.sqrMagnitude;
-			float num2 = Mathf.Sqrt(num);
+			Vector2 direction = end - start;
+			float sqrLength = direction.sqrMagnitude;
+			float length = Mathf.Sqrt(sqrLength);
 			point -= start;
-			return new Vector2((vector.x * point.y - vector.y * point.x) / num2, (vector.x * point.x + vector.y * point.y) / num);
+			return new Vector2((direction.x * point.y - direction.y * point.x) / length, (direction.x * point.x + direction.y * point.y) / sqrLength);
 		}
 
 		public Vector2 GetPoint(float k)

@@ -24,7 +24,7 @@ public class Shelf
 				Node.Add(new Node(x + i, y, this));
 			}
 		}
-		_collider = new TorreNor.Segment(new UnityEngine.Vector2(PathClass.XToCellLeftX(this.x), PathClass.YToCellBottomY(this.y)), new UnityEngine.Vector2(PathClass.XToCellLeftX(this.x + this.width), PathClass.YToCellBottomY(this.y)));
+		_collider = new TorreNor.Segment(new Vector2(PathClass.XToCellLeftX(this.x), PathClass.YToCellBottomY(this.y)), new Vector2(PathClass.XToCellLeftX(this.x + this.width), PathClass.YToCellBottomY(this.y)));
 	}
 
 	public Shelf(int x, int y, int width)
@@ -57,20 +57,20 @@ public class Shelf
 		if (all == null)
 		{
 			all = new System.Collections.Generic.List<Shelf>();
-			Shelf shelf2 = Add(new Shelf(2, 4, 1, mustGenerateNodes: false));
-			Node.endNodes[0] = Node.Add(new Node(2, 4, shelf2));
-			shelf2 = Add(new Shelf(2, 6, 1, mustGenerateNodes: false));
-			Node.endNodes[1] = Node.Add(new Node(2, 6, shelf2));
-			Node.endNodes[2] = Node.Add(new Node(1, 2, shelf2));
-			shelf2 = Add(new Shelf(11, 2, 2, mustGenerateNodes: false));
-			Node.Add(new Node(11, 2, shelf2));
-			Node.startNodes[0] = Node.Add(new Node(12, 2, shelf2));
-			shelf2 = Add(new Shelf(11, 4, 2, mustGenerateNodes: false));
-			Node.Add(new Node(11, 4, shelf2));
-			Node.startNodes[1] = Node.Add(new Node(12, 4, shelf2));
-			shelf2 = Add(new Shelf(11, 6, 2, mustGenerateNodes: false));
-			Node.Add(new Node(11, 6, shelf2));
-			Node.startNodes[2] = Node.Add(new Node(12, 6, shelf2));
+			Shelf edgeShelf = Add(new Shelf(2, 4, 1, mustGenerateNodes: false));
+			Node.endNodes[0] = Node.Add(new Node(2, 4, edgeShelf));
+			edgeShelf = Add(new Shelf(2, 6, 1, mustGenerateNodes: false));
+			Node.endNodes[1] = Node.Add(new Node(2, 6, edgeShelf));
+			Node.endNodes[2] = Node.Add(new Node(1, 2, edgeShelf));
+			edgeShelf = Add(new Shelf(11, 2, 2, mustGenerateNodes: false));
+			Node.Add(new Node(11, 2, edgeShelf));
+			Node.startNodes[0] = Node.Add(new Node(12, 2, edgeShelf));
+			edgeShelf = Add(new Shelf(11, 4, 2, mustGenerateNodes: false));
+			Node.Add(new Node(11, 4, edgeShelf));
+			Node.startNodes[1] = Node.Add(new Node(12, 4, edgeShelf));
+			edgeShelf = Add(new Shelf(11, 6, 2, mustGenerateNodes: false));
+			Node.Add(new Node(11, 6, edgeShelf));
+			Node.startNodes[2] = Node.Add(new Node(12, 6, edgeShelf));
 		}
 		all.Add(shelf);
 		return shelf;

@@ -1,7 +1,7 @@
 using UnityEngine;
 using System;
 
-[System.Serializable]
+[Serializable]
 public class ShelfPosition
 {
 	public int x;
@@ -24,17 +24,17 @@ public class ShelfPosition
 
 	public ShelfPosition(string data)
 	{
-		string[] array = data.Split("//".ToCharArray())[0].Split(" ".ToCharArray(), StringSplitOptions.RemoveEmptyEntries);
-		x = ((array.Length > 0) ? int.Parse(array[0]) : 0);
-		y = ((array.Length > 1) ? int.Parse(array[1]) : 0);
-		width = ((array.Length > 2) ? int.Parse(array[2]) : 0);
+		string[] p = data.Split("//".ToCharArray())[0].Split(" ".ToCharArray(), StringSplitOptions.RemoveEmptyEntries);
+		x = ((p.Length > 0) ? int.Parse(p[0]) : 0);
+		y = ((p.Length > 1) ? int.Parse(p[1]) : 0);
+		width = ((p.Length > 2) ? int.Parse(p[2]) : 0);
 	}
 
 	public override string ToString()
 	{
-		string text = string.Empty;
-		text = text + x + " ";
-		text = text + y + " ";
-		return text + width;
+		string value = string.Empty;
+		value = value + x + " ";
+		value = value + y + " ";
+		return value + width;
 	}
 }

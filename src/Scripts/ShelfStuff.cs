@@ -1,7 +1,7 @@
 using System;
 using System.Globalization;
 
-[System.Serializable]
+[Serializable]
 public class ShelfStuff
 {
 	public float x;
@@ -30,21 +30,21 @@ public class ShelfStuff
 
 	public ShelfStuff(string data)
 	{
-		string[] array = data.Split("//".ToCharArray())[0].Split(" ".ToCharArray(), StringSplitOptions.RemoveEmptyEntries);
-		name = ((array.Length > 0) ? array[0] : string.Empty);
-		x = ((array.Length > 1) ? float.Parse(array[1], CultureInfo.InvariantCulture) : 0f);
-		y = ((array.Length > 2) ? float.Parse(array[2], CultureInfo.InvariantCulture) : 0f);
-		scale = ((array.Length > 3) ? float.Parse(array[3], CultureInfo.InvariantCulture) : 1f);
-		flip = array.Length > 4 && bool.Parse(array[4]);
+		string[] p = data.Split("//".ToCharArray())[0].Split(" ".ToCharArray(), StringSplitOptions.RemoveEmptyEntries);
+		name = ((p.Length > 0) ? p[0] : string.Empty);
+		x = ((p.Length > 1) ? float.Parse(p[1], CultureInfo.InvariantCulture) : 0f);
+		y = ((p.Length > 2) ? float.Parse(p[2], CultureInfo.InvariantCulture) : 0f);
+		scale = ((p.Length > 3) ? float.Parse(p[3], CultureInfo.InvariantCulture) : 1f);
+		flip = p.Length > 4 && bool.Parse(p[4]);
 	}
 
 	public override string ToString()
 	{
-		string text = string.Empty;
-		text = text + name + " ";
-		text = text + x + " ";
-		text = text + y + " ";
-		text = text + scale + " ";
-		return text + flip;
+		string value = string.Empty;
+		value = value + name + " ";
+		value = value + x + " ";
+		value = value + y + " ";
+		value = value + scale + " ";
+		return value + flip;
 	}
 }
