@@ -23,10 +23,10 @@ public static class Review_APvDZ
 		{
 			return false;
 		}
-		int num = _step - 1;
-		if (num >= 0 && num < APvDZ_Platform.review_level_numbers.Length)
+		int step = _step - 1;
+		if (step >= 0 && step < APvDZ_Platform.review_level_numbers.Length)
 		{
-			for (int i = num; i < APvDZ_Platform.review_level_numbers.Length; i++)
+			for (int i = step; i < APvDZ_Platform.review_level_numbers.Length; i++)
 			{
 				if (number + 1 == APvDZ_Platform.review_level_numbers[i])
 				{
@@ -47,8 +47,8 @@ public static class Review_APvDZ
 		}
 		Debug.LogWarning("Review_APvDZ SHOW");
 		_step++;
-		string[] array = LocalizedTexts.GetValue(TEXT_ID.RATE_US).Split('\n');
-		Tips.Instance.setMessDia(array[1], array[2], () => ReviewCallback(1), array[3], () => ReviewCallback(0), array[0]);
+		string[] lines = LocalizedTexts.GetValue(TEXT_ID.RATE_US).Split('\n');
+		Tips.Instance.setMessDia(lines[1], lines[2], () => ReviewCallback(1), lines[3], () => ReviewCallback(0), lines[0]);
 	}
 
 	public static void ReviewCallback(int index)

@@ -13,51 +13,51 @@ public class ShopCoinsTab : MonoBehaviour
 	{
 		for (int i = 0; i < slots.Length; i++)
 		{
-			ShopCoinsSlot shopCoinsSlot = slots[i];
-			string[] array = ShopDesc.list[(int)(startIndex + i)].description[(int)Localization_APvDZ.language].Split('\n');
-			shopCoinsSlot.caption.text = array[0];
-			shopCoinsSlot.description[0].text = array[1];
+			ShopCoinsSlot slot = slots[i];
+			string[] lines = ShopDesc.list[(int)(startIndex + i)].description[(int)Localization_APvDZ.language].Split('\n');
+			slot.caption.text = lines[0];
+			slot.description[0].text = lines[1];
 			if (startIndex == SHOP_ITEM.COINS_10)
 			{
 				if (i != 5)
 				{
-					shopCoinsSlot.price.text = ShopDesc.list[(int)(startIndex + i)].price;
+					slot.price.text = ShopDesc.list[(int)(startIndex + i)].price;
 				}
 				else
 				{
-					array = ShopDesc.list[34].description[(int)Localization_APvDZ.language].Split('\n');
-					shopCoinsSlot.caption.text = array[0];
-					shopCoinsSlot.description[0].text = array[1];
-					shopCoinsSlot.price.text = "OK";
+					lines = ShopDesc.list[34].description[(int)Localization_APvDZ.language].Split('\n');
+					slot.caption.text = lines[0];
+					slot.description[0].text = lines[1];
+					slot.price.text = "OK";
 				}
-				shopCoinsSlot.gameObject.SetActive(i < 5);
+				slot.gameObject.SetActive(i < 5);
 			}
 			else if (i == 0)
 			{
 				if (APvDZ_Platform.current == PLATFORM.AndroidAmazone)
 				{
-					shopCoinsSlot.gameObject.SetActive(value: false);
+					slot.gameObject.SetActive(false);
 				}
 			}
 			else if (i == 1)
 			{
-				shopCoinsSlot.gameObject.SetActive(!PlayerPrefs.HasKey("apvdz_fb_like"));
+				slot.gameObject.SetActive(!PlayerPrefs.HasKey("apvdz_fb_like"));
 			}
 			else if (i == 2)
 			{
-				shopCoinsSlot.gameObject.SetActive(!PlayerPrefs.HasKey("apvdz_tw_follow"));
+				slot.gameObject.SetActive(!PlayerPrefs.HasKey("apvdz_tw_follow"));
 			}
 		}
-		float num = 0f;
+		float height = 0f;
 		for (int j = 0; j < slots.Length; j++)
 		{
-			ShopCoinsSlot shopCoinsSlot2 = slots[j];
-			if (shopCoinsSlot2.gameObject.activeInHierarchy)
+			ShopCoinsSlot slot = slots[j];
+			if (slot.gameObject.activeInHierarchy)
 			{
-				shopCoinsSlot2.GetComponent<RectTransform>().anchoredPosition = new Vector2(0f, 0f - num);
-				num += shopCoinsSlot2.GetComponent<RectTransform>().sizeDelta.y + 8f;
+				slot.GetComponent<RectTransform>().anchoredPosition = new Vector2(0f, 0f - height);
+				height += slot.GetComponent<RectTransform>().sizeDelta.y + 8f;
 			}
 		}
-		content.sizeDelta = new Vector2(0f, num + 8f);
+		content.sizeDelta = new Vector2(0f, height + 8f);
 	}
 }
