@@ -26,12 +26,6 @@ namespace UnityEngine.UI
             get { return m_Verts.Count; }
         }
 
-        public void Clear()
-        {
-            m_Verts.Clear();
-            m_Indices.Clear();
-        }
-
         public void AddVert(UIVertex v)
         {
             m_Verts.Add(v);
@@ -65,11 +59,6 @@ namespace UnityEngine.UI
 
     public abstract class BaseMeshEffect : UIBehaviour
     {
-        public Graphic graphic
-        {
-            get { return GetComponent<Graphic>(); }
-        }
-
         public abstract void ModifyMesh(VertexHelper vh);
     }
 }
