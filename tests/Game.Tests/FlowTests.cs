@@ -87,7 +87,7 @@ public class FlowTests
         // The King falls on the garden: the level is lost, the intro marked seen and the comic follows.
         RunUntil(() => Object.FindObjectsOfType<CameraHorFOV>().Length > 0, 90);
         Assert.Equal(1, PlayerPrefs.GetInt("was_intro"));
-        Assert.Equal(5, Upgrade.GetLifes());
+        Assert.Equal(CONST.MAX_LIFE_COUNT, Upgrade.GetLifes());
     }
 
     [Fact]
@@ -122,7 +122,7 @@ public class FlowTests
         HostGame.Run("click GameMenu Pause", "run 20");
         Assert.IsType<PauseMenu>(BaseMenu.activePopupMenu);
         Assert.Equal(enemies, EnemiesAt());
-        Assert.Equal(5, Upgrade.GetLifes()); // the round's clock stopped short of FREE_ROUND_TIME
+        Assert.Equal(CONST.MAX_LIFE_COUNT, Upgrade.GetLifes()); // the round's clock stopped short of FREE_ROUND_TIME
         HostGame.Run("click PauseMenu Resume", "run 1");
         Assert.Null(BaseMenu.activePopupMenu);
         Assert.NotEqual(enemies, EnemiesAt());
@@ -159,7 +159,7 @@ public class FlowTests
         Assert.Equal(CONST.MAX_LIFE_COUNT - 1, Upgrade.GetLifes());
         int points;
         int health = WinWithAirstrikes(out points);
-        Assert.Equal(5, Upgrade.GetLifes());
+        Assert.Equal(CONST.MAX_LIFE_COUNT, Upgrade.GetLifes());
         HostGame.Run("run 8");
         WinLoseMenu menu = Assert.IsType<WinLoseMenu>(BaseMenu.activeMenu);
         Assert.True(menu.winOrLose[0].activeSelf);
@@ -233,7 +233,7 @@ public class FlowTests
         Assert.Equal(0, Upgrade.GetCoins());
         Assert.Equal(0, APvDZ_Progress.GetLevelPoints(0, 16));
         Assert.Equal(0, Upgrade.GetSpec(2)); // the hint's spare first aid is kept only on a win
-        Assert.Equal(4, Upgrade.GetLifes()); // one life, gone after FREE_ROUND_TIME
+        Assert.Equal(CONST.MAX_LIFE_COUNT - 1, Upgrade.GetLifes()); // one life, gone after FREE_ROUND_TIME
 
         HostGame.Run("click WinLoseMenu RestartLevel False", "run 3");
         Assert.Equal(16, GameLogic.levelLocationNumber);

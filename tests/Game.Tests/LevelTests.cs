@@ -42,7 +42,7 @@ public class LevelTests
         Until(() => Fertilizer.GetCount() < 6);
         HostGame.Run("drag 1200 700", "release 1200 700", "run 2");
         Assert.True(HostGame.Level() < 18000);
-        Assert.Equal(4, Upgrade.GetLifes());
+        Assert.Equal(CONST.MAX_LIFE_COUNT - 1, Upgrade.GetLifes());
 
         HostGame.Run("key Escape", "click PauseMenu Restart", "click WaitMenu OK");
         Assert.True(GameLogic.isStartingLevel);
@@ -51,7 +51,7 @@ public class LevelTests
         Assert.Empty(Fertilizer.all.Intersect(fertilizers));
         Assert.Equal(6, Fertilizer.GetCount());
         Assert.Equal(18000, HostGame.Level());
-        Assert.Equal(4, Upgrade.GetLifes());
+        Assert.Equal(CONST.MAX_LIFE_COUNT - 1, Upgrade.GetLifes());
         Assert.Equal(shelves, Shelf.all.Count);
         Assert.Equal(nodes, Node.all.Count);
 
@@ -121,7 +121,7 @@ public class LevelTests
         Assert.True(menu.winOrLose[1].activeSelf && !menu.winOrLose[0].activeSelf);
         Assert.True(GameLogic.isEnd);
         Assert.Equal(1, Upgrade.GetMedals());
-        Assert.Equal(4, Upgrade.GetLifes()); // spent once, after FREE_ROUND_TIME
+        Assert.Equal(CONST.MAX_LIFE_COUNT - 1, Upgrade.GetLifes()); // spent once, after FREE_ROUND_TIME
 
         // The loss menu's restart (no shop offer before level 11 is won): the old run's enemies go, the rest comes back.
         Assert.NotEmpty(BaseEnemy.all);
