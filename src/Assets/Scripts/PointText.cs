@@ -20,29 +20,29 @@ public class PointText : MonoBehaviour
 
 	public void Update()
 	{
-		float num = 0f;
+		float scale = 0f;
 		_time += Time.deltaTime;
 		if (_time > 3f)
 		{
-			Object.Destroy(base.gameObject);
+			Object.Destroy(gameObject);
 		}
 		else if (_time > 2.7f)
 		{
-			num = 3f - _time;
-			num = 1.3f * num / 0.3f - 1f;
-			num = (1f - num * num) / 0.91f;
+			scale = 3f - _time;
+			scale = 1.3f * scale / 0.3f - 1f;
+			scale = (1f - scale * scale) / 0.91f;
 		}
 		else if (_time > 0.3f)
 		{
-			num = 1f;
-			base.transform.position += Time.deltaTime * new Vector3(0.1f, 0.5f, 0f) * CONST.CELL_RADIUS;
+			scale = 1f;
+			transform.position += Time.deltaTime * new Vector3(0.1f, 0.5f, 0f) * CONST.CELL_RADIUS;
 		}
 		else
 		{
-			num = _time;
-			num = 1.3f * num / 0.3f - 1f;
-			num = (1f - num * num) / 0.91f;
+			scale = _time;
+			scale = 1.3f * scale / 0.3f - 1f;
+			scale = (1f - scale * scale) / 0.91f;
 		}
-		base.transform.localScale = Vector3.one * CONST.CHARACTER_SIZE_MULTIPLIER * 0.0075f * num;
+		transform.localScale = Vector3.one * CONST.CHARACTER_SIZE_MULTIPLIER * 0.0075f * scale;
 	}
 }
