@@ -33,14 +33,14 @@ public class PowerupButton : MonoBehaviour
 
 	public void Update()
 	{
-		int num = Upgrade.GetSpec(id) + Mathf.Max(_extra, 0);
+		int available = Upgrade.GetSpec(id) + Mathf.Max(_extra, 0);
 		if (!canUse)
 		{
-			num = -1;
+			available = -1;
 		}
-		if (_count != num)
+		if (_count != available)
 		{
-			_count = num;
+			_count = available;
 			count.text = Mathf.Min(99, _count).ToString();
 			if (_count >= 0)
 			{
@@ -55,36 +55,36 @@ public class PowerupButton : MonoBehaviour
 				(button.targetGraphic as Image).sprite = backButtonSprite[0];
 			}
 		}
-		bool flag = GameLogic.isEnd || GameLogic.isStartingLevel || _count < 0;
-		bool flag2 = BaseEnemy.all.Count >= 7;
+		bool disabled = GameLogic.isEnd || GameLogic.isStartingLevel || _count < 0;
+		bool worthUsing = BaseEnemy.all.Count >= 7;
 		switch (id)
 		{
-		case 0:
-			flag = flag || !GameLogic.CanAnnihilation();
-			flag2 = flag2 && Upgrade.GetSpec(1) <= Upgrade.GetSpec(0);
+		case ANNIHILATION:
+			disabled = disabled || !GameLogic.CanAnnihilation();
+			worthUsing = worthUsing && Upgrade.GetSpec(UNTOUCHABLE) <= Upgrade.GetSpec(ANNIHILATION);
 			break;
-		case 1:
+		case UNTOUCHABLE:
 			if (!GameLogic.isPause && _lockTime > 0f)
 			{
 				_lockTime -= Time.deltaTime;
 			}
-			flag = flag || _lockTime > 0f;
-			flag2 = flag2 && Upgrade.GetSpec(0) < Upgrade.GetSpec(1);
+			disabled = disabled || _lockTime > 0f;
+			worthUsing = worthUsing && Upgrade.GetSpec(ANNIHILATION) < Upgrade.GetSpec(UNTOUCHABLE);
 			break;
-		case 2:
-			flag = flag || !Fertilizer.CanRestore();
-			flag2 = !flag && Fertilizer.GetCount() <= 2;
+		case FIRS_AID:
+			disabled = disabled || !Fertilizer.CanRestore();
+			worthUsing = !disabled && Fertilizer.GetCount() <= 2;
 			break;
 		}
-		if (flag ^ !button.interactable)
+		if (disabled ^ !button.interactable)
 		{
-			if (flag)
+			if (disabled)
 			{
 				ColorBlock colors = button.colors;
 				colors.disabledColor = ((_count >= 0) ? Color.gray : Color.white);
 				button.colors = colors;
 			}
-			button.interactable = !flag;
+			button.interactable = !disabled;
 			if (!button.interactable)
 			{
 				_time = 0f;
@@ -93,7 +93,7 @@ public class PowerupButton : MonoBehaviour
 		if (!GameLogic.isPause)
 		{
 			_time += Time.deltaTime;
-			if (_time > 12f && button.interactable && flag2)
+			if (_time > 12f && button.interactable && worthUsing)
 			{
 				_time = -4f;
 				flash.SetActive(true);
@@ -129,19 +129,19 @@ public class PowerupButton : MonoBehaviour
 		_extra = 0;
 		switch (id)
 		{
-		case 0:
+		case ANNIHILATION:
 			if (APvDZ_Progress.GetLevelPoints(0, 23) <= 0)
 			{
 				canUse = false;
 			}
 			break;
-		case 1:
+		case UNTOUCHABLE:
 			if (APvDZ_Progress.GetLevelPoints(0, 12) <= 0)
 			{
 				canUse = false;
 			}
 			break;
-		case 2:
+		case FIRS_AID:
 			if (APvDZ_Progress.GetLevelPoints(0, 16) <= 0)
 			{
 				canUse = false;
