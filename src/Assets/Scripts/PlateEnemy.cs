@@ -51,15 +51,15 @@ public class PlateEnemy : BaseEnemy
 
 	public static int GetCount()
 	{
-		int num = 0;
+		int count = 0;
 		foreach (PlateEnemy item in all)
 		{
 			if (item._phase == PLATE_PHASE.STAY)
 			{
-				num++;
+				count++;
 			}
 		}
-		return num;
+		return count;
 	}
 
 	public override void Init()
@@ -75,19 +75,19 @@ public class PlateEnemy : BaseEnemy
 
 	public bool Prepare()
 	{
-		System.Collections.Generic.List<Node> list = new System.Collections.Generic.List<Node>();
+		System.Collections.Generic.List<Node> freeNodes = new System.Collections.Generic.List<Node>();
 		foreach (Node item in Node.all)
 		{
 			if ((item.x == 4 || item.x == 5) && !item.isBusy)
 			{
-				list.Add(item);
+				freeNodes.Add(item);
 			}
 		}
-		if (list.Count == 0)
+		if (freeNodes.Count == 0)
 		{
 			return false;
 		}
-		node = list[UnityEngine.Random.Range(0, list.Count)];
+		node = freeNodes[Random.Range(0, freeNodes.Count)];
 		node.isBusy = true;
 		return true;
 	}
@@ -96,9 +96,9 @@ public class PlateEnemy : BaseEnemy
 	{
 		_phase = PLATE_PHASE.THROW;
 		_time = 0f;
-		_startThrowPosition = base.transform.position;
-		_startAngle = base.transform.localRotation.eulerAngles.x;
-		_endAngle += (UnityEngine.Random.value * 2f - 1f) * 10f;
+		_startThrowPosition = transform.position;
+		_startAngle = transform.localRotation.eulerAngles.x;
+		_endAngle += (Random.value * 2f - 1f) * 10f;
 		_endThrowPosition = PathClass.NodeToCellBottom(node);
 		_y = node.y;
 		EnemyDepthSort.AddItem(this);
@@ -108,9 +108,9 @@ public class PlateEnemy : BaseEnemy
 	{
 		if (_phase == PLATE_PHASE.STAY)
 		{
-			return new TorreNor.Box(new Vector2(base.transform.position.x - 0.35f * CONST.CELL_RADIUS, base.transform.position.y), new Vector2(base.transform.position.x + 0.35f * CONST.CELL_RADIUS, base.transform.position.y + 1.25f * CONST.CELL_RADIUS));
+			return new TorreNor.Box(new Vector2(transform.position.x - 0.35f * CONST.CELL_RADIUS, transform.position.y), new Vector2(transform.position.x + 0.35f * CONST.CELL_RADIUS, transform.position.y + 1.25f * CONST.CELL_RADIUS));
 		}
-		return new TorreNor.Box(new Vector2(base.transform.position.x, base.transform.position.y), new Vector2(base.transform.position.x, base.transform.position.y));
+		return new TorreNor.Box(new Vector2(transform.position.x, transform.position.y), new Vector2(transform.position.x, transform.position.y));
 	}
 
 	public override bool CanCollide()
@@ -122,20 +122,20 @@ public class PlateEnemy : BaseEnemy
 	{
 		if (_phase == PLATE_PHASE.THROW)
 		{
-			float num = Mathf.Clamp(_time / 1f, 0f, 1f);
-			Vector3 position = num * _endThrowPosition + (1f - num) * _startThrowPosition;
-			position += (1f - num) * num * Vector3.up * CONST.CELL_SIZE.y * 10f;
-			position.z = base.transform.position.z;
-			base.transform.position = position;
-			Vector3 euler = new Vector3(num * _endAngle + (1f - num) * _startAngle, 90f, 270f);
-			base.transform.localRotation = UnityEngine.Quaternion.Euler(euler);
-			if (_time >= 1f)
+			float t = Mathf.Clamp(_time / TIME, 0f, 1f);
+			Vector3 position = t * _endThrowPosition + (1f - t) * _startThrowPosition;
+			position += (1f - t) * t * Vector3.up * CONST.CELL_SIZE.y * 10f;
+			position.z = transform.position.z;
+			transform.position = position;
+			Vector3 euler = new Vector3(t * _endAngle + (1f - t) * _startAngle, 90f, 270f);
+			transform.localRotation = Quaternion.Euler(euler);
+			if (_time >= TIME)
 			{
 				_phase = PLATE_PHASE.STAY;
 				CameraDebug.Shake();
-				GameObject gameObject = UnityEngine.Object.Instantiate(Prefabs.fertelizerEffect[6]);
-				gameObject.transform.parent = base.transform;
-				gameObject.transform.position = base.transform.position;
+				GameObject effect = Object.Instantiate(Prefabs.fertelizerEffect[6]);
+				effect.transform.parent = transform;
+				effect.transform.position = transform.position;
 			}
 		}
 	}
@@ -144,25 +144,25 @@ public class PlateEnemy : BaseEnemy
 	{
 		if (_phase > PLATE_PHASE.NO)
 		{
-			GameObject gameObject = UnityEngine.Object.Instantiate(Prefabs.fertelizerEffect[5]);
-			gameObject.transform.parent = base.transform.parent;
-			gameObject.transform.position = base.transform.position + Vector3.up * 0.6f * CONST.CELL_RADIUS;
+			GameObject effect = Object.Instantiate(Prefabs.fertelizerEffect[5]);
+			effect.transform.parent = transform.parent;
+			effect.transform.position = transform.position + Vector3.up * 0.6f * CONST.CELL_RADIUS;
 		}
 		GameLogic.DeathEnemy(GetType(), pointsMul);
-		UnityEngine.Object.Destroy(base.gameObject);
+		Object.Destroy(gameObject);
 	}
 
 	protected override void ChangeState()
 	{
-		MeshFilter component = GetComponent<MeshFilter>();
-		Mesh mesh = component.mesh;
+		MeshFilter meshFilter = GetComponent<MeshFilter>();
+		Mesh mesh = meshFilter.mesh;
 		Vector2[] uv = mesh.uv;
 		for (int i = 0; i < uv.Length; i++)
 		{
 			uv[i] += Vector2.right * 0.25f;
 		}
 		mesh.uv = uv;
-		component.mesh = mesh;
+		meshFilter.mesh = mesh;
 		if (smr != null)
 		{
 			base.ChangeState();
