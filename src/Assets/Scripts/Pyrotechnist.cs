@@ -32,9 +32,9 @@ public class Pyrotechnist : JumpEnemy
 	{
 		if (_isItem)
 		{
-			return new TorreNor.Box(new Vector2(base.transform.position.x - 0.5f * CONST.CELL_RADIUS, base.transform.position.y), new Vector2(base.transform.position.x + 0.4f * CONST.CELL_RADIUS, base.transform.position.y + 1.5f * CONST.CELL_RADIUS));
+			return new TorreNor.Box(new Vector2(transform.position.x - 0.5f * CONST.CELL_RADIUS, transform.position.y), new Vector2(transform.position.x + 0.4f * CONST.CELL_RADIUS, transform.position.y + 1.5f * CONST.CELL_RADIUS));
 		}
-		return new TorreNor.Box(new Vector2(base.transform.position.x - 0.5f * CONST.CELL_RADIUS, base.transform.position.y), new Vector2(base.transform.position.x + 0.4f * CONST.CELL_RADIUS, base.transform.position.y + 1.3f * CONST.CELL_RADIUS));
+		return new TorreNor.Box(new Vector2(transform.position.x - 0.5f * CONST.CELL_RADIUS, transform.position.y), new Vector2(transform.position.x + 0.4f * CONST.CELL_RADIUS, transform.position.y + 1.3f * CONST.CELL_RADIUS));
 	}
 
 	protected override void StartEscape()
@@ -56,7 +56,7 @@ public class Pyrotechnist : JumpEnemy
 					break;
 				}
 			}
-			if (node != null && _nextNode.x <= 8 && _nextNode.x >= 4 && Random.value < 1f / (float)(_nextNode.x - 3))
+			if (node != null && _nextNode.x <= 8 && _nextNode.x >= 4 && Random.value < 1f / (_nextNode.x - 3))
 			{
 				rocket.node = node;
 				node.isBusy = true;
@@ -75,7 +75,7 @@ public class Pyrotechnist : JumpEnemy
 		base.StartSpecialEnd();
 		if (rocket != null)
 		{
-			rocket.transform.parent = base.transform.parent;
+			rocket.transform.parent = transform.parent;
 			rocket.GetComponent<Renderer>().enabled = true;
 			rocket.Stay(_nextNode.y);
 		}
@@ -108,15 +108,14 @@ public class Pyrotechnist : JumpEnemy
 		}
 		if (!_isItem)
 		{
-			Transform[] array = itemBones;
-			foreach (Transform transform in array)
+			foreach (Transform bone in itemBones)
 			{
-				transform.localScale = Vector3.zero;
+				bone.localScale = Vector3.zero;
 			}
 		}
 		else if (!GameLogic.isPause && _phase <= JUMP_ENEMY_PHASE.WALK)
 		{
-			bool flag = _wickTime > 0f;
+			bool wasWaiting = _wickTime > 0f;
 			_wickTime -= Time.deltaTime;
 			if (_wickTime <= -2f)
 			{
@@ -125,16 +124,16 @@ public class Pyrotechnist : JumpEnemy
 			}
 			if (_wickTime <= 0f)
 			{
-				if (flag)
+				if (wasWaiting)
 				{
 					PlaySound(spec_sounds[0]);
 				}
-				float num = (0f - _wickTime) / 2f;
-				num = num * (1f - num) * 2f;
-				itemBones[0].localScale *= 1f + num;
+				float pulse = (0f - _wickTime) / 2f;
+				pulse = pulse * (1f - pulse) * 2f;
+				itemBones[0].localScale *= 1f + pulse;
 				if (_health > 0f)
 				{
-					rocketRenderer.material.color = Color.red * num + (1f - num) * Color.gray;
+					rocketRenderer.material.color = Color.red * pulse + (1f - pulse) * Color.gray;
 				}
 				if (Random.value < 0.05f)
 				{
@@ -169,9 +168,8 @@ public class Pyrotechnist : JumpEnemy
 		{
 		case JUMP_ENEMY_PHASE.DEATH_SPECIAL:
 		{
-			Object.Destroy(base.gameObject);
-			int num;
-			for (num = Boom.Show(itemBones[0].position, 1.3f * CONST.CELL_RADIUS, 5.1f, true, 0, true); num > 0; num--)
+			Object.Destroy(gameObject);
+			for (int kills = Boom.Show(itemBones[0].position, 1.3f * CONST.CELL_RADIUS, 5.1f, true, 0, true); kills > 0; kills--)
 			{
 				APvDZ_Progress.IncParam(ACHIEVEMENT.FIREWORK);
 			}
