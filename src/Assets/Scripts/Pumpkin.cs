@@ -27,7 +27,7 @@ public class Pumpkin : BasePlant
 
 	public override bool HitTest(Vector2 position)
 	{
-		Vector2 point = new Vector2(position.x - base.transform.position.x, position.y - base.transform.position.y);
+		Vector2 point = new Vector2(position.x - transform.position.x, position.y - transform.position.y);
 		if (_startPosition != Vector3.zero)
 		{
 			point = new Vector2(position.x - _startPosition.x, position.y - _startPosition.y);
@@ -40,7 +40,7 @@ public class Pumpkin : BasePlant
 		param = new PlantParameter(0, 11, 1, 0f, 0f);
 		for (int i = 0; i < 10; i++)
 		{
-			if ((bool)anim[_animName[i]])
+			if (anim[_animName[i]])
 			{
 				param.phaseLength[i] = anim[_animName[i]].length;
 				if (i == 7)
@@ -74,16 +74,16 @@ public class Pumpkin : BasePlant
 		float f = _time / param.phaseLength[(int)_phase];
 		if (_phase == PLANT_PHASE.AIM_LOOP)
 		{
-			base.transform.position = (1f - f) * _startPosition + f * _targetPosition;
-			base.transform.position += Vector3.up * f * (1f - f) * CONST.CELL_SIZE.y * 10f * param.phaseLength[2] + Vector3.forward * -7f;
+			transform.position = (1f - f) * _startPosition + f * _targetPosition;
+			transform.position += Vector3.up * f * (1f - f) * CONST.CELL_SIZE.y * 10f * param.phaseLength[2] + Vector3.forward * -7f;
 		}
 		else if (_phase >= PLANT_PHASE.ATTACK && _phase <= PLANT_PHASE.ATTACK_END)
 		{
-			base.transform.position = _targetPosition + Vector3.forward * -7f;
+			transform.position = _targetPosition + Vector3.forward * -7f;
 		}
 		else if (_startPosition != Vector3.zero)
 		{
-			base.transform.position = _startPosition;
+			transform.position = _startPosition;
 		}
 		if (_phase == PLANT_PHASE.ATTACK_LOOP)
 		{
@@ -110,22 +110,22 @@ public class Pumpkin : BasePlant
 		if (_phase == PLANT_PHASE.IDLE)
 		{
 			_targetPosition = position;
-			bool flag = false;
-			float num = int.MaxValue;
+			bool found = false;
+			float minSqrDistance = int.MaxValue;
 			foreach (Shelf item in Shelf.all)
 			{
 				for (int i = item.x; i < item.x + item.width; i++)
 				{
-					float sqrMagnitude = (position - (Vector2)PathClass.XYToCellCenter(i, (float)item.y + 0.5f)).sqrMagnitude;
-					if (i >= 2 && i <= 11 && sqrMagnitude < num)
+					float sqrMagnitude = (position - (Vector2)PathClass.XYToCellCenter(i, item.y + 0.5f)).sqrMagnitude;
+					if (i >= 2 && i <= 11 && sqrMagnitude < minSqrDistance)
 					{
-						num = sqrMagnitude;
+						minSqrDistance = sqrMagnitude;
 						_node = new Node(i, item.y, item);
-						flag = true;
+						found = true;
 					}
 				}
 			}
-			if (!flag)
+			if (!found)
 			{
 				_targetPosition = Vector3.zero;
 				arrow.enabled = false;
@@ -137,7 +137,7 @@ public class Pumpkin : BasePlant
 			arrow.transform.position = _targetPosition + 0.15f * CONST.CELL_SIZE.y * Vector3.up;
 			if (_startPosition == Vector3.zero)
 			{
-				_startPosition = base.transform.position;
+				_startPosition = transform.position;
 			}
 			_targetPosition.z = _startPosition.z;
 		}
@@ -157,7 +157,7 @@ public class Pumpkin : BasePlant
 		Debug.Log("Shot");
 		if (_phase >= PLANT_PHASE.RELOAD_START && _phase <= PLANT_PHASE.RELOAD_LOOP && _canBuble)
 		{
-			_buble = BubleText.Create(base.transform.position + new Vector3(0.3f, 0.6f), 4, 2.5f);
+			_buble = BubleText.Create(transform.position + new Vector3(0.3f, 0.6f), 4, 2.5f);
 			_canBuble = false;
 		}
 	}
@@ -196,23 +196,23 @@ public class Pumpkin : BasePlant
 		if (_phase == PLANT_PHASE.ATTACK_END)
 		{
 			int outLifePoints = 0;
-			float num = (Upgrade.GetValue(UPGRADE_ENTITY.PUMPKIN) < 1) ? 4.01f : 6.01f;
+			float damage = (Upgrade.GetValue(UPGRADE_ENTITY.PUMPKIN) < 1) ? 4.01f : 6.01f;
 			if (Upgrade.IsAddDamage())
 			{
-				num += 1.01f;
+				damage += 1.01f;
 			}
 			if (GetGadgetLevel() > 0)
 			{
-				num += CONST.PUMPKIN_SECRET_ADD_DAMAGE[GetGadgetLevel() - 1];
+				damage += CONST.PUMPKIN_SECRET_ADD_DAMAGE[GetGadgetLevel() - 1];
 			}
 			if (_isSuper)
 			{
-				num *= 2f;
-				int lifePoints = Boom.MakeDamage(base.transform.position, 1.4f * CONST.CELL_RADIUS * 1.5f, num, true, out outLifePoints);
-				GameObject gameObject = Object.Instantiate(Prefabs.fertelizerEffect[4]);
-				gameObject.transform.parent = base.transform.parent;
-				gameObject.transform.position = base.transform.position;
-				ComicsText.Appearance(base.transform.position, COMICS_TEXT.KABOOM);
+				damage *= 2f;
+				int lifePoints = Boom.MakeDamage(transform.position, 1.4f * CONST.CELL_RADIUS * 1.5f, damage, true, out outLifePoints);
+				GameObject effect = Object.Instantiate(Prefabs.fertelizerEffect[4]);
+				effect.transform.parent = transform.parent;
+				effect.transform.position = transform.position;
+				ComicsText.Appearance(transform.position, COMICS_TEXT.KABOOM);
 				if (lifePoints >= 4)
 				{
 					APvDZ_Progress.IncParam(ACHIEVEMENT.RED_PUMPKIN);
@@ -220,7 +220,7 @@ public class Pumpkin : BasePlant
 			}
 			else
 			{
-				int lifePoints = Boom.Show(base.transform.position, 1.4f * CONST.CELL_RADIUS, num, true, 0, true, out outLifePoints);
+				Boom.Show(transform.position, 1.4f * CONST.CELL_RADIUS, damage, true, 0, true, out outLifePoints);
 			}
 			if (outLifePoints > 0)
 			{
@@ -293,7 +293,7 @@ public class Pumpkin : BasePlant
 	{
 		if (_startPosition != Vector3.zero)
 		{
-			base.transform.position = _startPosition;
+			transform.position = _startPosition;
 		}
 		base.Victory();
 	}
