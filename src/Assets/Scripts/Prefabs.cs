@@ -50,7 +50,7 @@ public class Prefabs : MonoBehaviour
 	{
 		get
 		{
-			return (!(_this != null)) ? null : _this._plantPrefabs;
+			return _this == null ? null : _this._plantPrefabs;
 		}
 	}
 
@@ -58,7 +58,7 @@ public class Prefabs : MonoBehaviour
 	{
 		get
 		{
-			return (!(_this != null)) ? null : _this._fertilizerPrefab;
+			return _this == null ? null : _this._fertilizerPrefab;
 		}
 	}
 
@@ -66,7 +66,7 @@ public class Prefabs : MonoBehaviour
 	{
 		get
 		{
-			return (!(_this != null)) ? null : _this._enemyPrefabs;
+			return _this == null ? null : _this._enemyPrefabs;
 		}
 	}
 
@@ -74,7 +74,7 @@ public class Prefabs : MonoBehaviour
 	{
 		get
 		{
-			return (!(_this != null)) ? null : _this._goodPilotBase;
+			return _this == null ? null : _this._goodPilotBase;
 		}
 	}
 
@@ -82,7 +82,7 @@ public class Prefabs : MonoBehaviour
 	{
 		get
 		{
-			return (!(_this != null)) ? null : _this._bossPrefabs;
+			return _this == null ? null : _this._bossPrefabs;
 		}
 	}
 
@@ -90,7 +90,7 @@ public class Prefabs : MonoBehaviour
 	{
 		get
 		{
-			return (!(_this != null)) ? null : _this._aeroPrafab;
+			return _this == null ? null : _this._aeroPrafab;
 		}
 	}
 
@@ -98,7 +98,7 @@ public class Prefabs : MonoBehaviour
 	{
 		get
 		{
-			return (!(_this != null)) ? null : _this._mat;
+			return _this == null ? null : _this._mat;
 		}
 	}
 
@@ -106,7 +106,7 @@ public class Prefabs : MonoBehaviour
 	{
 		get
 		{
-			return (!(_this != null)) ? null : _this._burnShader;
+			return _this == null ? null : _this._burnShader;
 		}
 	}
 
@@ -114,7 +114,7 @@ public class Prefabs : MonoBehaviour
 	{
 		get
 		{
-			return (!(_this != null)) ? null : _this._burnTexture;
+			return _this == null ? null : _this._burnTexture;
 		}
 	}
 
@@ -130,7 +130,7 @@ public class Prefabs : MonoBehaviour
 	{
 		get
 		{
-			return (!(_this != null)) ? null : _this._boom;
+			return _this == null ? null : _this._boom;
 		}
 	}
 
@@ -138,7 +138,7 @@ public class Prefabs : MonoBehaviour
 	{
 		get
 		{
-			return (!(_this != null)) ? null : _this._freeze;
+			return _this == null ? null : _this._freeze;
 		}
 	}
 
@@ -146,7 +146,7 @@ public class Prefabs : MonoBehaviour
 	{
 		get
 		{
-			return (!(_this != null)) ? null : _this._slow;
+			return _this == null ? null : _this._slow;
 		}
 	}
 
@@ -154,7 +154,7 @@ public class Prefabs : MonoBehaviour
 	{
 		get
 		{
-			return (!(_this != null)) ? null : _this._fertelizerEffect;
+			return _this == null ? null : _this._fertelizerEffect;
 		}
 	}
 
@@ -162,7 +162,7 @@ public class Prefabs : MonoBehaviour
 	{
 		get
 		{
-			return (!(_this != null)) ? null : _this._burnFX;
+			return _this == null ? null : _this._burnFX;
 		}
 	}
 
@@ -170,7 +170,7 @@ public class Prefabs : MonoBehaviour
 	{
 		get
 		{
-			return (!(_this != null)) ? null : _this._frog;
+			return _this == null ? null : _this._frog;
 		}
 	}
 
@@ -178,7 +178,7 @@ public class Prefabs : MonoBehaviour
 	{
 		get
 		{
-			return (!(_this != null)) ? null : _this._comicsTextPrefab;
+			return _this == null ? null : _this._comicsTextPrefab;
 		}
 	}
 
@@ -186,7 +186,7 @@ public class Prefabs : MonoBehaviour
 	{
 		get
 		{
-			return (!(_this != null)) ? null : _this._bubleMaterial;
+			return _this == null ? null : _this._bubleMaterial;
 		}
 	}
 
@@ -194,7 +194,7 @@ public class Prefabs : MonoBehaviour
 	{
 		get
 		{
-			return (!(_this != null)) ? null : _this._textMaterial;
+			return _this == null ? null : _this._textMaterial;
 		}
 	}
 
@@ -202,7 +202,7 @@ public class Prefabs : MonoBehaviour
 	{
 		get
 		{
-			return (!(_this != null)) ? null : _this._bubleTexts;
+			return _this == null ? null : _this._bubleTexts;
 		}
 	}
 
@@ -210,7 +210,7 @@ public class Prefabs : MonoBehaviour
 	{
 		get
 		{
-			return (!(_this != null)) ? null : _this._pointText;
+			return _this == null ? null : _this._pointText;
 		}
 	}
 
