@@ -104,7 +104,7 @@ public class JumpEnemy : BaseEnemy
 		{
 			JumpEnemy jumpEnemy = all[i];
 			UnityEngine.Vector3 position = jumpEnemy.transform.position;
-			position.z = -0.1f * (float)i;
+			position.z = -0.1f * i;
 			jumpEnemy.transform.position = position;
 		}
 	}
@@ -121,7 +121,7 @@ public class JumpEnemy : BaseEnemy
 		animLength = new float[animName.Length];
 		for (int i = 0; i < 20; i++)
 		{
-			if ((bool)anim[animName[i]])
+			if (anim[animName[i]])
 			{
 				animLength[i] = anim[animName[i]].length;
 				switch ((JUMP_ENEMY_ANIM)i)
@@ -150,7 +150,7 @@ public class JumpEnemy : BaseEnemy
 		};
 		foreach (JUMP_ENEMY_ANIM moveAnim in moveAnims)
 		{
-			if ((bool)anim[animName[(int)moveAnim]])
+			if (anim[animName[(int)moveAnim]])
 			{
 				animLength[(int)moveAnim] /= speedScale;
 				anim[_animName[(int)moveAnim]].speed *= speedScale;
@@ -196,8 +196,8 @@ public class JumpEnemy : BaseEnemy
 			StartDescent(position);
 		}
 		_time = 0f;
-		base.transform.localScale = UnityEngine.Vector3.one * CONST.CHARACTER_SIZE_MULTIPLIER;
-		base.transform.position = UnityEngine.Vector3.right * 20f;
+		transform.localScale = UnityEngine.Vector3.one * CONST.CHARACTER_SIZE_MULTIPLIER;
+		transform.position = UnityEngine.Vector3.right * 20f;
 		Add(this);
 	}
 
@@ -208,10 +208,10 @@ public class JumpEnemy : BaseEnemy
 			_burnTime -= UnityEngine.Time.deltaTime;
 			_burnMat.mainTextureOffset = new UnityEngine.Vector2(0f, 0.666f * _burnTime);
 			TorreNor.Box collider = GetCollider();
-			_burnFX.transform.position = (UnityEngine.Vector3)(0.5f * ((1f - _burnTime) * (collider.topLeft + collider.topRight) + _burnTime * (collider.bottomLeft + collider.bottomRight))) + (base.transform.position.z - 0.05f) * UnityEngine.Vector3.forward;
+			_burnFX.transform.position = (UnityEngine.Vector3)(0.5f * ((1f - _burnTime) * (collider.topLeft + collider.topRight) + _burnTime * (collider.bottomLeft + collider.bottomRight))) + (transform.position.z - 0.05f) * UnityEngine.Vector3.forward;
 			if (_burnTime <= 0f)
 			{
-				UnityEngine.Object.Destroy(base.gameObject);
+				UnityEngine.Object.Destroy(gameObject);
 			}
 		}
 		else
@@ -226,64 +226,64 @@ public class JumpEnemy : BaseEnemy
 			switch (_phase)
 			{
 			case JUMP_ENEMY_PHASE.LAND_START:
-				base.transform.localScale = UnityEngine.Vector3.one * progress * CONST.CHARACTER_SIZE_MULTIPLIER;
-				base.transform.position = (1f - progress) * (PathClass.NodeToCellBottom(_currentNode) + new UnityEngine.Vector3((!_back) ? (0.25f * CONST.CELL_SIZE.x) : (-0.25f * CONST.CELL_SIZE.x), 0f, base.transform.position.z)) + progress * (PathClass.NodeToCellBottom(_nextNode) + new UnityEngine.Vector3((!_back) ? (0.25f * CONST.CELL_SIZE.x) : (-0.25f * CONST.CELL_SIZE.x), 0f, base.transform.position.z));
+				transform.localScale = UnityEngine.Vector3.one * progress * CONST.CHARACTER_SIZE_MULTIPLIER;
+				transform.position = (1f - progress) * (PathClass.NodeToCellBottom(_currentNode) + new UnityEngine.Vector3((!_back) ? (0.25f * CONST.CELL_SIZE.x) : (-0.25f * CONST.CELL_SIZE.x), 0f, transform.position.z)) + progress * (PathClass.NodeToCellBottom(_nextNode) + new UnityEngine.Vector3((!_back) ? (0.25f * CONST.CELL_SIZE.x) : (-0.25f * CONST.CELL_SIZE.x), 0f, transform.position.z));
 				break;
 			case JUMP_ENEMY_PHASE.LAND_LOOP:
-				base.transform.position = (1f - progress) * (PathClass.NodeToCellBottom(_currentNode) + new UnityEngine.Vector3((!_back) ? (0.25f * CONST.CELL_SIZE.x) : (-0.25f * CONST.CELL_SIZE.x), 0f, base.transform.position.z)) + progress * (PathClass.NodeToCellBottom(_nextNode) + new UnityEngine.Vector3((!_back) ? (0.25f * CONST.CELL_SIZE.x) : (-0.25f * CONST.CELL_SIZE.x), 0f, base.transform.position.z));
-				if (base.transform.position.y <= PathClass.YToCellCenterY(10f))
+				transform.position = (1f - progress) * (PathClass.NodeToCellBottom(_currentNode) + new UnityEngine.Vector3((!_back) ? (0.25f * CONST.CELL_SIZE.x) : (-0.25f * CONST.CELL_SIZE.x), 0f, transform.position.z)) + progress * (PathClass.NodeToCellBottom(_nextNode) + new UnityEngine.Vector3((!_back) ? (0.25f * CONST.CELL_SIZE.x) : (-0.25f * CONST.CELL_SIZE.x), 0f, transform.position.z));
+				if (transform.position.y <= PathClass.YToCellCenterY(10f))
 				{
-					UnityEngine.Object.Destroy(base.gameObject);
+					UnityEngine.Object.Destroy(gameObject);
 				}
 				break;
 			case JUMP_ENEMY_PHASE.MOVE_IN_CELL:
-				base.transform.position = PathClass.NodeToCellBottom(_currentNode) + new UnityEngine.Vector3(CONST.CELL_SIZE.x * (0.25f - 0.5f * progress) * (float)((!_back) ? 1 : (-1)), 0f, base.transform.position.z);
+				transform.position = PathClass.NodeToCellBottom(_currentNode) + new UnityEngine.Vector3(CONST.CELL_SIZE.x * (0.25f - 0.5f * progress) * ((!_back) ? 1 : (-1)), 0f, transform.position.z);
 				break;
 			case JUMP_ENEMY_PHASE.MOVE_TO_CELL:
-				base.transform.position = (1f - progress) * (PathClass.NodeToCellBottom(_currentNode) + new UnityEngine.Vector3((float)(-0.25) * CONST.CELL_SIZE.x * ((!_back) ? 1f : (-1f)), 0f, base.transform.position.z)) + progress * (PathClass.NodeToCellBottom(_nextNode) + new UnityEngine.Vector3(0.25f * CONST.CELL_SIZE.x * ((!_back) ? 1f : (-1f)), 0f, base.transform.position.z));
+				transform.position = (1f - progress) * (PathClass.NodeToCellBottom(_currentNode) + new UnityEngine.Vector3(-0.25f * CONST.CELL_SIZE.x * ((!_back) ? 1f : (-1f)), 0f, transform.position.z)) + progress * (PathClass.NodeToCellBottom(_nextNode) + new UnityEngine.Vector3(0.25f * CONST.CELL_SIZE.x * ((!_back) ? 1f : (-1f)), 0f, transform.position.z));
 				break;
 			case JUMP_ENEMY_PHASE.JUMP_START:
-				base.transform.position = PathClass.NodeToCellBottom(_currentNode) + new UnityEngine.Vector3((float)(-0.25) * CONST.CELL_SIZE.x * ((!_back) ? 1f : (-1f)), 0f, base.transform.position.z);
+				transform.position = PathClass.NodeToCellBottom(_currentNode) + new UnityEngine.Vector3(-0.25f * CONST.CELL_SIZE.x * ((!_back) ? 1f : (-1f)), 0f, transform.position.z);
 				break;
 			case JUMP_ENEMY_PHASE.JUMP:
-				base.transform.position = (1f - progress) * (PathClass.NodeToCellBottom(_currentNode) + new UnityEngine.Vector3((float)(-0.25) * CONST.CELL_SIZE.x * ((!_back) ? 1f : (-1f)), 0f, base.transform.position.z)) + progress * (PathClass.NodeToCellBottom(_nextNode) + new UnityEngine.Vector3(0.25f * CONST.CELL_SIZE.x * ((!_back) ? 1f : (-1f)), 0f, base.transform.position.z)) + UnityEngine.Vector3.up * 0.25f * CONST.GRAVITY.y * progress * (progress - 1f);
+				transform.position = (1f - progress) * (PathClass.NodeToCellBottom(_currentNode) + new UnityEngine.Vector3(-0.25f * CONST.CELL_SIZE.x * ((!_back) ? 1f : (-1f)), 0f, transform.position.z)) + progress * (PathClass.NodeToCellBottom(_nextNode) + new UnityEngine.Vector3(0.25f * CONST.CELL_SIZE.x * ((!_back) ? 1f : (-1f)), 0f, transform.position.z)) + UnityEngine.Vector3.up * 0.25f * CONST.GRAVITY.y * progress * (progress - 1f);
 				break;
 			case JUMP_ENEMY_PHASE.JUMP_END:
-				base.transform.position = PathClass.NodeToCellBottom(_nextNode) + new UnityEngine.Vector3(0.25f * CONST.CELL_SIZE.x * ((!_back) ? 1f : (-1f)), 0f, base.transform.position.z);
+				transform.position = PathClass.NodeToCellBottom(_nextNode) + new UnityEngine.Vector3(0.25f * CONST.CELL_SIZE.x * ((!_back) ? 1f : (-1f)), 0f, transform.position.z);
 				break;
 			case JUMP_ENEMY_PHASE.CHANGE_START:
-				base.transform.position = PathClass.NodeToCellBottom(_currentNode) + new UnityEngine.Vector3(0.25f * CONST.CELL_SIZE.x, 0f, base.transform.position.z);
+				transform.position = PathClass.NodeToCellBottom(_currentNode) + new UnityEngine.Vector3(0.25f * CONST.CELL_SIZE.x, 0f, transform.position.z);
 				break;
 			case JUMP_ENEMY_PHASE.CHANGE:
-				base.transform.position = (1f - progress) * (PathClass.NodeToCellBottom(_currentNode) + new UnityEngine.Vector3(0.25f * CONST.CELL_SIZE.x, 0f, base.transform.position.z)) + progress * (PathClass.NodeToCellBottom(_nextNode) + new UnityEngine.Vector3(0.25f * CONST.CELL_SIZE.x, 0f, base.transform.position.z)) + UnityEngine.Vector3.up * 0.25f * CONST.GRAVITY.y * progress * (progress - 1f);
+				transform.position = (1f - progress) * (PathClass.NodeToCellBottom(_currentNode) + new UnityEngine.Vector3(0.25f * CONST.CELL_SIZE.x, 0f, transform.position.z)) + progress * (PathClass.NodeToCellBottom(_nextNode) + new UnityEngine.Vector3(0.25f * CONST.CELL_SIZE.x, 0f, transform.position.z)) + UnityEngine.Vector3.up * 0.25f * CONST.GRAVITY.y * progress * (progress - 1f);
 				break;
 			case JUMP_ENEMY_PHASE.CHANGE_END:
-				base.transform.position = PathClass.NodeToCellBottom(_nextNode) + new UnityEngine.Vector3(0.25f * CONST.CELL_SIZE.x, 0f, base.transform.position.z);
+				transform.position = PathClass.NodeToCellBottom(_nextNode) + new UnityEngine.Vector3(0.25f * CONST.CELL_SIZE.x, 0f, transform.position.z);
 				break;
 			case JUMP_ENEMY_PHASE.ATTACK_START:
-				base.transform.position = PathClass.NodeToCellBottom(_nextNode) + new UnityEngine.Vector3(0.25f * CONST.CELL_SIZE.x * ((!_back) ? 1f : (-1f)), 0f, base.transform.position.z);
+				transform.position = PathClass.NodeToCellBottom(_nextNode) + new UnityEngine.Vector3(0.25f * CONST.CELL_SIZE.x * ((!_back) ? 1f : (-1f)), 0f, transform.position.z);
 				break;
 			case JUMP_ENEMY_PHASE.ATTACK_LOOP:
-				base.transform.position = PathClass.NodeToCellBottom(_nextNode) + new UnityEngine.Vector3(0.25f * CONST.CELL_SIZE.x, 0f, base.transform.position.z);
+				transform.position = PathClass.NodeToCellBottom(_nextNode) + new UnityEngine.Vector3(0.25f * CONST.CELL_SIZE.x, 0f, transform.position.z);
 				break;
 			case JUMP_ENEMY_PHASE.ESCAPE_START:
-				base.transform.position = PathClass.NodeToCellBottom(_currentNode) + new UnityEngine.Vector3(0.25f * CONST.CELL_SIZE.x, 0f, base.transform.position.z);
+				transform.position = PathClass.NodeToCellBottom(_currentNode) + new UnityEngine.Vector3(0.25f * CONST.CELL_SIZE.x, 0f, transform.position.z);
 				break;
 			case JUMP_ENEMY_PHASE.ESCAPE:
-				base.transform.position = PathClass.NodeToCellBottom(_currentNode) + new UnityEngine.Vector3((0.25f + 2f * _time) * CONST.CELL_SIZE.x, 8f * _time * (0.25f - _time) * CONST.CELL_SIZE.y, base.transform.position.z);
-				if (base.transform.position.y <= PathClass.YToCellCenterY(9f))
+				transform.position = PathClass.NodeToCellBottom(_currentNode) + new UnityEngine.Vector3((0.25f + 2f * _time) * CONST.CELL_SIZE.x, 8f * _time * (0.25f - _time) * CONST.CELL_SIZE.y, transform.position.z);
+				if (transform.position.y <= PathClass.YToCellCenterY(9f))
 				{
-					UnityEngine.Object.Destroy(base.gameObject);
+					UnityEngine.Object.Destroy(gameObject);
 				}
 				break;
 			case JUMP_ENEMY_PHASE.DEATH_START:
-				base.transform.position = _startDeathPosition + 0.5f * CONST.GRAVITY * _time * _time;
+				transform.position = _startDeathPosition + 0.5f * CONST.GRAVITY * _time * _time;
 				break;
 			case JUMP_ENEMY_PHASE.DEATH_LOOP:
-				base.transform.position = _startDeathPosition + _startDeathVelocity * _time;
-				if (base.transform.position.y <= PathClass.YToCellCenterY(9f))
+				transform.position = _startDeathPosition + _startDeathVelocity * _time;
+				if (transform.position.y <= PathClass.YToCellCenterY(9f))
 				{
-					UnityEngine.Object.Destroy(base.gameObject);
+					UnityEngine.Object.Destroy(gameObject);
 				}
 				break;
 			}
@@ -300,7 +300,7 @@ public class JumpEnemy : BaseEnemy
 		switch (_phase)
 		{
 		case JUMP_ENEMY_PHASE.LAND_START:
-			base.transform.localScale = UnityEngine.Vector3.one * CONST.CHARACTER_SIZE_MULTIPLIER;
+			transform.localScale = UnityEngine.Vector3.one * CONST.CHARACTER_SIZE_MULTIPLIER;
 			_phase = JUMP_ENEMY_PHASE.LAND_LOOP;
 			PlayAnim(0, _time);
 			_currentNode = _nextNode;
@@ -334,7 +334,7 @@ public class JumpEnemy : BaseEnemy
 			}
 			if (nodes.Count > 0)
 			{
-				StartMoveToCell(nodes[(int)(UnityEngine.Random.value * (float)nodes.Count)]);
+				StartMoveToCell(nodes[(int)(UnityEngine.Random.value * nodes.Count)]);
 			}
 			else
 			{
@@ -454,17 +454,17 @@ public class JumpEnemy : BaseEnemy
 		case JUMP_ENEMY_PHASE.DEATH_START:
 			if (animLength[17] <= 0f)
 			{
-				UnityEngine.Object.Destroy(base.gameObject);
+				UnityEngine.Object.Destroy(gameObject);
 				return;
 			}
 			_phase = JUMP_ENEMY_PHASE.DEATH_LOOP;
 			PlayAnim(17, _time);
-			_startDeathPosition = base.transform.position;
+			_startDeathPosition = transform.position;
 			_startDeathVelocity = CONST.GRAVITY * animLength[16];
 			return;
 		case JUMP_ENEMY_PHASE.DEATH_LOOP:
 			PlayAnim(17, _time);
-			_startDeathPosition = base.transform.position;
+			_startDeathPosition = transform.position;
 			return;
 		default:
 			return;
@@ -473,7 +473,7 @@ public class JumpEnemy : BaseEnemy
 		{
 			if (_nextNode.x < -1)
 			{
-				UnityEngine.Object.Destroy(base.gameObject);
+				UnityEngine.Object.Destroy(gameObject);
 				return;
 			}
 			if (_nextNode.x < 0 && (GetType() == typeof(Carrot) || GetType() == typeof(CarrotBox)))
@@ -485,7 +485,7 @@ public class JumpEnemy : BaseEnemy
 				}
 				else
 				{
-					((CarrotBox)(object)this).Reach();
+					((CarrotBox)this).Reach();
 				}
 				PlaySound(ENEMY_SOUND.ATTACK);
 			}
@@ -508,7 +508,7 @@ public class JumpEnemy : BaseEnemy
 	{
 		_currentNode = new Node(position + 4, 0, null);
 		_nextNode = new Node(position + 4, 1, null);
-		base.transform.localScale = UnityEngine.Vector3.zero;
+		transform.localScale = UnityEngine.Vector3.zero;
 		_phase = JUMP_ENEMY_PHASE.LAND_START;
 		PlayAnim(0, _time);
 	}
@@ -525,11 +525,11 @@ public class JumpEnemy : BaseEnemy
 		{
 			if (GetType() == typeof(Pyrotechnist))
 			{
-				((Pyrotechnist)(object)this).MustFire();
+				((Pyrotechnist)this).MustFire();
 			}
 			if (GetType() == typeof(Kamikaze))
 			{
-				((Kamikaze)(object)this).wick._MustFire();
+				((Kamikaze)this).wick._MustFire();
 			}
 		}
 		_phase = JUMP_ENEMY_PHASE.MOVE_IN_CELL;
@@ -588,7 +588,7 @@ public class JumpEnemy : BaseEnemy
 		_phase = JUMP_ENEMY_PHASE.ESCAPE_START;
 		if (!_back)
 		{
-			base.transform.localScale = new UnityEngine.Vector3(0f - base.transform.localScale.x, base.transform.localScale.y, base.transform.localScale.z);
+			transform.localScale = new UnityEngine.Vector3(0f - transform.localScale.x, transform.localScale.y, transform.localScale.z);
 		}
 		PlayAnim(3, _time);
 	}
@@ -598,14 +598,14 @@ public class JumpEnemy : BaseEnemy
 		base.StartDeath(burn);
 		if (_phase == JUMP_ENEMY_PHASE.LAND_START)
 		{
-			base.transform.localScale = UnityEngine.Vector3.one * CONST.CHARACTER_SIZE_MULTIPLIER;
+			transform.localScale = UnityEngine.Vector3.one * CONST.CHARACTER_SIZE_MULTIPLIER;
 		}
 		if (burn)
 		{
 			_burnTime = 1f;
 			PlayAnim(2, 0f);
 			anim[animName[2]].speed = 0f;
-			if ((bool)anim[animName[6]])
+			if (anim[animName[6]])
 			{
 				anim[animName[6]].speed = 0f;
 			}
@@ -615,19 +615,18 @@ public class JumpEnemy : BaseEnemy
 			_burnMat.mainTextureScale = new UnityEngine.Vector2(1f, 0.333f);
 			_burnMat.mainTextureOffset = new UnityEngine.Vector2(0f, 0.666f);
 			smr.sharedMaterial = _burnMat;
-			UnityEngine.SkinnedMeshRenderer[] array = smrAdd;
-			foreach (UnityEngine.SkinnedMeshRenderer skinnedMeshRenderer in array)
+			foreach (UnityEngine.SkinnedMeshRenderer skinnedMeshRenderer in smrAdd)
 			{
 				skinnedMeshRenderer.sharedMaterial = _burnMat;
 			}
 			_burnFX = UnityEngine.Object.Instantiate(Prefabs.burnFX);
-			_burnFX.transform.parent = base.transform.parent;
+			_burnFX.transform.parent = transform.parent;
 		}
 		else
 		{
 			_currentNode = new Node(0, 20, null);
 			Resort(front: true);
-			_startDeathPosition = base.transform.position;
+			_startDeathPosition = transform.position;
 			_startDeathVelocity = UnityEngine.Vector3.zero;
 			_time = 0f;
 			_phase = JUMP_ENEMY_PHASE.DEATH_START;
