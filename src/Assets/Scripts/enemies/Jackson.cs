@@ -16,7 +16,7 @@ public class Jackson : JumpEnemy
 
 	public override TorreNor.Box _GetCollider()
 	{
-		return new TorreNor.Box(new UnityEngine.Vector2(base.transform.position.x - 0.4f * CONST.CELL_RADIUS, base.transform.position.y), new UnityEngine.Vector2(base.transform.position.x + 0.2f * CONST.CELL_RADIUS, base.transform.position.y + 1.4f * CONST.CELL_RADIUS));
+		return new TorreNor.Box(new UnityEngine.Vector2(transform.position.x - 0.4f * CONST.CELL_RADIUS, transform.position.y), new UnityEngine.Vector2(transform.position.x + 0.2f * CONST.CELL_RADIUS, transform.position.y + 1.4f * CONST.CELL_RADIUS));
 	}
 
 	protected override float PlayAnim(int anim, float time, bool blend)

@@ -42,7 +42,7 @@ public class GorillaEnemy : BaseEnemy
 		_isBig = animLength[4] > 0f;
 		_healthMax = !_isBig ? 9f : 10f;
 		_health = _healthMax;
-		animLength[0] = (float)(animLength[0] / CONST.OTHER_SPEED_MUL[APvDZ_Progress.complexity + 2]);
+		animLength[0] = animLength[0] / CONST.OTHER_SPEED_MUL[APvDZ_Progress.complexity + 2];
 		anim[_animName[0]].speed = anim[_animName[0]].length / animLength[0];
 	}
 	
@@ -304,6 +304,6 @@ public class GorillaEnemy : BaseEnemy
 	public override bool PumpkinCollide(Node node)
 	{
 		return ((_phase >= GORILLA_PHASE.SPECIAL_START && _phase <= GORILLA_PHASE.ATTACK_END)
-		|| (_phase >= GORILLA_PHASE.JUMP_START && _phase <= GORILLA_PHASE.JUMP_END)) && node.x == 2 && node.y == (float)(4 + _target * 2);
+		|| (_phase >= GORILLA_PHASE.JUMP_START && _phase <= GORILLA_PHASE.JUMP_END)) && node.x == 2 && node.y == 4 + _target * 2;
 	}
 }

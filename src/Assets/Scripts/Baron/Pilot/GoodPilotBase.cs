@@ -134,7 +134,7 @@ public class GoodPilotBase : MonoBehaviour
 		clone.transform.parent = transform.parent;
 		clone.Throw(Vector3.zero);
 		GameLogic.AddPoints(-75, "BOMB SHOT");
-		((PilotAmmoBase)((MonoBehaviour)clone)).isPilot = true;
+		((PilotAmmoBase)clone).isPilot = true;
 		_time = 0f;
 		PlayAnim(1, _time);
 		_phase = GOOD_PILOT_PHASE.ATTACK;
