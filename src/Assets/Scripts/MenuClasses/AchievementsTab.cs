@@ -16,7 +16,7 @@ public class AchievementsTab : MonoBehaviour {
 		for (int i = 0; i < slots.Length; ++i) {
 			AchievementsSlot slot = slots[i];
 			float progress = 0.01f * APvDZ_Progress.GetAchievementProgress(slot.index);
-			string[] adres = AchievementDesc.list[slot.index].description[(int)Localization_APvDZ.language].Split('\n');
+			string[] texts = AchievementDesc.list[slot.index].description[(int)Localization_APvDZ.language].Split('\n');
 			if (progress < 1.0f) {
 				slot.icons[0].color = Color.gray;
 				slot.icons[1].fillAmount = progress;
@@ -24,18 +24,18 @@ public class AchievementsTab : MonoBehaviour {
 				slot.icons[1].gameObject.SetActive(true);
 				slot.icons[2].gameObject.SetActive(true);
 				slot.icons[3].gameObject.SetActive(false);
-				slot.description[0].text = adres[1];
-				slot.description[1].text = adres[2];
+				slot.description[0].text = texts[1];
+				slot.description[1].text = texts[2];
 			}
 			else {
 				slot.icons[0].color = Color.white;
 				slot.icons[1].gameObject.SetActive(false);
 				slot.icons[2].gameObject.SetActive(false);
 				slot.icons[3].gameObject.SetActive(true);
-				slot.description[0].text = adres[3];
-				slot.description[1].text = adres[4];
+				slot.description[0].text = texts[3];
+				slot.description[1].text = texts[4];
 			}
-			slot.caption.text = adres[0];
+			slot.caption.text = texts[0];
 		}
 		content.sizeDelta = new Vector2(0.0f, 196 * slots.Length + 8);
 		Foldout(-1);

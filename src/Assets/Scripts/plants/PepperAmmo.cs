@@ -31,8 +31,8 @@ public class PepperAmmo : BaseAmmo
         base.Impact(enemy);
         Destroy(gameObject);
 
-        Fire value = Instantiate(fire) as Fire;
-        value.transform.parent = transform.parent;
-        value.transform.position = transform.position;
+        Fire flame = Instantiate(fire) as Fire;
+        flame.transform.parent = transform.parent;
+        flame.transform.position = transform.position;
     }
 }

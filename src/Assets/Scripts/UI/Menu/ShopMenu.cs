@@ -65,8 +65,8 @@ public class ShopMenu : CurrencyMenu {
             if (count > 0) {
                 OpenTab(0);
             } else {
-                int count2 = Upgrade.GetShopEnabledSpecCount(Upgrade.GetCoins());
-                if (count2 > 0) {
+                int specCount = Upgrade.GetShopEnabledSpecCount(Upgrade.GetCoins());
+                if (specCount > 0) {
                     OpenTab(0);
                 } else {
                     OpenTab(0);

@@ -49,14 +49,14 @@ public class ShopPlantsTab : MonoBehaviour {
 			slot.icons[0].sprite = backIconSprites[Mathf.Max(plantState, 0)];
 			slot.icons[1].sprite = frontIconSprites[Mathf.Max(plantState, 0)];
 
-            bool bool_isGray = (plantState < 0 || plantState >= 2);
-            slot.back.sprite = backSprites[bool_isGray ? 1 : 0];
+            bool isGray = (plantState < 0 || plantState >= 2);
+            slot.back.sprite = backSprites[isGray ? 1 : 0];
 			foreach (GameObject obj in slot.toDisable) {
-				obj.SetActive(!bool_isGray);
+				obj.SetActive(!isGray);
 			}
 			slot.soldOut.gameObject.SetActive(plantState >= 2);
-			slot.GetComponent<ButtonOnlyLeft>().interactable = !bool_isGray;
-			slot.foldout.gameObject.SetActive(!bool_isGray);
+			slot.GetComponent<ButtonOnlyLeft>().interactable = !isGray;
+			slot.foldout.gameObject.SetActive(!isGray);
         }
 
 		for (int i = 7; i < 9; i++) {

@@ -97,7 +97,7 @@ public class WinLoseMenu : BaseMenu {
 					coinsCount.text = (int)( ( _time - 1 ) * 0.5f * _coins ) + "" ;
 				}
 				for( int i = 0 ; i < 3 ; i++ ) {
-					bool ism1 = stars[i].fillAmount >= 1 ;
+					bool wasFull = stars[i].fillAmount >= 1 ;
 					stars[i].fillAmount = i <= 0 ? pointsCounter / CONST.STAR_PRICE[GameLogic.locationNumber,GameLogic.levelNumber,i] : ( pointsCounter - CONST.STAR_PRICE[GameLogic.locationNumber,GameLogic.levelNumber,i-1] ) / ( CONST.STAR_PRICE[GameLogic.locationNumber,GameLogic.levelNumber,i] - CONST.STAR_PRICE[GameLogic.locationNumber,GameLogic.levelNumber,i-1] ) ;
 					float rest = _starCount - i ;
 					if( i < _starCount ) {
@@ -106,7 +106,7 @@ public class WinLoseMenu : BaseMenu {
 							else if( rest < CONST.STAR_TRESHOLD && rest > 0 )
 								stars[i].fillAmount *= CONST.STAR_TRESHOLD / rest ;
 					}
-					if( !ism1 && stars[i].fillAmount >= 1 ) {
+					if( !wasFull && stars[i].fillAmount >= 1 ) {
 						starFXs[i].Play() ;
 						starFXs[i].GetComponent<AudioSource>().Play() ;
 					}
