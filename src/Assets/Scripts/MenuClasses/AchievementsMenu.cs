@@ -17,7 +17,7 @@ public class AchievementsMenu : BaseMenu {
 	public void Start() {
 		achievementsTab.Init();
 		if (!APvDZ_Platform.isGameCenter || APvDZ_Platform.current == PLATFORM.NewApple) {
-			foreach (var i in socialButtons) Destroy(i);
+			foreach (var button in socialButtons) Destroy(button);
 		}
 
 	}
@@ -48,10 +48,10 @@ public class AchievementsMenu : BaseMenu {
 		_clickCount = 5;
 	}
 	public void ShowAds(int index) {
-		var x = adsButtons[index + 1].transform.GetChild(0).GetComponent<Text>();
-		if (x != null) {
-			string[] text = x.text.Split('\n');
-			x.text = text[0] + "\n" + (int.Parse(text[1]) + 1).ToString("000");
+		var label = adsButtons[index + 1].transform.GetChild(0).GetComponent<Text>();
+		if (label != null) {
+			string[] text = label.text.Split('\n');
+			label.text = text[0] + "\n" + (int.Parse(text[1]) + 1).ToString("000");
 		}
 		switch (index) {
 		case 0:

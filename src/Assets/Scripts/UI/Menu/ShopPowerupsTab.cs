@@ -80,10 +80,10 @@ public class ShopPowerupsTab : MonoBehaviour {
 
         float yPos = 0;
 
-        int[] lposes = new int[] { 2, 3, 0, 1, 4, 5, 6 };
+        int[] order = new int[] { 2, 3, 0, 1, 4, 5, 6 };
 
         for (int i = 0; i < slots.Length; i++) {
-            ShopPowerupsSlot slot = slots[lposes[i]];
+            ShopPowerupsSlot slot = slots[order[i]];
             if (slot.gameObject.activeInHierarchy) {
                 slot.GetComponent<RectTransform>().anchoredPosition = new Vector2(0, -yPos);
 
